@@ -1,0 +1,316 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+using System.Reflection;
+
+/// <summary>
+/// Runs in the editor too, so OnEnable builds a hidden preview instance outside play mode.
+/// </summary>
+[ExecuteInEditMode]
+public class Instantiator2 : MonoBehaviour
+{
+	[System.NonSerializedAttribute]
+	public bool ApplyParametersAsDefault = true;
+	[System.NonSerializedAttribute]
+	public bool DisableAutomaticInstanceCreation = false;
+
+	[SerializeField]
+	GameObject prefab;
+
+	[SerializeField]
+	string jsonString;
+
+	public static bool DisableInstantiation = false;
+	GameObject obj;
+	Hashtable paramTable = new Hashtable();
+
+	protected string JsonString
+	{
+		get { return jsonString; }
+	}
+
+	/// <summary>
+	/// Cached reflection results; rebuilt only when asked or still null, so it goes stale if
+	/// components on obj change.
+	/// </summary>
+	List<ComponentPropertyInfo> storedComponentProperties;
+
+	/// <summary>
+	/// Applies the parameters.
+	/// </summary>
+	void ApplyParameters()
+	{
+        ApplyParameters(false);
+	}
+
+    /// <summary>
+    /// Applies the parameters.
+    /// </summary>
+    public void ApplyParameters(bool readPropertyInfos)
+    {
+        // Throws if obj is null, because GetPublishedProperties reads its components.
+        if (readPropertyInfos || storedComponentProperties == null)
+        {
+            storedComponentProperties = new List<ComponentPropertyInfo>(GetPublishedProperties(obj));
+        }
+
+        // Only top-level keys matching a published property name are applied; a non-table or
+        // unparsable string applies nothing.
+        var root = MyMiniJSON.jsonDecode(jsonString) as Hashtable;
+        if (root != null)
+        {
+            foreach (var pair in storedComponentProperties)
+            {
+                if (root.ContainsKey(pair.propertyInfo.Name))
+                {
+                    // Each value is passed as its ToString() text, so nested values arrive as text
+                    // rather than tables.
+                    JsonSerializer.SetPropertyFromTableEntry(pair.component, pair.propertyInfo, root[pair.propertyInfo.Name].ToString());
+                }
+            }
+        }
+    }
+
+
+	/// <summary>
+	/// Replaces the stored JSON before applying, so a later StoreParameters can overwrite it again.
+	/// </summary>
+	protected void ApplyParameters(string jsonString)
+	{
+		this.jsonString = jsonString;
+		ApplyParameters();
+	}
+
+	/// <summary>
+	/// Destroies the Instantiator instance.
+	/// </summary>
+	void DestroyPrefabInstance()
+	{
+		if(obj != null)
+		{
+			// Destroy is deferred and unavailable in edit mode, hence DestroyImmediate there.
+			if(!Application.isPlaying)
+			{
+				DestroyImmediate(obj.gameObject);
+			}
+			else
+			{
+				Destroy(obj.gameObject);
+			}
+			obj = null;
+		}
+	}
+
+	/// <summary>
+	/// Get the my instance.
+	/// </summary>
+	/// <returns>
+	/// The instance.
+	/// </returns>
+	public GameObject GetInstance()
+	{
+		return obj;
+	}
+
+	/// <summary>
+	/// Builds the instance on demand; still returns null when no prefab is available.
+	/// </summary>
+	public T GetInstanceAs<T>() where T : Component
+	{
+		if(obj == null)
+		{
+			RebuildPrefabInstance(ApplyParametersAsDefault);
+		}
+
+		return obj != null ? obj.GetComponent<T>() : null;
+	}
+
+	/// <summary>
+	/// Gets the stored parameter by key.
+	/// </summary>
+	/// <returns>
+	/// The parameter.
+	/// </returns>
+	/// <param name='key'>
+	/// Key.
+	/// </param>
+	public string GetParameter(string key)
+	{
+		// Nothing in this class writes paramTable, so this returns null unless something else
+		// fills it.
+		return paramTable[key] as string;
+	}
+
+	protected virtual GameObject GetPrefab()
+	{
+		return prefab;
+	}
+
+	public static IEnumerable<ComponentPropertyInfo> GetPublishedProperties(GameObject obj)
+	{
+		// Only MonoBehaviour properties marked ShowInPrefab are published.
+		foreach(MonoBehaviour comp in obj.GetComponents<MonoBehaviour>())
+		{
+			Type t = comp.GetType();
+
+			foreach(PropertyInfo info in t.GetProperties(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if(info.MemberType == MemberTypes.Property)
+				{
+					object[] customAttributes = info.GetCustomAttributes(typeof(ShowInPrefab), false);
+
+					if(customAttributes.Length > 0)
+					{
+						var ret = new ComponentPropertyInfo();
+						ret.component = comp;
+						ret.propertyInfo = info;
+
+						yield return ret;
+					}
+				}
+			}
+		}
+
+		// Recurses into nested Instantiator2 instances, so their properties flatten into one list;
+		// a name shared at two levels receives the same JSON value.
+		var subInstantiators = obj.GetComponents<Instantiator2>();
+
+		foreach(var subInstantiator in subInstantiators)
+		{
+			var subPropertyInfos = GetPublishedProperties(subInstantiator.GetInstance());
+
+			foreach(var subPropertyInfo in subPropertyInfos)
+			{
+				yield return subPropertyInfo;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Raises the disable event.
+	/// </summary>
+	void OnDisable()
+	{
+		if(!DisableAutomaticInstanceCreation && !DisableInstantiation)
+		{
+			DestroyPrefabInstance();
+		}
+	}
+
+	/// <summary>
+	/// Raises the enable event.
+	/// </summary>
+	void OnEnable()
+	{
+		if(!DisableAutomaticInstanceCreation && !DisableInstantiation && obj == null)
+		{
+			RebuildPrefabInstance(ApplyParametersAsDefault);
+		}
+	}
+
+	/// <summary>
+	/// Called when the prefab ins instance has been created.
+	/// </summary>
+	/// <param name='instance'>
+	/// Instance.
+	/// </param>
+	protected virtual void PrefabInstanceCreated(GameObject instance)
+	{
+	}
+
+	/// <summary>
+	/// Rebuilds the prefab instance.
+	/// </summary>
+	protected void RebuildPrefabInstance(bool applyParameters)
+	{
+		DestroyPrefabInstance();
+
+		// The serialized prefab wins; the virtual GetPrefab is only consulted when it is unset.
+		GameObject p = (prefab != null) ? prefab : GetPrefab();
+
+		if(p != null)
+		{
+			obj = (GameObject)GameObject.Instantiate(p);
+			// The unsigned cast makes negative instance ids print as large positive numbers.
+			obj.name = "_temp_" + (uint)obj.GetInstanceID();
+
+            NGUITools.SetLayer(obj, this.gameObject.layer);
+
+			if(Application.isPlaying)
+			{
+                obj.transform.parent = this.transform;
+
+				obj.transform.localScale = Vector3.one;
+				obj.transform.localPosition = Vector3.zero;
+				obj.transform.localRotation = Quaternion.identity;
+
+				// DontSave keeps the generated instance out of saved scenes and prefabs.
+				SetHideFlags(obj.transform, HideFlags.DontSave);
+			}
+			else
+			{
+                // In edit mode the instance is not parented, so world transforms are copied
+                // instead.
+                obj.transform.localScale = this.transform.lossyScale;
+		        obj.transform.position = this.transform.position;
+		        obj.transform.rotation = this.transform.rotation;
+
+				SetHideFlags(obj.transform, HideFlags.DontSave | HideFlags.HideInHierarchy | HideFlags.NotEditable);
+			}
+
+			// Runs after placement and hide flags are set.
+			PrefabInstanceCreated(obj);
+		}
+	}
+
+	public void SetHideFlags(Transform p, HideFlags flags)
+	{
+		p.hideFlags = flags;
+		p.gameObject.hideFlags = flags;
+
+		foreach(Transform c in p)
+		{
+			SetHideFlags(c, flags);
+		}
+	}
+
+	/// <summary>
+	/// Store serializable parameters.
+	/// </summary>
+	public void StoreParameters()
+	{
+
+		// With no live instance, the old jsonString stays as it is.
+		if(obj != null)
+		{
+			var objParams = new Hashtable();
+
+			foreach(var propertyInfo in GetPublishedProperties(obj))
+			{
+				object value;
+				if(JsonSerializer.GetPropertyToTableEntry(propertyInfo.component, propertyInfo.propertyInfo, out value))
+				{
+					objParams[propertyInfo.propertyInfo.Name] = value;
+				}
+			}
+
+			jsonString = MyMiniJSON.jsonEncode(objParams, false, 0);
+		}
+	}
+
+	/// <summary>
+	/// Setting the prefab always rebuilds, even when the value is unchanged.
+	/// </summary>
+	public GameObject Prefab
+	{
+		get { return prefab; }
+		set 
+		{ 
+			prefab = value;
+
+			// when changed recreate it
+			RebuildPrefabInstance(ApplyParametersAsDefault);
+		}
+	}
+}

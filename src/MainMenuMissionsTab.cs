@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class MainMenuMissionsTab : MonoBehaviour
+{
+    private Game game;
+
+    public Instantiator2 missionPanel;
+
+    public void Initialize(Game game)
+    {
+        this.game = game;
+
+        // Automatic creation is off, so the panel exists only once GetInstanceAs is called, as
+        // here.
+        missionPanel.DisableAutomaticInstanceCreation = true;
+        missionPanel.GetInstanceAs<MissionPanel>();
+    }
+
+    private void TabShown()
+    {
+        missionPanel.GetInstanceAs<MissionPanel>().Initialize(game, true, false);
+    }
+}

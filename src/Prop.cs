@@ -1,0 +1,9 @@
+using System;
+using System.Runtime.CompilerServices;
+/// <summary>
+/// Adds nothing to GameElementTraits; only the type tells props apart.
+/// </summary>
+[Serializable]
+public class Prop : GameElementTraits
+{
+}

@@ -1,0 +1,18 @@
+using System;
+
+public class ThemeAssetVersion
+{
+	[JsonSerializable("theme")]
+	public ThemeTypes Theme
+	{
+		get;
+		private set;
+	}
+
+	[JsonSerializable("version")]
+	public int Version
+	{
+		get;
+		private set;
+	}
+}
