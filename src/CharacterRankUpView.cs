@@ -91,7 +91,7 @@ public class CharacterRankUpView : View, IGameView
     public void Show( Character character )
     {
         finished = false;
-        titleLabel.text = string.Format( NGUILocalization.Get( "RANKED_UP_TITLE" ), string.Empty );
+        titleLabel.text = string.Format( Language.Get( "RANKED_UP_TITLE" ), string.Empty );
         characterNameLabel.text = character.Definition.Name;
 
         // The view shows the rank just reached, one above the stored rank of the current
@@ -99,7 +99,7 @@ public class CharacterRankUpView : View, IGameView
         int oldRank = game.Director.UserSettings.Characters.Current.GetRank( game.Director.rankDatabase );
         int rank = oldRank + 1;
         // Bonus percent is rank times 10; for example rank 7 shows 70.
-        bonusLabel.text = string.Format( NGUILocalization.Get( "SCORE_BONUS_PCT" ), Mathf.FloorToInt( rank * 0.1f * 100f ) );
+        bonusLabel.text = string.Format( Language.Get( "SCORE_BONUS_PCT" ), Mathf.FloorToInt( rank * 0.1f * 100f ) );
         levelLabel.text = rank.ToString();
 
         game.Director.Sounds.levelUp.Play();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Rewired;
 
 /// <summary>
 /// Developer menu drawn with immediate-mode GUI: display toggles, a frame-rate lock, a cache clear

@@ -1,5 +1,4 @@
 using System;
-using SimpleJSON;
 
 [Serializable]
 public abstract class Entity<T, D> where D: EntityDefinition<D>

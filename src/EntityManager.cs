@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Owned entities, each linked to a definition by ID, with one Current entity whose list index is

@@ -107,7 +107,7 @@ public class Game : MonoBehaviour
         GameMenu
             .Notification
             .ShowView<NotificationView>()
-            .ShowNotification(NGUILocalization.Get("ACHIEVEMENT_COMPLETE"), mission.Definition.FormattedTitle(this), NotificationView.MessageType.Achievement, 3.5f);
+            .ShowNotification(Language.Get("ACHIEVEMENT_COMPLETE"), mission.Definition.FormattedTitle(this), NotificationView.MessageType.Achievement, 3.5f);
 
         // Percentage is scaled by 100 for the game service.
         Director.GameServiceClient.SubmitAchievement(mission.Definition.PlatformAchievementId, mission.Percentage * 100f);
@@ -138,13 +138,13 @@ public class Game : MonoBehaviour
         GameMenu
             .Notification
             .ShowView<NotificationView>()
-            .ShowNotification(NGUILocalization.Get("DAILY_EVENT_MISSION_COMPLETE"), mission.Definition.FormattedTitle(this), NotificationView.MessageType.DailyEvent, last ? 1.5f : 3.5f, null);
+            .ShowNotification(Language.Get("DAILY_EVENT_MISSION_COMPLETE"), mission.Definition.FormattedTitle(this), NotificationView.MessageType.DailyEvent, last ? 1.5f : 3.5f, null);
 
         if (last)
             GameMenu
                 .Notification
                 .ShowView<NotificationView>()
-                .ShowNotification(NGUILocalization.Get("DAILY_EVENT_COMPLETE"), NGUILocalization.Get("CLAIM_YOUR_DAILY_EVENT_PRIZE"), NotificationView.MessageType.DailyEvent, 3.5f, null);
+                .ShowNotification(Language.Get("DAILY_EVENT_COMPLETE"), Language.Get("CLAIM_YOUR_DAILY_EVENT_PRIZE"), NotificationView.MessageType.DailyEvent, 3.5f, null);
     }
 
     private void HandleDiamondChanged(CurrencyManager currencyManager, int previous, int current)
@@ -158,7 +158,7 @@ public class Game : MonoBehaviour
 
     private void HandleDirectorUserSettingsMissionsMissionComplete(MissionManager manager, Mission mission)
     {
-        GameMenu.Notification.ShowView<NotificationView>().ShowNotification(NGUILocalization.Get("MISSION_COMPLETE"), mission.Definition.FormattedTitle(this));
+        GameMenu.Notification.ShowView<NotificationView>().ShowNotification(Language.Get("MISSION_COMPLETE"), mission.Definition.FormattedTitle(this));
         Director.GameEventManager.FireEvent(GameEventType.CompleteMission);
     }
 

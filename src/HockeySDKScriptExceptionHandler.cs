@@ -27,11 +27,11 @@ public class HockeySDKScriptExceptionHandler
     {
         get 
         {
-            return DalroTix.GetSecuredString("HockeySDKScriptExceptionHandlerContact", string.Empty);
+            return SynetroPlayerPrefs.GetSecuredString("HockeySDKScriptExceptionHandlerContact", string.Empty);
         }
         set
         {
-            DalroTix.SetSecuredString("HockeySDKScriptExceptionHandlerContact", value);
+            SynetroPlayerPrefs.SetSecuredString("HockeySDKScriptExceptionHandlerContact", value);
         }
     }
 
@@ -39,11 +39,11 @@ public class HockeySDKScriptExceptionHandler
     {
         get 
         {
-            return DalroTix.GetSecuredString("HockeySDKScriptExceptionHandlerUserID", string.Empty);
+            return SynetroPlayerPrefs.GetSecuredString("HockeySDKScriptExceptionHandlerUserID", string.Empty);
         }
         set
         {
-            DalroTix.SetSecuredString("HockeySDKScriptExceptionHandlerUserID", value);
+            SynetroPlayerPrefs.SetSecuredString("HockeySDKScriptExceptionHandlerUserID", value);
         }
     }
 
@@ -148,8 +148,8 @@ public class HockeySDKScriptExceptionHandler
     public bool DidCrashInLastSession()
     {
         // Read and clear: only the first call after a crash returns true.
-        bool hasCrashed = DalroTix.GetBool("HockeySDKScriptExceptionHandlerDidCrashInLastSession", false);
-        DalroTix.SetBool("HockeySDKScriptExceptionHandlerDidCrashInLastSession", false);
+        bool hasCrashed = SynetroPlayerPrefs.GetBool("HockeySDKScriptExceptionHandlerDidCrashInLastSession", false);
+        SynetroPlayerPrefs.SetBool("HockeySDKScriptExceptionHandlerDidCrashInLastSession", false);
         return hasCrashed;
     }
 
@@ -226,7 +226,7 @@ public class HockeySDKScriptExceptionHandler
     protected virtual void HandleException(string logString, string stackTrace)
     {
         // The flag is set before writing, so it stays set even if writing the log throws.
-        DalroTix.SetBool("HockeySDKScriptExceptionHandlerDidCrashInLastSession", true);
+        SynetroPlayerPrefs.SetBool("HockeySDKScriptExceptionHandlerDidCrashInLastSession", true);
 
         WriteLogToDisk(logString, stackTrace);
 

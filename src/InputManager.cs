@@ -107,12 +107,12 @@ public class InputManager
 		if(Input.GetMouseButton(0))
 		{
 			// CHANGE CURRENT MOUSE BUTTON (0 LEFT, 1 RIGHT)
-			currentTouches.Add(0, new Touch(new Vector2(Input.mousePosition.x, Input.mousePosition.y), 0));
+			currentTouches[0] = new Touch(new Vector2(Input.mousePosition.x, Input.mousePosition.y), 0);
 		}
-		// Add throws if a touch already holds key 0 or 1, since mouse buttons reuse those keys.
+		// A touch already under key 0 or 1 is the same pointer seen as a mouse button, so it is replaced.
 		if(Input.GetMouseButton(1))
 		{
-			currentTouches.Add(1, new Touch(new Vector2(Input.mousePosition.x, Input.mousePosition.y), 1));
+			currentTouches[1] = new Touch(new Vector2(Input.mousePosition.x, Input.mousePosition.y), 1);
 		}
 
 		// find input down events

@@ -1,7 +1,6 @@
 #define NO_WRITABLE
 using UnityEngine;
 using DradaVel;
-using DradaVel.Remote;
 using Fibers;
 
 using LitJson;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Fibers;
-using I2.Loc;
-using P31.Rest;
  
 public class LoadingFirst : MonoBehaviour {
  

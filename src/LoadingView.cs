@@ -8,10 +8,6 @@ using DradaVel;
 using DradaVel.Net;
 using DradaVel.Request;
 using Fibers;
-using MLPlatform;
-using Pathfinding.Serialization.JsonFx;
-using ML;
-using Ultium.Json;
 
 #if UNITY_EDITOR
 using UnityEditor;

@@ -54,9 +54,9 @@ public class LoginPrizeView : View, IGameView
 		this.confetti.time = 0;
 		this.confetti.Simulate(0.001f);
 		this.confetti.Play();
-		gearBoxLabel.text = NGUILocalization.Get("FREE_BOARD");
+		gearBoxLabel.text = Language.Get("FREE_BOARD");
 		// The 10 in this label must match the amount added to Diamonds below.
-		bucksLabel.text = "10 " + NGUILocalization.Get("BUCK_PLURAL");
+		bucksLabel.text = "10 " + Language.Get("BUCK_PLURAL");
 		
 		CurrencyManager currency = game.Director.UserSettings.Currency;
 		// Every call to Show adds another 10, so callers must show this view once per reward.

@@ -24,7 +24,7 @@ public class StarterPackView : View, IGameView
 					if(item.Collection[i].Type == type)
 					{
 						label.gameObject.SetActive(true);
-						label.text = Language.FormatNumber(item.Collection[i].Amount) + " " + NGUILocalization.Get(localizationKey);
+						label.text = Language.FormatNumber(item.Collection[i].Amount) + " " + Language.Get(localizationKey);
 						return;
 					}
 				}

@@ -12,7 +12,7 @@ public class TapToContinueLabel : MonoBehaviour
 		{
 			// UILocalize is turned off first so it does not replace the text set below.
 			GetComponent<UILocalize>().enabled = false;
-			GetComponent<UILabel>().text = NGUILocalization.Get("TAP_TO_CONTINUE");
+			GetComponent<UILabel>().text = Language.Get("TAP_TO_CONTINUE");
 		}
 	}
 }

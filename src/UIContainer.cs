@@ -49,7 +49,7 @@ public class UIContainer : MonoBehaviour
 				// spawned instance, so spawned prefabs follow the layout.
 				if(child.GetComponent<UIContainer>() == null)
 				{	
-					Instantiator inst = child.GetComponent<Instantiator>();
+					Instantiator2 inst = child.GetComponent<Instantiator2>();
 					if(inst != null && inst.GetInstance() != null)
 						childToActOn = inst.GetInstance().transform;
 				}

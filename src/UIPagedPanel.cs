@@ -16,7 +16,7 @@ public class UIPagedPanel : UIContainer
 	public Material depthMaskMaterial;
 	
 	// Page indicator dots
-	public Instantiator PanelDots;
+	public Instantiator2 PanelDots;
 	PanelDots pageDots;
 	
 	// For optimization

@@ -118,6 +118,7 @@ public class VirtualScrollList
 		this.scrollPanel = scrollPanel;
 		this.elementPrefab = elementPrefab;
 		this.Columns = Columns;
+		elementSize = elementPrefab.GetComponent<UIContainer>().size;
 		scrollPanel.OnUpdated = ScrollListUpdated;
 		activeElements = new Dictionary<int, GameObject>();
 		elementsToDelete = new List<int>();

@@ -109,6 +109,7 @@ namespace InControl
 				new InputControlMapping
 				{
 					Handle = "Left Stick X",
+					Target = InputControlType.LeftStickX,
 					Source = Analog0,
 				},
 				new InputControlMapping

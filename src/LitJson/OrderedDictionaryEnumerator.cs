@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DradaVel;
-using DradaVel.Remote;
 using Fibers;
 
 using LitJson;

@@ -1,0 +1,47 @@
+/// <summary>
+/// The two-letter (ISO 639-1) codes of the languages the platform can report; each names the
+/// strings file Resources/Languages/CODE.txt and the culture numbers are formatted in.
+/// </summary>
+public enum LanguageCode
+{
+	AF,
+	AR,
+	BE,
+	BG,
+	CA,
+	CS,
+	DA,
+	DE,
+	EL,
+	EN,
+	ES,
+	ET,
+	EU,
+	FI,
+	FO,
+	FR,
+	HE,
+	HU,
+	ID,
+	IS,
+	IT,
+	JA,
+	KO,
+	LT,
+	LV,
+	NL,
+	NO,
+	PL,
+	PT,
+	RO,
+	RU,
+	SH,
+	SK,
+	SL,
+	SV,
+	TH,
+	TR,
+	UK,
+	VI,
+	ZH
+}

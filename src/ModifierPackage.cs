@@ -1,0 +1,10 @@
+/// <summary>
+/// Holds the kinds of bonus (modifier) a board type can give.
+/// </summary>
+public class ModifierPackage
+{
+	public enum ModifierType
+	{
+		MultMoney
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// An owned pet.
+/// </summary>
+[Serializable]
+public class Pet : Entity<Pet, PetDefinition>
+{
+}

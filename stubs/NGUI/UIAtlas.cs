@@ -1,0 +1,7 @@
+// Replacement for NGUI's UIAtlas: the sprite sheet a sprite's name refers to. The callers only
+// hold and pass it on (Game, UISprite.atlas); nothing reads its sprites, as nothing is drawn.
+using UnityEngine;
+
+public class UIAtlas : MonoBehaviour
+{
+}

@@ -1,0 +1,95 @@
+// Stand-in for Unity's AndroidJavaObject and AndroidJavaClass: a Java object on a plain device
+// with no plugins. Calls do nothing and answer nothing (a Java object where one is asked for, so
+// calls can chain); the one thing a bare device answers is its display metrics.
+using System;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		private string m_ClassName;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			m_ClassName = className;
+		}
+
+		public void Call(string methodName, params object[] args)
+		{
+		}
+
+		public ReturnType Call<ReturnType>(string methodName, params object[] args)
+		{
+			return Nothing<ReturnType>();
+		}
+
+		public void CallStatic(string methodName, params object[] args)
+		{
+		}
+
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+		{
+			return Nothing<ReturnType>();
+		}
+
+		public FieldType Get<FieldType>(string fieldName)
+		{
+			return Field<FieldType>(fieldName);
+		}
+
+		public void Set<FieldType>(string fieldName, FieldType val)
+		{
+		}
+
+		public FieldType GetStatic<FieldType>(string fieldName)
+		{
+			return Field<FieldType>(fieldName);
+		}
+
+		public void SetStatic<FieldType>(string fieldName, FieldType val)
+		{
+		}
+
+		public void Dispose()
+		{
+		}
+
+		/// <summary>android.util.DisplayMetrics of the Screen; nothing for other fields.</summary>
+		private T Field<T>(string fieldName)
+		{
+			if (m_ClassName == "android.util.DisplayMetrics")
+			{
+				switch (fieldName)
+				{
+					case "density": return (T)Convert.ChangeType(Screen.dpi / 160f, typeof(T));
+					case "densityDpi": return (T)Convert.ChangeType((int)Screen.dpi, typeof(T));
+					case "xdpi":
+					case "ydpi": return (T)Convert.ChangeType(Screen.dpi, typeof(T));
+					case "widthPixels": return (T)Convert.ChangeType(Screen.width, typeof(T));
+					case "heightPixels": return (T)Convert.ChangeType(Screen.height, typeof(T));
+				}
+			}
+			return Nothing<T>();
+		}
+
+		private static T Nothing<T>()
+		{
+			if (typeof(T) == typeof(AndroidJavaClass))
+			{
+				return (T)(object)new AndroidJavaClass("java.lang.Object");
+			}
+			if (typeof(T) == typeof(AndroidJavaObject))
+			{
+				return (T)(object)new AndroidJavaObject("java.lang.Object");
+			}
+			return default(T);
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className)
+		{
+		}
+	}
+}

@@ -1,0 +1,133 @@
+// Stand-in for Unity's Bounds: an axis-aligned box by centre and extents (half the size).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Bounds
+	{
+		private Vector3 m_Center;
+		private Vector3 m_Extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			m_Center = center;
+			m_Extents = size * 0.5f;
+		}
+
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
+		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
+		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
+		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+
+		public void SetMinMax(Vector3 min, Vector3 max)
+		{
+			m_Extents = (max - min) * 0.5f;
+			m_Center = min + m_Extents;
+		}
+
+		public void Encapsulate(Vector3 point)
+		{
+			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+		}
+
+		public void Encapsulate(Bounds bounds)
+		{
+			Encapsulate(bounds.min);
+			Encapsulate(bounds.max);
+		}
+
+		public void Expand(float amount)
+		{
+			m_Extents += new Vector3(amount, amount, amount) * 0.5f;
+		}
+
+		public bool Contains(Vector3 point)
+		{
+			Vector3 lo = min, hi = max;
+			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+		}
+
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
+			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
+		}
+
+		public bool IntersectRay(Ray ray)
+		{
+			float distance;
+			return IntersectRay(ray, out distance);
+		}
+
+		// Slab test; distance is where the ray enters the box (0 when it starts inside).
+		public bool IntersectRay(Ray ray, out float distance)
+		{
+			float tMin = 0f;
+			float tMax = float.PositiveInfinity;
+			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1E-08f)
+				{
+					if (o[i] < lo[i] || o[i] > hi[i])
+					{
+						distance = 0f;
+						return false;
+					}
+				}
+				else
+				{
+					float t1 = (lo[i] - o[i]) / d[i];
+					float t2 = (hi[i] - o[i]) / d[i];
+					if (t1 > t2)
+					{
+						float t = t1;
+						t1 = t2;
+						t2 = t;
+					}
+					tMin = Math.Max(tMin, t1);
+					tMax = Math.Min(tMax, t2);
+					if (tMin > tMax)
+					{
+						distance = 0f;
+						return false;
+					}
+				}
+			}
+			distance = tMin;
+			return true;
+		}
+
+		public static bool operator ==(Bounds lhs, Bounds rhs)
+		{
+			return lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents;
+		}
+
+		public static bool operator !=(Bounds lhs, Bounds rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Bounds))
+			{
+				return false;
+			}
+			Bounds b = (Bounds)other;
+			return m_Center.Equals(b.m_Center) && m_Extents.Equals(b.m_Extents);
+		}
+
+		public override int GetHashCode()
+		{
+			return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
+		}
+	}
+}

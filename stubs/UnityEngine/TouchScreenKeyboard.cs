@@ -1,0 +1,85 @@
+// Stand-in for Unity's TouchScreenKeyboard: the on-screen keyboard. Open shows one; whoever
+// plays the user (the host, a test) finds it in TouchScreenKeyboard.Current, types into text
+// and sets done (or wasCanceled) as the keyboard's Done (or Back) key would.
+namespace UnityEngine
+{
+	public sealed class TouchScreenKeyboard
+	{
+		private string m_Text;
+		private bool m_Active;
+		private bool m_Done;
+		private bool m_WasCanceled;
+
+		/// <summary>Stand-in hook: the keyboard opened last, or null before any.</summary>
+		public static TouchScreenKeyboard Current;
+
+		public static bool hideInput;
+
+		private TouchScreenKeyboard(string text, TouchScreenKeyboardType keyboardType)
+		{
+			m_Text = text ?? string.Empty;
+			m_Active = true;
+		}
+
+		public static TouchScreenKeyboard Open(string text)
+		{
+			return Open(text, TouchScreenKeyboardType.Default);
+		}
+
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
+		{
+			return Open(text, keyboardType, true);
+		}
+
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection)
+		{
+			return Open(text, keyboardType, autocorrection, false, false, false, string.Empty);
+		}
+
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
+		{
+			Current = new TouchScreenKeyboard(text, keyboardType);
+			return Current;
+		}
+
+		public string text
+		{
+			get { return m_Text; }
+			set { m_Text = value ?? string.Empty; }
+		}
+
+		public bool active
+		{
+			get { return m_Active; }
+			set { m_Active = value; }
+		}
+
+		/// <summary>Set by the user's Done key; hides the keyboard.</summary>
+		public bool done
+		{
+			get { return m_Done; }
+			set
+			{
+				m_Done = value;
+				if (value)
+				{
+					m_Active = false;
+				}
+			}
+		}
+
+		/// <summary>Set by the user's Back key; the keyboard is then done too.</summary>
+		public bool wasCanceled
+		{
+			get { return m_WasCanceled; }
+			set
+			{
+				m_WasCanceled = value;
+				if (value)
+				{
+					done = true;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,87 @@
+using System.Collections;
+using System.Collections.Generic;
+using Xunit;
+
+// Saved JSON through the game's JsonSerializable classes, and the MiniJSON text format under them.
+public class JsonTests
+{
+	[Fact]
+	public void TokenDefinitionSurvivesARoundTripWithItsContainerOfTiers()
+	{
+		TokenDefinition token = new TokenDefinition();
+		token.ID = "MiaToken";
+		token.Amount = 5;
+		token.ProbabilityTiers = new List<TokenProbabilityTier>();
+		foreach (int limit in new int[] { 0, 5, 10 })
+		{
+			TokenProbabilityTier tier = new TokenProbabilityTier();
+			tier.AmountLimit = limit;
+			tier.ChanceTokenWillSpawnNextRun = limit / 20f;
+			token.ProbabilityTiers.Add(tier);
+		}
+
+		string json = JsonSerializer.ObjectToHashtable(token).toJson();
+		Assert.Contains("\"probabilitytiers\":[", json);
+		TokenDefinition loaded = JsonSerializer.HashtableToObject<TokenDefinition>(json.hashtableFromJson());
+
+		Assert.Equal("MiaToken", loaded.ID);
+		Assert.Equal(5, loaded.Amount);
+		Assert.Equal(5, loaded.GetProbabilityTier(7).AmountLimit);
+		Assert.Equal(0.5f, loaded.GetChanceOfSpawningTokenNextRun(12));
+	}
+
+	[Fact]
+	public void AttentionGroupsRoundTripAsAListWithTheirRuns()
+	{
+		List<AttentionGroup> groups = new List<AttentionGroup>();
+		foreach (string id in new string[] { "a", "b" })
+		{
+			AttentionGroup group = new AttentionGroup();
+			group.ID = id;
+			group.Runs = new List<int> { 1, id.Length + 2 };
+			groups.Add(group);
+		}
+
+		string json = JsonSerializer.GenericListToArrayList<AttentionGroup>(groups).toJson();
+		List<AttentionGroup> loaded = JsonSerializer.ArrayListToGenericList<AttentionGroup>(json.arrayListFromJson());
+
+		Assert.Equal(new List<int> { 1, 3 }, loaded.GetFromID("b").Runs);
+		Assert.Null(loaded.GetFromID("c"));
+	}
+
+	[Fact]
+	public void FacebookRequestReadsEmbeddedUsersAndWritesOnlyMarkedProperties()
+	{
+		string json = "{\"id\":\"42\",\"created_time\":1400000000,\"message\":\"Play!\",\"data\":{\"coins\":10},\"from\":{\"id\":\"7\",\"name\":\"Ann\"}}";
+		FacebookRequest request = JsonSerializer.HashtableToObject<FacebookRequest>(json.hashtableFromJson());
+
+		Assert.Equal(1400000000L, request.CreatedTime);
+		Assert.Equal("Ann", request.From.Name);
+		Assert.Null(request.To);
+		Assert.Equal(10.0, request.Data["coins"]);
+
+		request.IsConsumed = true;
+		Hashtable saved = JsonSerializer.ObjectToHashtable(request);
+		Assert.False(saved.ContainsKey("IsConsumed"));
+		Assert.Equal("7", ((Hashtable)saved["from"])["id"]);
+	}
+
+	[Fact]
+	public void MiniJsonDecodesNestedValuesAndEncodesThemBack()
+	{
+		string json = "{\"a\":[1.5e2,-3,{\"b\":\"q\\\"\\u00e9\\n\"}],\"c\":null,\"d\":true}";
+		Hashtable table = (Hashtable)MyMiniJSON.jsonDecode(json);
+
+		ArrayList a = (ArrayList)table["a"];
+		Assert.Equal(150.0, a[0]);
+		Assert.Equal(-3.0, a[1]);
+		Assert.Equal("q\"\u00e9\n", ((Hashtable)a[2])["b"]);
+		Assert.True(table.ContainsKey("c"));
+		Assert.Equal(true, table["d"]);
+
+		Hashtable again = MyMiniJSON.jsonEncode(table).hashtableFromJson();
+		Assert.Equal("q\"\u00e9\n", ((Hashtable)((ArrayList)again["a"])[2])["b"]);
+		Assert.Null(MyMiniJSON.jsonDecode("{\"a\":[1,2}"));
+		Assert.Null("[1]".hashtableFromJson());
+	}
+}
