@@ -16,6 +16,7 @@ public static class Boot
 	{
 		Player.Reset();
 		Player.RegisterScene("LoadingFirst", delegate { new GameObject("LoadingFirst").AddComponent<LoadingFirst>(); });
+		Player.RegisterScene("LoadingScene", delegate { UnityEngine.Object.Instantiate(Resources.Load("LoadingScene")).name = "LoadingScene"; });
 		Player.LoadScene("LoadingFirst");
 	}
 

@@ -20,7 +20,27 @@ public class AdProviderAmazon : AdProviderInterstitials
 
 	private IEnumerator CacheInternal()
 	{
-		yield return null;
+		this.isCaching = true;
+		bool answered = false;
+		Action loadedHandler = delegate
+		{
+			this.isCached = true;
+			answered = true;
+		};
+		Action<string> failedHandler = delegate(string error)
+		{
+			answered = true;
+		};
+		AmazonAdsManager.onInterstitialLoaded += loadedHandler;
+		AmazonAdsManager.onInterstitialFailedToLoad += failedHandler;
+		AmazonAdsBinding.LoadInterstitial();
+		while (!answered)
+		{
+			yield return null;
+		}
+		AmazonAdsManager.onInterstitialLoaded -= loadedHandler;
+		AmazonAdsManager.onInterstitialFailedToLoad -= failedHandler;
+		this.isCaching = false;
 	}
 
 	/// <summary>
@@ -79,6 +99,8 @@ public class AdProviderAmazon : AdProviderInterstitials
 			completed = true;
 		};
 		AmazonAdsManager.onInterstitialDismissed += dismissHandler;
+		// A shown ad is used up; the next one has to be cached again.
+		this.isCached = false;
 		AmazonAdsBinding.ShowInterstitial();
 		// Waits for the dismiss event. The handler is removed afterwards so repeated shows don't
 		// stack handlers.

@@ -32,7 +32,25 @@ public class AdProviderFyberInterstitial : AdProviderInterstitials
 
 	private IEnumerator CacheInternal()
 	{
-		yield return null;
+		if (this.isCaching || this.isAdAvailable)
+		{
+			yield break;
+		}
+		this.isCaching = true;
+		bool answered = false;
+		Action<bool> responseHandler = delegate(bool adsAvailable)
+		{
+			this.isAdAvailable = adsAvailable;
+			answered = true;
+		};
+		this.plugin.OnInterstitialRequestResponseReceived += responseHandler;
+		this.plugin.requestInterstitialAds();
+		while (!answered)
+		{
+			yield return null;
+		}
+		this.plugin.OnInterstitialRequestResponseReceived -= responseHandler;
+		this.isCaching = false;
 	}
 
 	/// <summary>
@@ -54,12 +72,42 @@ public class AdProviderFyberInterstitial : AdProviderInterstitials
 
 	public override IEnumerator Show(string gameLocation, bool requireCached, Func<bool> shouldShowCallback)
 	{
-		yield return null;
+		// With requireCached and nothing ready, this only starts caching and ends without showing.
+		if (requireCached && !this.IsCached())
+		{
+			this.StartCaching();
+		}
+		else
+		{
+			yield return this.ShowInternal(shouldShowCallback);
+		}
 	}
 
 	private IEnumerator ShowInternal(Func<bool> shouldShowCallback)
 	{
-		yield return null;
+		yield return this.CacheInternal();
+		while (this.isCaching)
+		{
+			yield return null;
+		}
+		if (!this.IsCached() || !shouldShowCallback())
+		{
+			yield break;
+		}
+		bool closed = false;
+		Action<string> closeHandler = delegate(string closeReason)
+		{
+			closed = true;
+		};
+		this.plugin.OnInterstitialStatusCloseReceived += closeHandler;
+		// A shown ad is used up; the next one has to be cached again.
+		this.isAdAvailable = false;
+		this.plugin.showInterstitialAd();
+		while (!closed)
+		{
+			yield return null;
+		}
+		this.plugin.OnInterstitialStatusCloseReceived -= closeHandler;
 	}
 
 	public override void StartCaching()

@@ -29,7 +29,25 @@ public class AdProviderFyberVideo : AdProviderVideos
 
 	private IEnumerator CacheInternal()
 	{
-		yield return null;
+		if (this.isCaching || this.isAdAvailable)
+		{
+			yield break;
+		}
+		this.isCaching = true;
+		bool answered = false;
+		Action<bool> responseHandler = delegate(bool adsAvailable)
+		{
+			this.isAdAvailable = adsAvailable;
+			answered = true;
+		};
+		this.plugin.OnBrandEngageRequestResponseReceived += responseHandler;
+		this.plugin.requestBrandEngageOffers();
+		while (!answered)
+		{
+			yield return null;
+		}
+		this.plugin.OnBrandEngageRequestResponseReceived -= responseHandler;
+		this.isCaching = false;
 	}
 
 	/// <summary>
@@ -47,7 +65,32 @@ public class AdProviderFyberVideo : AdProviderVideos
 
 	public override IEnumerator Show(string gameLocation, Action<bool> didComplete)
 	{
-		yield return null;
+		yield return this.CacheInternal();
+		while (this.isCaching)
+		{
+			yield return null;
+		}
+		if (!this.isAdAvailable)
+		{
+			didComplete(false);
+			yield break;
+		}
+		string result = null;
+		Action<string> resultHandler = delegate(string status)
+		{
+			result = status;
+		};
+		this.plugin.OnBrandEngageResultReceived += resultHandler;
+		// A shown video is used up; the next one has to be cached again.
+		this.isAdAvailable = false;
+		this.plugin.startBrandEngage();
+		while (result == null)
+		{
+			yield return null;
+		}
+		this.plugin.OnBrandEngageResultReceived -= resultHandler;
+		// Only a video watched to the end counts as completed.
+		didComplete(result == "CLOSE_FINISHED");
 	}
 
 	public override void StartCaching()

@@ -17,11 +17,22 @@ public class AdProviderInputBlocker : IAdProviderInputBlocker
 
 	public IEnumerator Hide()
 	{
-		yield return null;
+		if (this.adBlockView == null)
+		{
+			yield break;
+		}
+		this.adBlockView.Close();
+		while (this.adBlockView.gameObject.activeSelf)
+		{
+			yield return null;
+		}
+		this.adBlockView = null;
 	}
 
 	public IEnumerator Show()
 	{
+		this.adBlockView = this.game.GameMenu.OverlayViews.PushView<AdBlockView>();
+		this.adBlockView.Show();
 		yield return null;
 	}
 }

@@ -409,7 +409,20 @@ public class AdProviderManager : AdProviderManagerBase
 
 	public IEnumerator ShowInterstitial(string location, int rank, int requiredRank, bool requireCached, Action<bool> didShowCallback, bool forceShow = false)
 	{
-		yield return null;
+		// A forced show skips the rank and first-install gates.
+		if (!forceShow && (rank < requiredRank || !this.AreAdsEnabled))
+		{
+			didShowCallback(false);
+			yield break;
+		}
+		yield return base.ShowInterstitial(location, requireCached, null, delegate(bool didShow)
+		{
+			if (didShow)
+			{
+				this.PersistedLastInterstitialShown = DateTime.UtcNow;
+			}
+			didShowCallback(didShow);
+		});
 	}
 
 	public IEnumerator ShowSceneTransitionsInterstitial(int rank, Action<bool> didShowCallback, bool forceShow = false)
@@ -420,12 +433,33 @@ public class AdProviderManager : AdProviderManagerBase
 
 	public IEnumerator ShowStartSessionInterstitial(int rank, Action<bool> didShowCallback, bool forceShow = false)
 	{
-		yield return null;
+		// The player's first session starts without an ad.
+		bool isFirstSession = this.PersistedIsFirstSession;
+		this.PersistedIsFirstSession = false;
+		if (isFirstSession && !forceShow)
+		{
+			didShowCallback(false);
+			yield break;
+		}
+		yield return this.ShowInterstitial(AdProviderManager.START_SESSION_LOCATION, rank, this.Config.RankRequiredForInterstitials, false, didShowCallback, forceShow);
 	}
 
 	public IEnumerator ShowVideo(string location, Action<int> rewardAmount, float allowedWaitingTime)
 	{
-		yield return null;
+		// Waits up to allowedWaitingTime for a video to be ready, with the player's input blocked.
+		if (!this.IsVideoAvailable(location, false))
+		{
+			IAdProviderInputBlocker inputBlocker = new AdProviderInputBlocker(this.game);
+			yield return inputBlocker.Show();
+			float waited = 0f;
+			while (waited < allowedWaitingTime && !this.IsVideoAvailable(location, false))
+			{
+				waited += Time.deltaTime;
+				yield return null;
+			}
+			yield return inputBlocker.Hide();
+		}
+		yield return base.ShowVideo(location, rewardAmount);
 	}
 
 	private IEnumerator UpdateEnabledProviders()

@@ -361,11 +361,13 @@ public abstract class AdProviderManagerBase
 			if (interstitial != null)
 			{
 				PauseGame();
+				isShowingAd = true;
 				bool adDismissed = false;
-				yield return FiberCtrl.Pool.Run(interstitial.Show(delegate
+				yield return FiberCtrl.Pool.Run(interstitial.Show(location, requireCached, delegate
 				{
 					adDismissed = true;
-				}, location, requireCached));
+					return true;
+				}));
 				// Show can return before the dismiss callback fires. Waiting frames keeps the game
 				// from resuming under the ad.
 				while (!adDismissed)
@@ -421,6 +423,7 @@ public abstract class AdProviderManagerBase
 			}
 			// This also runs when no ad was found and PauseGame was never called, so ResumeGame
 			// must tolerate an unpaired call.
+			isShowingAd = false;
 			ResumeGame();
 			showInterstitialInProgress = false;
 		}
@@ -452,6 +455,7 @@ public abstract class AdProviderManagerBase
 		if (video != null)
 		{
 			PauseGame();
+			isShowingAd = true;
 			bool videoCompleted = false;
 			// Unlike interstitials, nothing waits after Show returns; completion is read from
 			// whatever the callback has set by then.
@@ -484,6 +488,7 @@ public abstract class AdProviderManagerBase
 			{
 				rewardAmount(GetRewardAmountForLocation(location));
 			}
+			isShowingAd = false;
 			ResumeGame();
 		}
 	}

@@ -21,6 +21,10 @@ public class AmazonAdsBinding
 
 	public static void Initialize( string appKey, bool enableTesting )
 	{
+		#if UNITY_ANDROID && (!UNITY_3_5 && !UNITY_4_7_1)
+		if( Application.platform == RuntimePlatform.Android )
+			_plugin.Call( "initialize", appKey, enableTesting );
+		#endif
 	}
 
 
@@ -29,6 +33,10 @@ public class AmazonAdsBinding
 	/// </summary>
 	public static void LoadInterstitial()
 	{
+		#if UNITY_ANDROID && (!UNITY_3_5 && !UNITY_4_7_1)
+		if( Application.platform == RuntimePlatform.Android )
+			_plugin.Call( "loadInterstitial" );
+		#endif
 	}
 
 
@@ -37,6 +45,10 @@ public class AmazonAdsBinding
 	/// </summary>
 	public static void ShowInterstitial()
 	{
+		#if UNITY_ANDROID && (!UNITY_3_5 && !UNITY_4_7_1)
+		if( Application.platform == RuntimePlatform.Android )
+			_plugin.Call( "showInterstitial" );
+		#endif
 	}
 
 }

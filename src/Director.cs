@@ -1,13 +1,10 @@
 using UnityEngine;
 using SimpleJSON;
-using Input = Event.Input;
 
 #if UNITY_WEBPLAYER
 using System.Web;
 #endif
 
-using Country = Currency.Country;
-using Item = Currency.Item;
 
 public class Director : MonoBehaviour {
     public Material fadeMaterial;
@@ -15,6 +12,10 @@ public class Director : MonoBehaviour {
 
     public static Director Instance;
     public static ViewManager ViewManager;
+
+    void Awake() {
+        Instance = this;
+    }
 
     public static CloudClient CloudClient {
         get {

@@ -3,7 +3,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Story coroutines. Each one yields null once and ends, so it never invokes its callback.
+/// Story coroutines: each posts one Open Graph action of the game to the player's timeline and gives
+/// the callback null once it is posted, else the error.
 /// </summary>
 public class FacebookOpenGraphManager
 {
@@ -17,6 +18,8 @@ public class FacebookOpenGraphManager
 	private static string NewHighscoreInstanceId = "1394519660815190";
 	private static string SilverMedalInstanceId = "630708520335410";
 
+	private const string ACTION_PATH = "me/game:";
+
 	GameDirector director;
 	public FacebookOpenGraphManager(GameDirector director)
 	{
@@ -26,7 +29,11 @@ public class FacebookOpenGraphManager
 	#region Medal ceremony stories
 	public IEnumerator PostBeatFriendStory(int score, int friendScore, string friendId, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields["score"] = score;
+		fields["friend_score"] = friendScore;
+		fields["tags"] = friendId;
+		return Post("beat", fields, callback);
 	}
 
 	/// <summary>
@@ -34,32 +41,43 @@ public class FacebookOpenGraphManager
 	/// </summary>
 	IEnumerator PostGetHighscoreStory(int score, int distance, string instanceId, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields["object"] = instanceId;
+		fields["score"] = score;
+		fields["distance"] = distance;
+		return Post("get", fields, callback);
 	}
 
 	public IEnumerator PostGetNewHighscoreStory(int score, int distance, Action<object> callback)
 	{
-		yield return null;
+		return PostGetHighscoreStory(score, distance, NewHighscoreInstanceId, callback);
 	}
 		
 	public IEnumerator PostPurchaseBoardStory(string instanceId, bool isScooter, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields[isScooter ? "scooter" : "board"] = instanceId;
+		return Post("purchase", fields, callback);
 	}
 
 	public IEnumerator PostPurchaseSkaterStory(string instanceId, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields["skater"] = instanceId;
+		return Post("purchase", fields, callback);
 	}
 
 	public IEnumerator PostRankUpSkaterStory(int newRank, string instanceId, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields["skater"] = instanceId;
+		fields["rank"] = newRank;
+		return Post("rank_up", fields, callback);
 	}
 
 	public IEnumerator PostSkateSkylineStory(int score, int distance, Action<object> callback)
 	{
-		yield return null;
+		return PostSkateSkylineStory(score, distance, null, callback);
 	}
 
 	/// <summary>
@@ -68,27 +86,49 @@ public class FacebookOpenGraphManager
 	/// </summary>
 	IEnumerator PostSkateSkylineStory(int score, int distance, string instanceId, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields["object"] = instanceId;
+		fields["score"] = score;
+		fields["distance"] = distance;
+		return Post("skate", fields, callback);
 	}
 
 	public IEnumerator PostUnlockPowerupStory(string instanceId, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields["powerup"] = instanceId;
+		return Post("unlock", fields, callback);
 	}
 
 	public IEnumerator PostUpgradeBoardStory(int newLevel, string instanceId, bool isScooter, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields[isScooter ? "scooter" : "board"] = instanceId;
+		fields["level"] = newLevel;
+		return Post("upgrade", fields, callback);
 	}
 		
 	public IEnumerator PostUpgradePowerupStory(int newLevel, string instanceId, Action<object> callback)
 	{
-		yield return null;
+		Hashtable fields = new Hashtable();
+		fields["powerup"] = instanceId;
+		fields["level"] = newLevel;
+		return Post("upgrade", fields, callback);
 	}
 
 	public IEnumerator PostWinMedalStory(int score, int position, Action<object> callback)
 	{
-		yield return null;
+		// Places 1 to 3 win a medal; any other place a diploma.
+		string medal = position == 1 ? GoldMedalInstanceId : position == 2 ? SilverMedalInstanceId : position == 3 ? BronzeMedalInstanceId : DiplomaMedalInstanceId;
+		Hashtable fields = new Hashtable();
+		fields["trophy"] = medal;
+		fields["score"] = score;
+		return Post("win", fields, callback);
 	}
 	#endregion
+
+	IEnumerator Post(string action, Hashtable fields, Action<object> callback)
+	{
+		return director.FacebookClient.PostCr(ACTION_PATH + action, fields, callback);
+	}
 }

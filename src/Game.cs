@@ -186,6 +186,118 @@ public class Game : MonoBehaviour
 
     public bool IsLoading { get; set; }
 
+    /// <summary>
+    /// Told how far the start has come, from 0 to 1: the loading screen's bar.
+    /// </summary>
+    public Action<float> OnProgress;
+
+    /// <summary>
+    /// The characters the loader warms up before the first run.
+    /// </summary>
+    public GameCharacters Characters { get; private set; }
+
+    public SoundManager SoundManager { get; set; }
+
+    /// <summary>
+    /// The start as the loader (LoadingView) runs it; the engine never runs the body of an Awake
+    /// that returns IEnumerator. LoadingUI runs the same steps one by one.
+    /// </summary>
+    public IEnumerator Awake()
+    {
+        InitializeReferences();
+        Initialize(1, 2);
+        Initialize(2, 2);
+
+        while (IsLoading)
+            yield return null;
+    }
+
+    /// <summary>
+    /// Both the engine and the loader start this: each waits for the theme to load, and the first
+    /// there creates the states and enters Intro.
+    /// </summary>
+    public IEnumerator Start()
+    {
+        while (loadingFiber == null || IsLoading)
+            yield return null;
+
+        if (gameStates != null)
+            yield break;
+
+        gameStates = new Dictionary<State, GameState>();
+        gameStates.Add(State.Intro, new GameStateIntro());
+        gameStates.Add(State.MainMenu, new GameStateMainMenu());
+        gameStates.Add(State.Playing, new GameStatePlaying());
+        gameStates.Add(State.GameOver, new GameStateGameOver());
+        gameStates.Add(State.FallingDown, new GameStateFallingDown());
+
+        foreach (var state in gameStates.Values)
+            state.Create(this);
+
+        gameLoop = new Fiber(FiberBucket.Manual);
+        CurrentState = State.Intro;
+    }
+
+    /// <summary>
+    /// Makes the parts the game's own code drives: the menu, the player, the helicopter, the music
+    /// player and the root of the game element pool.
+    /// </summary>
+    public void InitializeReferences()
+    {
+        UILocalize.localize = Language.Get;
+
+        gameMenu = ((GameObject)Instantiate(menuPrefab)).GetComponent<GameMenu>();
+        player = ((GameObject)Instantiate(PlayerPrefab)).GetComponent<GamePlayer>();
+        helicopter = ((GameObject)Instantiate(HelicopterPrefab)).GetComponent<Helicopter>();
+        MusicPlayer = gameObject.AddComponent<MusicPlayer>();
+        gameElementPoolRoot = new GameObject("GameElementPool");
+        Characters = new GameCharacters(Director.characterDatabase, Director.ConfigurationManager.Config);
+    }
+
+    /// <summary>
+    /// Step step of steps: the first initializes the parts and hooks the game to the managers'
+    /// events; the second starts loading the player's theme (IsLoading until it is done).
+    /// </summary>
+    public void Initialize(int step, int steps)
+    {
+        if (step == 1)
+        {
+            gameMenu.Initialize(this);
+            player.Initialize(this);
+            player.gameObject.SetActive(false);
+            helicopter.Initialize(this);
+
+            HookManagers();
+            Director.UserSettings.Missions.MissionComplete += HandleDirectorUserSettingsMissionsMissionComplete;
+            Director.UserSettings.Achievements.MissionComplete += HandleAchievementComplete;
+            Director.UserSettings.DailyEvent.MissionComplete += HandleDailyEventComplete;
+            Director.UserSettings.Currency.CoinsChanged += HandleCoinsChanged;
+            Director.UserSettings.Currency.DiamondsChanged += HandleDiamondChanged;
+        }
+        else
+        {
+            Director.UpdatePlayerWorld();
+            IsLoading = true;
+            loadingFiber = new Fiber(Loading(), FiberBucket.Update);
+        }
+
+        ReportProgress(0.1f * step / steps);
+    }
+
+    private IEnumerator Loading()
+    {
+        yield return LoadTheme(ThemeManager.Instance.CurrentTheme, x => ReportProgress(0.1f + 0.8f * x), error => Debug.LogError(error));
+        yield return WaitForAdsToBeAvailable(1f, 0.9f, 1f, ReportProgress);
+
+        IsLoading = false;
+    }
+
+    private void ReportProgress(float progress)
+    {
+        if (OnProgress != null)
+            OnProgress(progress);
+    }
+
     private void OnApplicationPause(bool pause)
     {
         var handler = ApplicationPaused;

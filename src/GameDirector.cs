@@ -27,6 +27,8 @@ public class GameDirector : MonoBehaviour
 	public TravelWorld travelWorld;
 	public GameObject mainMenuCharacterPrefab;
 	public SoundDatabase Sounds;
+	public ParticleEffects ParticleEffects;
+	public GameBackgrounds GameBackgrounds;
 
 	/// <summary>
 	/// The configuration JSON the game ships with.
@@ -41,24 +43,56 @@ public class GameDirector : MonoBehaviour
 		get { return staticUserSettings; }
 	}
 
+	public AdProviderManager AdProviderManager { get; private set; }
+
+	public Analytics Analytics { get; private set; }
+
+	public CloudClient CloudClient { get; private set; }
+
 	public ConfigurationManager ConfigurationManager { get; private set; }
 
 	public DailyLoginManager DailyLoginManager { get; private set; }
 
+	/// <summary>
+	/// The game camera, set by the loader once the camera is found.
+	/// </summary>
+	public GameCamera GameCamera { get; set; }
+
+	public FacebookClient FacebookClient { get; private set; }
+
 	public FacebookLoginNagManager FacebookLoginNagManager { get; private set; }
+
+	public FacebookOpenGraphManager FacebookOpenGraphManager { get; private set; }
 
 	public Game Game { get; private set; }
 
 	public GameEventManager GameEventManager { get; private set; }
+
+	public GameServiceClient GameServiceClient { get; private set; }
+
+	public InAppPurchaseManager InAppPurchaseManager { get; private set; }
 
 	/// <summary>
 	/// The newest version the version check has seen; 0 until one is known.
 	/// </summary>
 	public int LatestVersionNumber { get; set; }
 
+	public LeagueManager LeagueManager { get; private set; }
+
+	public OneSignalManager OneSignalManager { get; private set; }
+
 	public ReviewManager ReviewManager { get; private set; }
 
+	public TournamentManager TournamentManager { get; private set; }
+
 	public UserSettingsManager UserSettings { get; private set; }
+
+	public XperiaGamesClubManager XperiaGamesClubManager { get; private set; }
+
+	/// <summary>
+	/// The settings last stored on the game's server, so an unchanged save isn't sent again.
+	/// </summary>
+	private string lastCloudSettings;
 
 	void Awake()
 	{
@@ -104,6 +138,20 @@ public class GameDirector : MonoBehaviour
 		DailyLoginManager = new DailyLoginManager();
 		FacebookLoginNagManager = new FacebookLoginNagManager();
 		ReviewManager = new ReviewManager(this);
+
+		// The online services; the tournament and league follow the current theme's leaderboard.
+		gameObject.AddComponent<ActivityManager>();
+		Analytics = new Analytics();
+		CloudClient = new CloudClient();
+		FacebookClient = new FacebookClient();
+		FacebookOpenGraphManager = new FacebookOpenGraphManager(this);
+		GameServiceClient = new GameServiceClient();
+		InAppPurchaseManager = new InAppPurchaseManager(this);
+		OneSignalManager = new OneSignalManager(CloudClient);
+		XperiaGamesClubManager = new XperiaGamesClubManager();
+		TournamentManager = new TournamentManager((int)UserSettings.Travel.CurrentTheme, CloudClient);
+		LeagueManager = new LeagueManager((int)UserSettings.Travel.CurrentTheme, CloudClient);
+		AdProviderManager = new AdProviderManager(Game);
 	}
 
 	/// <summary>
@@ -152,11 +200,26 @@ public class GameDirector : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps the player's progress: saves the settings.
+	/// Keeps the player's progress: saves the settings, and for a signed-in player stores them on
+	/// the game's server when they changed since the last time (always when forced).
 	/// </summary>
 	public void SyncCloud(bool force)
 	{
 		UserSettings.Save();
+		if (CloudClient.HasValidUser)
+		{
+			string json = JsonSerializer.ObjectToHashtable(UserSettings).toJson();
+			if (force || json != lastCloudSettings)
+			{
+				FiberCtrl.Pool.Run(CloudClient.SaveUserSettingsCr(json, delegate(object error)
+				{
+					if (error == null)
+					{
+						lastCloudSettings = json;
+					}
+				}), false);
+			}
+		}
 	}
 
 	/// <summary>

@@ -271,12 +271,29 @@ public class HockeySDKScriptExceptionHandler
 
     protected IEnumerator SendLogs(List<string> logs)
     {
-        yield return null;
+        string url = GetBaseURL() + HOCKEYAPP_CRASHESPATH.Replace("[APPID]", appID);
+        foreach (string log in logs)
+        {
+            WWWForm form = CreateForm(log);
+            using (WWW www = new WWW(url, form))
+            {
+                yield return www;
+                // A log is deleted once it is sent; one that failed stays for the next session.
+                if (string.IsNullOrEmpty(www.error))
+                {
+                    File.Delete(log);
+                }
+            }
+        }
     }
 
     private IEnumerator SendLogsAndQuit()
     {
-        yield return null;
+        if (IsConnected())
+        {
+            yield return SendLogs(GetLogFiles());
+        }
+        Application.Quit();
     }
 
     protected virtual void WriteLogToDisk(string logString, string stackTrace)

@@ -108,7 +108,7 @@ public class InGameBonusWidget : MonoBehaviour
 
 	public void SetTextFromStringBuilder(StringBuilder sb)
 	{
-		label.MarkAsChanged();
+		label.text = sb.ToString();
 	}
 
 	private void Update()

@@ -20,6 +20,7 @@ public class InGameUI : View, IGameView
 	public Transform pauseButton;
 	public InGamePowerupIcons powerupIcons;
 	public InGameMessages messages;
+	public InGameMissionNotification missionNotification;
 	public GamePrefabPool warningSignPool;
 
 	Fibers.Fiber scoreFiber;
@@ -50,6 +51,7 @@ public class InGameUI : View, IGameView
 		lastDistance = game.Session.SkateDistanceDisplayValue;
 
 		superSkateWord.GameStarted (game);
+		missionNotification.GameStarted (game);
 
 		RefreshTutorial ();
 
@@ -62,6 +64,7 @@ public class InGameUI : View, IGameView
 		// Power-up icons show only while playing or falling down.
 		bool active = (game.CurrentState == Game.State.Playing || game.CurrentState == Game.State.FallingDown);
 		powerupIcons.SetActive (active);
+		if (game.CurrentState == Game.State.GameOver) missionNotification.GameEnded (game);
 
 		lastScore = -1;
 	}

@@ -26,6 +26,7 @@ public class LoadingView : View
 
     private Fiber fiber;
     private Texture2D imageTexture;
+    private float progress;
 
     private static Vector2 REFERENCE_SIZE = new Vector2(12.8f, 7.2f);
 
@@ -211,6 +212,60 @@ public class LoadingView : View
         Destroy(gameObject);
     }
 
+    private const string ConfigurationUrl = "http://static.themes.example/SkylineSkaters/Configuration.json";
+
+    /// <summary>
+    /// Lays the screen out for size (world units): the picture fills it, the tips sit at its
+    /// bottom.
+    /// </summary>
+    void SetSizeAndDoLayout(Vector2 size)
+    {
+        backgroundImage.transform.localPosition = Vector3.zero;
+        tips.localPosition = new Vector3(0f, -size.y * 0.4f, tips.localPosition.z);
+    }
+
+    /// <summary>
+    /// Loads what the loading screen shows, reporting its share done: the splash picture.
+    /// </summary>
+    IEnumerator<float> LoadResources()
+    {
+        imageTexture = Resources.Load(System.IO.Path.GetFileNameWithoutExtension(GetSplashFileName()), typeof(Texture2D)) as Texture2D;
+        yield return 0.5f;
+
+        backgroundImage.SetTexture(imageTexture);
+        yield return 1f;
+    }
+
+    /// <summary>
+    /// Takes the live configuration from the asset server, when it answers, before the game starts.
+    /// </summary>
+    IEnumerator LoadConfigsData(BasicProfilerTimer loadingTimer)
+    {
+        using (PerformanceMonitor.TimeThis("/loading/configs"))
+        {
+            WWW www = new WWW(ConfigurationUrl);
+            yield return www;
+
+            if (string.IsNullOrEmpty(www.error))
+                GameDirector.Instance.ConfigurationManager.UpdateConfiguration(www.text);
+            else
+                Logger.Debug("no live configuration: " + www.error);
+        }
+    }
+
+    /// <summary>
+    /// The splash picture stays until the view goes; what else loading needed goes now.
+    /// </summary>
+    void UnloadResources()
+    {
+        Resources.UnloadUnusedAssets();
+    }
+
+    void PlayLoadingSound()
+    {
+        GameDirector.Instance.Sounds.uiTransition.Play();
+    }
+
     public void Unload()
     {
         backgroundImage.SetTexture(null);
@@ -228,11 +283,11 @@ public class LoadingView : View
     {
         get
         {
-            float p = 0f;
-            return p;
+            return progress;
         }
         set
         {
+            progress = value;
         }
     }
 #if UNITY_EDITOR

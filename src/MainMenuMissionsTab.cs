@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MainMenuMissionsTab : MonoBehaviour
+public class MainMenuMissionsTab : MainMenuTab
 {
     private Game game;
 
@@ -14,6 +14,11 @@ public class MainMenuMissionsTab : MonoBehaviour
         // here.
         missionPanel.DisableAutomaticInstanceCreation = true;
         missionPanel.GetInstanceAs<MissionPanel>();
+    }
+
+    protected override void OnInitialize(Game game)
+    {
+        Initialize(game);
     }
 
     private void TabShown()

@@ -75,9 +75,25 @@ public class ShareButton : MonoBehaviour
         googlePlusButton.SetActive(true);
     }
 
+    /// <summary>
+    /// A share that went through pays the reward, in coins or bucks, and hides the button.
+    /// </summary>
     private IEnumerator Share(SocialSharingHelper.ServiceType serviceType)
     {
-        yield return null;
+        isSharing = true;
+        yield return sharingCallback(serviceType, delegate (bool didShare) {
+            if (didShare)
+            {
+                CurrencyManager currency = game.Director.UserSettings.Currency;
+                if (isCoinReward)
+                    currency.Coins += reward;
+                else
+                    currency.Diamonds += reward;
+                game.Director.UserSettings.Save();
+                gameObject.SetActive(false);
+            }
+        });
+        isSharing = false;
     }
 
     private void ShareButtonClicked(UIEvent e)

@@ -209,9 +209,46 @@ public class TournamentManager {
 		}
 	}
 
+	/// <summary>
+	/// Sends the unsent local bests one by one and stops at the first error; a call while one runs
+	/// does nothing.
+	/// </summary>
 	public IEnumerator SubmitLocalScoresCr ()
 	{
-		yield return null;
+		if (submitLocalScoresInProgress || !cloudClient.HasValidUser) {
+			yield break;
+		}
+		submitLocalScoresInProgress = true;
+		LocalScore localScore = GetUnsubmittedLocalScore ();
+		while (localScore != null) {
+			int submitScore = localScore.Score;
+			object error = null;
+			yield return cloudClient.TournamentSubmitScore (localScore.Leaderboard, localScore.Score, localScore.VideoId, delegate (object err, CloudScore cloudScore) {
+				error = err;
+				if (err == null) {
+					TournamentState persisted = GetPersistedTournament (cloudScore.Leaderboard);
+					CloudScore myScore = persisted.GetScore (cloudScore.UserId);
+					if (myScore == null) {
+						persisted.Leaderboard = cloudScore.Leaderboard;
+						persisted.Scores.Add (cloudScore);
+					} else if (cloudScore.Score > myScore.Score) {
+						myScore.Score = cloudScore.Score;
+					}
+					persisted.Scores.Sort ((x, y) => y.Score.CompareTo (x.Score));
+					SetPersistedTournament (cloudScore.Leaderboard, persisted);
+					// A score raised while this one was on its way is sent on the next pass.
+					if (localScore.Score == submitScore) {
+						localScore.SubmittedToCloud = true;
+						PersistedLocalScores = localScores;
+					}
+				}
+			});
+			if (error != null) {
+				break;
+			}
+			localScore = GetUnsubmittedLocalScore ();
+		}
+		submitLocalScoresInProgress = false;
 	}
 
 	/// <summary>
@@ -251,9 +288,35 @@ public class TournamentManager {
 		}
 	}
 
+	/// <summary>
+	/// Fetches the scores of the player and the friends on the active leaderboard. An unsent local
+	/// best above the player's fetched score is kept in the table.
+	/// </summary>
 	public IEnumerator UpdateActiveTournamentCr ()
 	{
-		yield return null;
+		if (!cloudClient.HasValidUser) {
+			yield break;
+		}
+		yield return cloudClient.TournamentGetScores (activeLeaderboard, delegate (object err, List<CloudScore> scores, int leaderboard) {
+			if (err == null) {
+				TournamentState state = new TournamentState ();
+				state.Leaderboard = leaderboard;
+				state.Scores = scores;
+				LocalScore localScore = GetLocalScore (leaderboard);
+				CloudScore myScore = state.GetScore (cloudClient.CachedMe.CloudId);
+				if (!localScore.SubmittedToCloud && localScore.Score > 0 && (myScore == null || localScore.Score > myScore.Score)) {
+					if (myScore == null) {
+						myScore = new CloudScore ();
+						myScore.Leaderboard = leaderboard;
+						myScore.UserId = cloudClient.CachedMe.CloudId;
+						state.Scores.Add (myScore);
+					}
+					myScore.Score = localScore.Score;
+					state.Scores.Sort ((x, y) => y.Score.CompareTo (x.Score));
+				}
+				SetPersistedTournament (leaderboard, state);
+			}
+		});
 	}
 
 	void UserChangedHandler (CloudUser user)

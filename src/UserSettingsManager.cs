@@ -13,6 +13,7 @@ public class UserSettingsManager
 		Boards = new BoardManager();
 		Characters = new CharacterManager();
 		Pets = new PetManager();
+		Powerups = new PowerupManager();
 		Travel = new TravelManager();
 		Currency = new CurrencyManager();
 		Missions = new MissionManager();
@@ -24,6 +25,7 @@ public class UserSettingsManager
 		TournamentParticipationRewards = new ParticipationRewardManager();
 		Settings = new SettingsValues();
 		Welcome = new WelcomeManager();
+		Stats = new StatsManager();
 		TutorialActive = true;
 	}
 
@@ -35,6 +37,9 @@ public class UserSettingsManager
 
 	[JsonSerializable("pets", JsonOption.Embedded)]
 	public PetManager Pets { get; private set; }
+
+	[JsonSerializable("powerups", JsonOption.Embedded)]
+	public PowerupManager Powerups { get; private set; }
 
 	[JsonSerializable("travel", JsonOption.Embedded)]
 	public TravelManager Travel { get; private set; }
@@ -68,6 +73,9 @@ public class UserSettingsManager
 
 	[JsonSerializable("welcome", JsonOption.Embedded)]
 	public WelcomeManager Welcome { get; private set; }
+
+	[JsonSerializable("stats", JsonOption.Embedded)]
+	public StatsManager Stats { get; private set; }
 
 	[JsonSerializable("tutorial")]
 	public bool TutorialActive { get; set; }

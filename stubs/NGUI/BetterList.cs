@@ -7,6 +7,11 @@ public class BetterList<T>
 	public T[] buffer;
 	public int size = 0;
 
+	public System.Collections.Generic.IEnumerator<T> GetEnumerator()
+	{
+		for (int i = 0; i < size; i++) yield return buffer[i];
+	}
+
 	public T this[int i]
 	{
 		get { return buffer[i]; }

@@ -1,0 +1,78 @@
+using UnityEngine;
+
+/// <summary>
+/// The boards page: a category list, the boards of the selected category, and the info box of the
+/// selected board with its buy, equip, upgrade and spin buttons. A category asked for by
+/// SetFocusCategory is selected the next time the page is shown.
+/// </summary>
+public class MainMenuBoardsTab : MainMenuTab
+{
+	public MainMenuBoardsCategoryList categoryList;
+
+	public MainMenuBoardsList boardsList;
+
+	public MainMenuBoardsInfoBox infoBox;
+
+	private string focusCategory;
+
+	private Game game;
+
+	private void HandleBoardEquipped()
+	{
+		boardsList.UpdateUI();
+		game.GetGameState<GameStateMainMenu>(Game.State.MainMenu).UpdateCharacterBoards();
+	}
+
+	private void HandleBoardsWereChanged()
+	{
+		boardsList.UpdateUI();
+		categoryList.UpdateUI();
+		infoBox.UpdateUI();
+	}
+
+	private void HandleSelectedCategoryChanged(MainMenuBoardsCategoryList list)
+	{
+		boardsList.UpdateCategory(list.SelectedCategory != null ? list.SelectedCategory.boardCategory : null);
+		boardsList.UpdateUI();
+	}
+
+	private void HandleSelectedItemChanged(MainMenuBoardsList list)
+	{
+		if (list.SelectedItem != null)
+		{
+			infoBox.UpdateUI(list.SelectedItem.BoardDefinition, list.CategoryID);
+		}
+	}
+
+	protected override void OnInitialize(Game game)
+	{
+		this.game = game;
+		categoryList.Initialize(game);
+		boardsList.Initialize(game);
+		infoBox.Initialize(game);
+		categoryList.SelectedCategoryChanged += HandleSelectedCategoryChanged;
+		boardsList.SelectedItemChanged += HandleSelectedItemChanged;
+		infoBox.BoardEquipped += HandleBoardEquipped;
+		infoBox.spinButton.BoardsWereChanged += HandleBoardsWereChanged;
+	}
+
+	public void SetFocusCategory(string category)
+	{
+		focusCategory = category;
+	}
+
+	private void TabShown()
+	{
+		categoryList.TabShown();
+		if (!string.IsNullOrEmpty(focusCategory))
+		{
+			categoryList.SelectFromCategory(focusCategory);
+			focusCategory = null;
+		}
+		else
+		{
+			categoryList.UpdateUI();
+			boardsList.UpdateUI();
+		}
+	}
+}

@@ -1,0 +1,104 @@
+using UnityEngine;
+
+/// <summary>
+/// The characters page: arrows turn the carousel of GameStateMainMenu, the rank bar shows the
+/// current character's rank, and a character not owned yet shows its buy button in place of the
+/// play button. Showing the page focuses the current character, unless
+/// DisableFocusCharacterOnNextTabShown was called just before.
+/// </summary>
+public class MainMenuCharactersTab : MainMenuTab
+{
+	public PlayButton playButton;
+
+	public RankBar rankBar;
+
+	public UILabel characterName;
+
+	public UILabel mottoLabel;
+
+	public GameObject buyButtonPivot;
+
+	public BuyButton buyButton;
+
+	private bool focusCharacterOnTabShown = true;
+
+	private Game game;
+
+	private GameStateMainMenu MainMenuState
+	{
+		get { return game.GetGameState<GameStateMainMenu>(Game.State.MainMenu); }
+	}
+
+	private void BuyButtonOnPurchase(bool success)
+	{
+		if (success)
+		{
+			CharacterDefinition definition = MainMenuState.SelectedCharacter;
+			CharacterManager characters = game.Director.UserSettings.Characters;
+			if (characters.GetEntityFromDefinition(definition) == null)
+			{
+				characters.Current = characters.Create(definition);
+				game.SaveUserSettings();
+				game.Director.Analytics.LogCharacterPurchased(definition.Name);
+				game.Director.GameEventManager.FireEvent(GameEventType.BuyCharacter, 1, false, definition.Name);
+				FiberCtrl.Pool.Run(AdProviderKiip.ShowCharacterBoughtView(game, characters.Current), false);
+			}
+			UpdateUI();
+		}
+	}
+
+	public void DisableFocusCharacterOnNextTabShown()
+	{
+		focusCharacterOnTabShown = false;
+	}
+
+	private void NextClicked(UIEvent e)
+	{
+		MainMenuState.Move(true);
+		UpdateUI();
+	}
+
+	protected override void OnInitialize(Game game)
+	{
+		this.game = game;
+		buyButton.OnPurchase(BuyButtonOnPurchase);
+		MainMenuState.CharactersUpdated += UpdateUI;
+	}
+
+	private void PreviousClicked(UIEvent e)
+	{
+		MainMenuState.Move(false);
+		UpdateUI();
+	}
+
+	private void TabShown()
+	{
+		if (focusCharacterOnTabShown && game.Director.UserSettings.Characters.Current != null)
+		{
+			MainMenuState.FocusCharacter(game.Director.UserSettings.Characters.Current.Definition);
+		}
+		focusCharacterOnTabShown = true;
+		UpdateUI();
+	}
+
+	/// <summary>
+	/// The labels follow the character in focus, which is also the current one when it is owned.
+	/// </summary>
+	private void UpdateUI()
+	{
+		CharacterDefinition definition = MainMenuState.SelectedCharacter;
+		bool owned = game.Director.UserSettings.Characters.GetEntityFromDefinition(definition) != null;
+		characterName.text = definition.Name;
+		mottoLabel.text = definition.MottoLocalized;
+		playButton.gameObject.SetActive(owned);
+		buyButtonPivot.SetActive(!owned);
+		if (owned)
+		{
+			rankBar.UpdateBar(game);
+		}
+		else
+		{
+			buyButton.UpdateUI(game, definition.Price);
+		}
+	}
+}

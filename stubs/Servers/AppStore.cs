@@ -1,0 +1,26 @@
+// Stand-in for the app store's page of the game, which the game opens for the player to rate it:
+// it keeps the pages opened, in memory for the run.
+using System.Collections.Generic;
+
+namespace Servers
+{
+	public static class AppStore
+	{
+		static List<string> openedPages = new List<string>();
+
+		public static List<string> OpenedPages
+		{
+			get { return openedPages; }
+		}
+
+		public static void Reset()
+		{
+			openedPages.Clear();
+		}
+
+		public static void OpenReviewPage(string appId)
+		{
+			openedPages.Add(appId);
+		}
+	}
+}

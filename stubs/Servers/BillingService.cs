@@ -1,0 +1,65 @@
+// Stand-in for the store's billing service: the product catalogue with prices, purchases and the
+// purchases a player owns (for restore). A purchase answers unpaid unless a test's own call has
+// set PayForPurchases; the data is kept in memory for the run.
+using System.Collections.Generic;
+
+namespace Servers
+{
+	public static class BillingService
+	{
+		static Dictionary<string, string> prices = new Dictionary<string, string>();
+		static List<string> owned = new List<string>();
+
+		/// <summary>
+		/// Whether the person pays when the store asks; false, unless a test sets it.
+		/// </summary>
+		public static bool PayForPurchases { get; set; }
+
+		public static void AddProduct(string productId, string formattedPrice)
+		{
+			prices[productId] = formattedPrice;
+		}
+
+		public static void Reset()
+		{
+			prices.Clear();
+			owned.Clear();
+			PayForPurchases = false;
+		}
+
+		/// <summary>
+		/// The store's price text of a product, or null when the store doesn't sell it.
+		/// </summary>
+		public static string GetPrice(string productId)
+		{
+			string price;
+			return prices.TryGetValue(productId, out price) ? price : null;
+		}
+
+		/// <summary>
+		/// Asks the person to pay for a product; true when paid, and the product is then owned.
+		/// </summary>
+		public static bool Purchase(string productId)
+		{
+			if (!prices.ContainsKey(productId) || !PayForPurchases)
+			{
+				return false;
+			}
+			owned.Add(productId);
+			return true;
+		}
+
+		/// <summary>
+		/// Uses up an owned product, so it can be bought again and isn't restored.
+		/// </summary>
+		public static void Consume(string productId)
+		{
+			owned.Remove(productId);
+		}
+
+		public static List<string> GetOwnedProducts()
+		{
+			return new List<string>(owned);
+		}
+	}
+}

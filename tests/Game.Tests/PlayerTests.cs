@@ -1,0 +1,147 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests
+{
+	// Boots the game from its start, skips the intro and starts a run.
+	static Game StartRun()
+	{
+		TestSetup.ResetPlayer();
+		Boot.Start();
+		Boot.Command("wait 12", new StringWriter());
+		Boot.Command("tap Skip", new StringWriter());
+		Boot.Command("wait 4", new StringWriter());
+		Game game = GameDirector.Instance.Game;
+		game.CurrentState = Game.State.Playing;
+		Player.Run(1f);
+		return game;
+	}
+
+	// J7: the player runs by himself; a touch jumps, a second one double jumps.
+	[Fact]
+	public void PlayerRunsAndJumpsTwiceOnTouch()
+	{
+		Game game = StartRun();
+		GamePlayer player = game.Player;
+		float x = player.transform.position.x;
+		Player.Run(0.5f);
+		Assert.True(player.transform.position.x > x);
+		Assert.True(player.IsGrounded());
+
+		float y = player.transform.position.y;
+		Boot.Command("press", new StringWriter());
+		Boot.Command("release", new StringWriter());
+		Player.Frame();
+		Player.Frame();
+		Assert.True(player.transform.position.y > y);
+		Assert.Equal(GamePlayer.State.InAir, player.CurrentState);
+
+		Boot.Command("press", new StringWriter());
+		Boot.Command("release", new StringWriter());
+		Player.Frame();
+		Assert.True(player.DoubleJump);
+	}
+
+	// J7: off the ground the player still counts as grounded for five frames (coyote frames).
+	[Fact]
+	public void GroundGraceLastsFiveFrames()
+	{
+		Game game = StartRun();
+		GamePlayer player = game.Player;
+		player.controller.enabled = false;
+		for (int i = 0; i < 5; i++)
+			Assert.True(player.IsGrounded());
+		Assert.False(player.IsGrounded());
+	}
+
+	// J10: a shield absorbs a hit and wears off; two kinds of powerup at once fire
+	// MultiplePowerupsActivated.
+	[Fact]
+	public void ShieldAbsorbsAHitAndTwoPowerupsFireTheEvent()
+	{
+		Game game = StartRun();
+		GamePlayer player = game.Player;
+		int multiple = 0;
+		game.Director.GameEventManager.OnEvent += (m, e, amount, absolute, data) =>
+		{
+			if (e == GameEventType.MultiplePowerupsActivated)
+				multiple++;
+		};
+
+		Powerup shield = game.UsePowerup("shield", player);
+		Assert.IsType<Shield>(shield);
+		player.Hit(GameSession.GameDeathType.Collision);
+		Assert.False(player.IsDead);
+		Assert.Equal(0, multiple);
+
+		game.UsePowerup("magnet", player);
+		Assert.Equal(1, multiple);
+
+		player.StandingStillDisabled = true;
+		Player.Run(16f);
+		Assert.False(player.IsPowerUpActive(PowerupType.Shield));
+	}
+
+	// J10: the score doubler doubles the score multiplier while it lasts.
+	[Fact]
+	public void ScoreDoublerDoublesTheMultiplierWhileActive()
+	{
+		Game game = StartRun();
+		float multiplier = game.Session.ScoreMultiplier;
+		game.UsePowerup("scoredoubler", game.Player);
+		Assert.Equal(multiplier * 2, game.Session.ScoreMultiplier);
+		game.Player.ClearPowerups();
+		Assert.Equal(multiplier, game.Session.ScoreMultiplier);
+	}
+
+	// J11: Rebound cancels the first falling death, and only that one.
+	[Fact]
+	public void ReboundCancelsTheFirstFallOnly()
+	{
+		Game game = StartRun();
+		Rebound rebound = new Rebound();
+		game.Player.ActivateBoost(game, rebound);
+		game.Session.TrySetDeathType(GameSession.GameDeathType.Falling, game.Player.transform.position);
+
+		bool cancel = false;
+		rebound.OnGameOver(ref cancel);
+		Assert.True(cancel);
+		cancel = false;
+		rebound.OnGameOver(ref cancel);
+		Assert.False(cancel);
+	}
+
+	// J13: the dog follows the player in a run.
+	[Fact]
+	public void DogFollowsThePlayer()
+	{
+		Game game = StartRun();
+		Pet dog = game.Director.UserSettings.Pets.Create(game.Director.petDatabase.Get("Dog"));
+		game.Director.UserSettings.Pets.Current = dog;
+		GameObject pet = game.Director.UserSettings.Pets.CurrentPet;
+		Player.Run(1f);
+		Assert.InRange(pet.transform.position.x, game.Player.transform.position.x - 1.5f, game.Player.transform.position.x);
+	}
+
+	// J30: buying a character in the store makes it owned and current, once.
+	[Fact]
+	public void CharacterBoughtInTheStoreBecomesCurrent()
+	{
+		TestSetup.ResetPlayer();
+		Boot.Start();
+		Boot.Command("wait 12", new StringWriter());
+		GameDirector director = GameDirector.Instance;
+		CharacterDefinition elvis = director.characterDatabase.Get("Elvis");
+		Assert.Null(director.UserSettings.Characters.GetEntityFromDefinition(elvis));
+
+		InAppProduct product = new InAppProduct();
+		product.SynetroInfo = new InAppProduct.ProductInfo();
+		product.SynetroInfo.PartialIdentifier = "elvis";
+		Assert.True(director.UserSettings.Characters.TryHandleIAPPurchase(director, product));
+		Assert.Same(elvis, director.UserSettings.Characters.Current.Definition);
+		int count = director.UserSettings.Characters.Entities.Count;
+		Assert.True(director.UserSettings.Characters.TryHandleIAPPurchase(director, product));
+		Assert.Equal(count, director.UserSettings.Characters.Entities.Count);
+	}
+}

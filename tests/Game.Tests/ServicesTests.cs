@@ -1,0 +1,166 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+public class ServicesTests
+{
+	// A fresh player and fresh services, and the Game prefab as the game's start loads it.
+	static GameDirector LoadDirector()
+	{
+		GameServer.Reset();
+		FacebookService.Reset();
+		BillingService.Reset();
+		PushService.Reset();
+		AnalyticsService.Reset();
+		SocialShareService.Reset();
+		TestSetup.ResetPlayer();
+		GameObject game = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Game"));
+		GameDirector director = game.GetComponent<GameDirector>();
+		Player.Run(0.2f);
+		return director;
+	}
+
+	static void Run(IEnumerator work)
+	{
+		FiberCtrl.Pool.Run(work);
+		Player.Run(0.5f);
+	}
+
+	// A friend who plays already, then the player logs in with Facebook.
+	static string LogInWithFriend(GameDirector director)
+	{
+		string friend = FacebookService.AddPerson("Anna Lee", "female");
+		FacebookService.SetInstalled(friend);
+		Hashtable registration = new Hashtable();
+		registration["facebookId"] = friend;
+		registration["displayName"] = "Anna Lee";
+		string friendCloudId = (string)((Hashtable)GameServer.Call("http://127.0.0.1:8080/users/register", registration)["user"])["_id"];
+		string me = FacebookService.AddPerson("Bob Stone", "male");
+		FacebookService.MakeFriends(me, friend);
+		FacebookService.SignInAs(me);
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(director.Game, director.FacebookClient, director.CloudClient));
+		return friendCloudId;
+	}
+
+	[Fact]
+	public void FacebookLoginSignsInWithFriendsAndPortraits()
+	{
+		GameDirector director = LoadDirector();
+		LogInWithFriend(director);
+
+		Assert.True(director.FacebookClient.IsSessionValid);
+		Assert.Equal("Bob Stone", director.CloudClient.CachedMe.DisplayName);
+		Assert.Equal("Anna Lee", director.CloudClient.CachedFriends[0].DisplayName);
+		Texture2D portrait = null;
+		Run(director.FacebookClient.LoadPortrait(director.CloudClient.CachedFriends[0].FacebookId, (e, t) => portrait = t));
+		Assert.NotNull(portrait);
+	}
+
+	[Fact]
+	public void FriendTournamentRanksSubmittedScoresWithFriends()
+	{
+		GameDirector director = LoadDirector();
+		string friend = LogInWithFriend(director);
+		Hashtable score = new Hashtable();
+		score["userId"] = friend;
+		score["leaderboard"] = 0;
+		score["score"] = 900;
+		GameServer.Call("http://127.0.0.1:8080/tournaments/submit", score);
+
+		director.TournamentManager.SubmitScore(500);
+		Player.Run(0.5f);
+		director.TournamentManager.SetActiveLeaderboard(0);
+		Player.Run(0.5f);
+
+		List<CloudScore> scores = director.TournamentManager.ActiveTournament.Scores;
+		Assert.Equal(new[] { 900, 500 }, scores.ConvertAll(s => s.Score).ToArray());
+		Assert.Equal(friend, director.TournamentManager.GetFirstFriendScoreBetterThan(500).UserId);
+	}
+
+	[Fact]
+	public void LeagueEndsWithResultsAndNotification()
+	{
+		GameDirector director = LoadDirector();
+		LogInWithFriend(director);
+		director.LeagueManager.SetActiveLeaderboard(0);
+		director.LeagueManager.SubmitScore(300);
+		Player.Run(0.5f);
+		Assert.Equal(LeagueManager.LeagueType.Junior, director.LeagueManager.ActiveLeague.LeagueType);
+		Assert.True(PushService.Scheduled.ContainsKey("leagueEnded"));
+
+		bool ended = false;
+		director.LeagueManager.PendingLeagueResultsAvailable += () => ended = true;
+		GameServer.EndLeaguePeriod();
+		Run(director.LeagueManager.UpdateActiveLeagueCr());
+
+		Assert.True(ended);
+		Assert.Equal(1, director.LeagueManager.PendingResults.Results[0].Place);
+	}
+
+	[Fact]
+	public void PurchaseNeedsPaymentThenGivesCharacterAndLogsIt()
+	{
+		GameDirector director = LoadDirector();
+		BillingService.AddProduct("elvis", "$0.99");
+		Assert.Equal("$0.99", director.InAppPurchaseManager.GetFormattedPrice("elvis"));
+		bool? paid = null;
+		Run(director.InAppPurchaseManager.Purchase("elvis", p => paid = p));
+		Assert.False(paid.Value);
+		Assert.False(director.UserSettings.PayingUser);
+
+		BillingService.PayForPurchases = true;
+		Run(director.InAppPurchaseManager.Purchase("elvis", p => paid = p));
+
+		Assert.True(paid.Value);
+		Assert.True(director.UserSettings.PayingUser);
+		Assert.Equal("elvis", director.UserSettings.Characters.Current.Definition.PartialIAPIdentifier);
+		Assert.Equal("characterPurchased", AnalyticsService.Events[AnalyticsService.Events.Count - 1].Name);
+	}
+
+	[Fact]
+	public void RestoreGivesBackBoughtBoard()
+	{
+		GameDirector director = LoadDirector();
+		BillingService.AddProduct("ufo_board", "$1.99");
+		BillingService.PayForPurchases = true;
+		BillingService.Purchase("ufo_board");
+
+		Run(director.InAppPurchaseManager.RestoreAppPurchases(ok => { }));
+
+		Assert.NotNull(director.UserSettings.Boards.GetEntityFromDefinition(director.boardDatabase.FindBoardDefinitionWithPartialInAppId("ufo_board")));
+	}
+
+	[Fact]
+	public void CloudSyncStoresSettingsAndPushRegisters()
+	{
+		GameDirector director = LoadDirector();
+		LogInWithFriend(director);
+		director.SyncCloud(false);
+		Player.Run(0.2f);
+		Hashtable load = new Hashtable();
+		load["userId"] = director.CloudClient.CachedMe.CloudId;
+		Assert.NotNull(GameServer.Call("http://127.0.0.1:8080/settings/load", load)["data"]);
+
+		director.OneSignalManager.RegisterForPush();
+		Assert.True(PushService.IsRegistered("local-onesignal-app", director.CloudClient.CachedDevice.DeviceId));
+	}
+
+	[Fact]
+	public void SharingPostsStoryOrTweet()
+	{
+		GameDirector director = LoadDirector();
+		bool shared = false;
+		Run(SocialSharingHelper.PostGetNewHighscoreStory(director.Game, 1000, 50, SocialSharingHelper.ServiceType.Twitter, s => shared = s));
+		Assert.True(shared);
+		Assert.Single(SocialShareService.TwitterPosts);
+
+		LogInWithFriend(director);
+		shared = false;
+		Run(SocialSharingHelper.PostGetNewHighscoreStory(director.Game, 1000, 50, SocialSharingHelper.ServiceType.Facebook, s => shared = s));
+		Assert.True(shared);
+		Assert.Equal("me/game:get", FacebookService.Posts[0]["path"]);
+	}
+}
