@@ -77,21 +77,26 @@ public static class Boot
 			.Where(t => t.parent == null && t.gameObject.activeInHierarchy).Select(t => t.gameObject).ToArray();
 	}
 
-	// What a person would see: each active object that shows a label or a sprite, under its root.
+	// What a person would see: each active view, with its labels' text and its sprites' names.
 	static void PrintScreen(TextWriter output)
 	{
 		output.WriteLine("[" + Application.loadedLevelName + "]");
 		foreach (GameObject root in Roots())
 		{
-			output.WriteLine(root.name);
-			foreach (UIWidget widget in root.GetComponentsInChildren<UIWidget>())
+			foreach (View view in root.GetComponentsInChildren<View>())
 			{
-				UILabel label = widget as UILabel;
-				UISprite sprite = widget as UISprite;
-				if (label != null)
-					output.WriteLine("  " + widget.name + ": \"" + label.text + "\"");
-				else if (sprite != null)
-					output.WriteLine("  " + widget.name + ": [" + sprite.spriteName + "]");
+				output.WriteLine(view.GetType().Name);
+				foreach (UIWidget widget in view.GetComponentsInChildren<UIWidget>())
+				{
+					UILabel label = widget as UILabel;
+					UISprite sprite = widget as UISprite;
+					if (widget.GetComponentInParent<View>() != view)
+						continue;
+					if (label != null)
+						output.WriteLine("  " + widget.name + ": \"" + label.text + "\"");
+					else if (sprite != null)
+						output.WriteLine("  " + widget.name + ": [" + sprite.spriteName + "]");
+				}
 			}
 		}
 	}

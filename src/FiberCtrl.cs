@@ -50,9 +50,10 @@ public class FiberCtrl : MonoBehaviour
 	/// <summary>
 	/// Runs enumerator in a fiber of its own in the Update bucket and returns it; a fiber that
 	/// yields it waits until it has ended. With stepNow the first step is taken here, before Run
-	/// returns, as StartCoroutine does; otherwise it is taken on the next frame.
+	/// returns, as StartCoroutine does; otherwise it is taken on the next frame (AdProviderManagerBase
+	/// runs one from its constructor, before the derived constructor has set what it reads).
 	/// </summary>
-	public Fiber Run(IEnumerator enumerator, bool stepNow = true)
+	public Fiber Run(IEnumerator enumerator, bool stepNow = false)
 	{
 		Fiber fiber = new Fiber(enumerator, FiberBucket.Update);
 

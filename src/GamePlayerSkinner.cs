@@ -16,6 +16,7 @@ public class GamePlayerSkinner : MonoBehaviour
 			GameObject model = (GameObject)Instantiate(prefab);
 			model.name = definition.SkinName;
 			definition.SkinModel = model.GetComponent<GamePlayerSkin>();
+			definition.SkinModel.animationPlayer.Initialize(definition.SkinModel.animationType, definition.SkinModel.animation);
 		}
 
 		skin = definition.SkinModel;
