@@ -26,6 +26,11 @@ public class BoostView : View, IGameView
 		base.OnEnable();
 		Finished = false;
 		showingVideo = false;
+		// The menu makes its views active once before it initializes them.
+		if (game == null)
+		{
+			return;
+		}
 		bool available = game.Director.AdProviderManager != null && game.Director.AdProviderManager.IsVideoAvailable(AdProviderManager.FREE_BOOST_LOCATION, false);
 		reboundButton.SetActive(available);
 		rainbowButton.SetActive(available);

@@ -21,11 +21,6 @@ public class DeveloperMenuView : View, IGameView {
     public static bool ShowModuleName;
 
     private void OnGUI() {
-        // Finished turns true and the modal ends on every GUI pass, so a caller waiting on
-        // Finished is released as soon as the menu first draws.
-        finished = true;
-        EndModal(0);
-
         GUISkin oldSkin = GUI.skin;
         GUI.skin = debugSkin;
 

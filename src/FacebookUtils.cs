@@ -6,7 +6,7 @@ public static class FacebookUtils
 {
 	/// <summary>
 	/// Logs the player in to Facebook when they aren't, then signs them in on the game's server with
-	/// that account and their friends. A failure shows a message.
+	/// that account and their friends. A failure shows a message; the first login wins the login prize.
 	/// </summary>
 	public static IEnumerator EnsureLoggedInAndUserRegistered(Game game, FacebookClient facebookClient, CloudClient cloudClient)
 	{
@@ -27,6 +27,12 @@ public static class FacebookUtils
 		if (error != null)
 		{
 			game.GameMenu.OverlayViews.PushView<MessageBoxView>().ShowMessage(Language.Get("FACEBOOK_LOGIN_FAILED"), Language.Get("OK_BTN"), null);
+		}
+		else if (facebookClient.IsSessionValid && !LoginPrizeView.PersistedLoginPriceReceived)
+		{
+			// The first login with Facebook wins the login prize, once.
+			LoginPrizeView.PersistedLoginPriceReceived = true;
+			game.GameMenu.OverlayViews.PushView<LoginPrizeView>().Show();
 		}
 	}
 }

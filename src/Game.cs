@@ -266,6 +266,7 @@ public class Game : MonoBehaviour
             player.Initialize(this);
             player.gameObject.SetActive(false);
             helicopter.Initialize(this);
+            Director.Sounds.Initialize(this);
 
             HookManagers();
             Director.UserSettings.Missions.MissionComplete += HandleDirectorUserSettingsMissionsMissionComplete;

@@ -97,6 +97,7 @@ public class GameDirector : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		HockeySDKCommon.init();
 		Game = GetComponent<Game>();
 
 		ConfigurationManager = new ConfigurationManager(defaultConfiguration != null ? defaultConfiguration.text : null);
@@ -134,6 +135,7 @@ public class GameDirector : MonoBehaviour
 
 		UserSettings.LeagueParticipationRewards.Initialize(() => ConfigurationManager.Config.LeagueParticipationRewards);
 		UserSettings.TournamentParticipationRewards.Initialize(() => ConfigurationManager.Config.TournamentParticipationRewards);
+		GameEventManager.OnEvent += HandleGameEvent;
 
 		DailyLoginManager = new DailyLoginManager();
 		FacebookLoginNagManager = new FacebookLoginNagManager();
@@ -179,6 +181,18 @@ public class GameDirector : MonoBehaviour
 	private IEnumerable<MissionDefinition> GetTravelMissions()
 	{
 		return missionDatabase.travelMissions.FindAll(m => m.Order == UserSettings.Travel.Progress);
+	}
+
+	/// <summary>
+	/// Each run that ends counts towards the league's and the tournament's participation rewards.
+	/// </summary>
+	private void HandleGameEvent(GameEventManager manager, GameEventType gameEvent, int amount, bool isAbsolute, string data)
+	{
+		if (gameEvent == GameEventType.DieAt)
+		{
+			UserSettings.LeagueParticipationRewards.MarkRun();
+			UserSettings.TournamentParticipationRewards.MarkRun();
+		}
 	}
 
 	private void HandleTravelProgress(TravelManager travel)

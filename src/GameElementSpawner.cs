@@ -146,7 +146,7 @@ public class GameElementSpawner
 					if (spawned.templates[i].ShouldSpawn(ref window, x))
 						Spawn(spawned, i);
 				}
-				else if (instance.WantsToBeDespawned || instance.ShouldDespawn(ref window, x))
+				else if (instance.WantsToBeDespawned || instance.ShouldDespawn(ref window, x + RightEdge(spawned.module.Elements[i])))
 				{
 					Despawn(spawned, i);
 					spawned.done[i] = true;
@@ -275,11 +275,37 @@ public class GameElementSpawner
 		traits.PrefabCreated();
 
 		traits.gameObject.SetActive(true);
+		MeasureColliders(element, traits);
 		traits.gameObject.SendMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
 		traits.EnterGame(game, spawned.index);
 
 		spawned.instances[index] = traits;
 		spawnedElements.Add(traits);
+	}
+
+	/// <summary>
+	/// The element's box as its colliders now stand (a rail's length is only known once loaded).
+	/// </summary>
+	private static void MeasureColliders(SerializedGameElement element, GameElementTraits traits)
+	{
+		Collider[] colliders = traits.GetComponentsInChildren<Collider>();
+		if (colliders.Length == 0)
+			return;
+
+		Bounds bounds = colliders[0].bounds;
+		for (int i = 1; i < colliders.Length; i++)
+			bounds.Encapsulate(colliders[i].bounds);
+
+		element.size = bounds.size;
+		element.center = bounds.center - traits.transform.position;
+	}
+
+	/// <summary>
+	/// An element goes only once its right edge is behind the window, not while the player is on it.
+	/// </summary>
+	private static float RightEdge(SerializedGameElement element)
+	{
+		return Mathf.Max(0f, element.center.x + element.size.x * 0.5f);
 	}
 
 	private void Despawn(SpawnedModule spawned, int index)

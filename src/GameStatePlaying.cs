@@ -207,6 +207,7 @@ public class GameStatePlaying : GameState
         game.gameCamera.Reset();
         game.UpdateModulesFromCamera(game.gameCamera.camera, game.gameCamera.transform.position.x, false);
 
+        game.Helicopter.gameObject.SetActive(true);
         game.Helicopter.Reset();
         game.Helicopter.GameStarted(game);
 

@@ -27,7 +27,7 @@ public class SettingsView : View, IGameView
 
     private void AdTesterClicked(UIEvent e)
     {
-
+        game.GameMenu.OverlayViews.PushView<AdTesterView>().Show();
     }
 
     public void CloseClicked()
@@ -168,7 +168,7 @@ public class SettingsView : View, IGameView
     
     private void ShowDeveloperMenu(UIEvent e)
     {
-        
+        game.GameMenu.OverlayViews.PushView<DeveloperMenuView>().Show();
     }
     
     public bool Finished

@@ -59,7 +59,7 @@ public class ViewStack
 	{
 		T view = menu.GetView<T>();
 		if (!views.Contains(view) || closing.Contains(view))
-			FiberCtrl.Pool.Run(ShowViewCr(view));
+			FiberCtrl.Pool.Run(ShowViewCr(view), true);
 		return view;
 	}
 

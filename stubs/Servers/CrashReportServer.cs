@@ -1,6 +1,6 @@
 // Stand-in for HockeyApp's crash report server: takes the crash uploads the game posts to
-// .../api/2/apps/<app id>/crashes/upload and keeps them for the run. Start puts it in front of
-// whatever answers WWW's http(s) requests already.
+// https://rink.hockeyapp.net/api/2/apps/<app id>/crashes/upload and keeps them for the run. It
+// claims its address in WWW.Server as soon as WWW is used.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -10,8 +10,12 @@ namespace Servers
 {
 	public static class CrashReportServer
 	{
-		private static bool started;
 		private static List<string> reports = new List<string>();
+
+		static CrashReportServer()
+		{
+			WWW.Server["https://rink.hockeyapp.net/"] = Answer;
+		}
 
 		/// <summary>The bodies of the crash uploads received, oldest first.</summary>
 		public static List<string> Reports
@@ -19,23 +23,14 @@ namespace Servers
 			get { return reports; }
 		}
 
-		public static void Start()
+		private static string Answer(string url, byte[] postData)
 		{
-			if (started)
+			if (postData != null && url.Contains("/crashes/upload"))
 			{
-				return;
+				reports.Add(Encoding.UTF8.GetString(postData));
+				return "{\"status\":\"ok\"}";
 			}
-			started = true;
-			Func<string, byte[], string> next = WWW.Server;
-			WWW.Server = delegate(string url, byte[] postData)
-			{
-				if (postData != null && url.Contains("/crashes/upload"))
-				{
-					reports.Add(Encoding.UTF8.GetString(postData));
-					return "{\"status\":\"ok\"}";
-				}
-				return next != null ? next(url, postData) : null;
-			};
+			return null;
 		}
 	}
 }

@@ -30,6 +30,8 @@ namespace Servers
 		static Dictionary<string, int> tournamentScores = new Dictionary<string, int>();
 		static List<LeagueEntry> leagueEntries = new List<LeagueEntry>();
 		static List<Hashtable> adReports = new List<Hashtable>();
+		static Hashtable assetBundles = new Hashtable();
+		static int assetBundlesVersion;
 		static int period = 1;
 		static DateTime periodStart = DateTime.UtcNow;
 		static int nextId = 1;
@@ -53,6 +55,16 @@ namespace Servers
 		}
 
 		/// <summary>
+		/// The server's operator puts a new asset bundle list up (name -> its Filename, UpdatedAt and
+		/// URL): the list gets a newer version.
+		/// </summary>
+		public static void PublishAssetBundles(Hashtable bundles)
+		{
+			assetBundles = bundles;
+			assetBundlesVersion++;
+		}
+
+		/// <summary>
 		/// Forgets everything, as a fresh server.
 		/// </summary>
 		public static void Reset()
@@ -64,6 +76,8 @@ namespace Servers
 			tournamentScores.Clear();
 			leagueEntries.Clear();
 			adReports.Clear();
+			assetBundles = new Hashtable();
+			assetBundlesVersion = 0;
 			period = 1;
 			periodStart = DateTime.UtcNow;
 		}
@@ -97,7 +111,7 @@ namespace Servers
 				case "leagues/pending": return LeaguePending(request);
 				case "ads/report": adReports.Add(request); return new Hashtable();
 				case "ads/priority": return Answer("priorities", new Hashtable());
-				case "assetbundles": return Answer("version", Int(request, "version"));
+				case "assetbundles": return AssetBundles(request);
 				}
 			}
 			catch (KeyNotFoundException)
@@ -399,6 +413,16 @@ namespace Servers
 			table["score"] = score;
 			table["leaderboard"] = leaderboard;
 			return table;
+		}
+
+		static Hashtable AssetBundles(Hashtable request)
+		{
+			Hashtable answer = Answer("version", assetBundlesVersion);
+			if (assetBundlesVersion > Int(request, "version"))
+			{
+				answer["bundles"] = assetBundles;
+			}
+			return answer;
 		}
 
 		static Hashtable Answer(string key, object value)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's AndroidJavaObject and AndroidJavaClass: a Java object on a plain device
 // with no plugins. Calls do nothing and answer nothing (a Java object where one is asked for, so
-// calls can chain); the one thing a bare device answers is its display metrics.
+// calls can chain, and an empty string where a string is asked for); the one thing a bare device
+// answers is its display metrics.
 using System;
 
 namespace UnityEngine
@@ -74,6 +75,10 @@ namespace UnityEngine
 
 		private static T Nothing<T>()
 		{
+			if (typeof(T) == typeof(string))
+			{
+				return (T)(object)string.Empty;
+			}
 			if (typeof(T) == typeof(AndroidJavaClass))
 			{
 				return (T)(object)new AndroidJavaClass("java.lang.Object");

@@ -1,12 +1,15 @@
 // Stand-in for Unity's WWW: fetches a URL at once (isDone is true from the start). file:// (and
 // jar:file://<apk>!/<path>, read as <apk>/<path>) reads a local file or bundle folder. http(s)://
-// goes first to WWW.Server when the game's server stand-in has set it and it answers; else a POST
+// goes first to the server stand-in that claimed the start of the URL in WWW.Server (each stand-in
+// in the Servers namespace claims its addresses when WWW is first used); else a POST
 // fails with "no network" and a GET reads the URL's path under the folder named by the
 // THEME_SERVER_DIR environment variable (the theme download server), failing with
 // "404 Not Found" when the variable is unset or no such file or folder is there.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace UnityEngine
@@ -14,10 +17,22 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		/// <summary>
-		/// Stand-in hook for the game's server: given an http(s) URL and the posted bytes (null for
-		/// a GET), the answer's text, or null to leave the URL alone.
+		/// The server stand-ins by the address they claim (the start of the URLs they answer): given
+		/// an http(s) URL and the posted bytes (null for a GET), the answer's text, or null to leave
+		/// the URL alone.
 		/// </summary>
-		public static Func<string, byte[], string> Server;
+		public static readonly Dictionary<string, Func<string, byte[], string>> Server = new Dictionary<string, Func<string, byte[], string>>();
+
+		static WWW()
+		{
+			foreach (Type type in typeof(WWW).Assembly.GetTypes())
+			{
+				if (type.Namespace == "Servers")
+				{
+					RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				}
+			}
+		}
 
 		private string m_Url;
 		private byte[] m_Bytes;
@@ -76,7 +91,14 @@ namespace UnityEngine
 			}
 			else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{
-				string answer = Server != null ? Server(url, postData) : null;
+				string answer = null;
+				foreach (KeyValuePair<string, Func<string, byte[], string>> server in Server)
+				{
+					if (answer == null && url.StartsWith(server.Key, StringComparison.OrdinalIgnoreCase))
+					{
+						answer = server.Value(url, postData);
+					}
+				}
 				if (answer != null)
 				{
 					m_Bytes = Encoding.UTF8.GetBytes(answer);

@@ -1,18 +1,19 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using Servers;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 public class AdsTests
 {
-	static GameDirector LoadDirector()
+	static GameDirector BootGame()
 	{
 		TestSetup.ResetPlayer();
-		GameDirector director = ((GameObject)Object.Instantiate(Resources.Load("Game"))).GetComponent<GameDirector>();
-		Player.Run(0.5f);
-		return director;
+		Boot.Start();
+		Boot.Command("wait 8", new StringWriter());
+		return GameDirector.Instance;
 	}
 
 	// J41: a rewarded video is waited for behind the input blocker, shown with the game paused,
@@ -20,7 +21,7 @@ public class AdsTests
 	[Fact]
 	public void FreeCoinsVideoPausesTheGameAndRewardsWhenWatched()
 	{
-		GameDirector director = LoadDirector();
+		GameDirector director = BootGame();
 		int shown = AdService.ShownCount("Fyber", "video");
 		int reward = 0;
 		bool pausedDuringAd = false;
@@ -43,7 +44,7 @@ public class AdsTests
 	[Fact]
 	public void InterstitialNeedsTheRankUnlessForced()
 	{
-		GameDirector director = LoadDirector();
+		GameDirector director = BootGame();
 		int shown = AdService.ShownCount("Fyber", "interstitial");
 		bool refused = true;
 
@@ -66,7 +67,7 @@ public class AdsTests
 	[Fact]
 	public void AdTesterButtonShowsTheVideo()
 	{
-		LoadDirector();
+		BootGame();
 		int shown = AdService.ShownCount("Fyber", "video");
 		AdTester tester = new GameObject("AdTester").AddComponent<AdTester>();
 
@@ -76,14 +77,15 @@ public class AdsTests
 		Assert.Equal(shown + 1, AdService.ShownCount("Fyber", "video"));
 	}
 
-	// J46: a script exception is written to a log, flagged for the next session, and sent.
+	// J46: the game's start hooks the crash handler: a script exception is written to a log,
+	// flagged for the next session and sent to the crash server, and the game quits.
 	[Fact]
 	public void ScriptExceptionIsLoggedAndSent()
 	{
 		string dir = TestSetup.ResetPlayer();
-		CrashReportServer.Start();
+		Boot.Start();
+		Boot.Command("wait 8", new StringWriter());
 		int sent = CrashReportServer.Reports.Count;
-		HockeySDKCommon.init();
 
 		Debug.LogException(new Exception("board snapped"));
 		Assert.Single(Directory.GetFiles(Path.Combine(dir, "logs"), "*.log"));
@@ -92,7 +94,58 @@ public class AdsTests
 		Assert.Equal(sent + 1, CrashReportServer.Reports.Count);
 		Assert.Contains("board snapped", CrashReportServer.Reports[sent]);
 		Assert.Empty(Directory.GetFiles(Path.Combine(dir, "logs"), "*.log"));
+		Assert.True(Boot.QuitRequested);
 		Assert.True(HockeySDKCommon.didCrashInLastSession());
 		Assert.False(HockeySDKCommon.didCrashInLastSession());
+	}
+
+	// A game part that keeps one managed bundle: it takes the text out of each bundle it gets.
+	class GreetingBundles : AssetBundleManagerBase
+	{
+		public List<string> Loaded = new List<string>();
+
+		public GreetingBundles(CloudClientBase cloudClient) : base(cloudClient, new List<string> { "extras" })
+		{
+		}
+
+		protected override void ManagedAssetBundleLoaded(string assetBundleName, AssetBundleInfo assetBundleInfo, AssetBundle assetBundle)
+		{
+			Loaded.Add(assetBundleName + ":" + ((TextAsset)assetBundle.Load("greeting")).text);
+		}
+
+		protected override bool PauseLoading()
+		{
+			return false;
+		}
+	}
+
+	static Hashtable BundleEntry(string folder, string name)
+	{
+		Hashtable entry = new Hashtable();
+		entry["Filename"] = name;
+		entry["UpdatedAt"] = "2015-01-01";
+		entry["URL"] = "file://" + Path.Combine(folder, name);
+		return entry;
+	}
+
+	// J47: the server's newer bundle list is fetched and kept, and the managed bundle in it loads.
+	[Fact]
+	public void PublishedBundlesAreListedAndTheManagedOneLoads()
+	{
+		GameDirector director = BootGame();
+		string folder = Path.Combine(Path.GetTempPath(), "bundles-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(folder, "extras"));
+		File.WriteAllText(Path.Combine(folder, "extras", "greeting.txt"), "hello");
+		Hashtable bundles = new Hashtable();
+		bundles["extras"] = BundleEntry(folder, "extras");
+		bundles["other"] = BundleEntry(folder, "other");
+		GameServer.PublishAssetBundles(bundles);
+		GreetingBundles manager = new GreetingBundles(director.CloudClient);
+
+		FiberCtrl.Pool.Run(manager.LoadAvailableAssetBundlesCr());
+		Player.Run(0.5f);
+
+		Assert.Equal(2, manager.AvailableAssetBundles.Count);
+		Assert.Equal(new[] { "extras:hello" }, manager.Loaded);
 	}
 }

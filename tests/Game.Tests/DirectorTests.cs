@@ -1,3 +1,5 @@
+using System.IO;
+using Servers;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,41 @@ public class DirectorTests
 		return StartDirector();
 	}
 
+	// Boots the game from its start with a save past the tutorial, skips the intro, and waits for
+	// the main menu.
+	internal static Game BootToMainMenu()
+	{
+		TestSetup.ResetPlayer();
+		UserSettingsManager saved = new UserSettingsManager();
+		saved.TutorialActive = false;
+		saved.Save();
+		Boot.Start();
+		Player.Run(8f);
+		Boot.Command("tap Skip", new StringWriter());
+		Player.Run(4f);
+		return GameDirector.Instance.Game;
+	}
+
+	// A run from the menu: Play, a hit, no continue, and game over's Next back to the menu.
+	internal static void PlayARun(Game game)
+	{
+		Tap("Play");
+		Player.Run(1f);
+		game.Player.Hit(GameSession.GameDeathType.Spycam);
+		Player.Frame();
+		game.GameMenu.GetView<ContinueView>().SkipClicked(new UIEvent());
+		Player.Run(0.5f);
+		game.GameMenu.GetView<GameOverView>().NextClicked(new UIEvent());
+		Player.Run(1f);
+		Assert.Equal(Game.State.MainMenu, game.CurrentState);
+	}
+
+	static void Tap(string name)
+	{
+		StringWriter output = new StringWriter();
+		Assert.True(Boot.Command("tap " + name, output), output.ToString());
+	}
+
 	static Mission ActiveMission(MissionManager missions, string id)
 	{
 		return missions.ActiveMissions.Find(m => m.ID == id);
@@ -44,6 +81,19 @@ public class DirectorTests
 		Assert.Same(shield, completed);
 		Assert.Equal(3, director.UserSettings.Achievements.ActiveMissions.Count);
 		Assert.Equal(3, director.UserSettings.DailyEvent.ActiveMissions.Count);
+	}
+
+	// J26: in a booted game an achievement completed by a game event reaches the game service.
+	[Fact]
+	public void CompletedAchievementReachesTheGameService()
+	{
+		GameService.Reset();
+		Game game = BootToMainMenu();
+
+		game.Director.GameEventManager.FireEvent(GameEventType.WinTournament);
+
+		Assert.Equal(100f, GameService.GetAchievementProgress("gp.WinTournament"));
+		Assert.True(ActiveMission(game.Director.UserSettings.Achievements, "WinTournament").IsComplete);
 	}
 
 	[Fact]
@@ -156,19 +206,23 @@ public class DirectorTests
 		Assert.True(Relaunch(director).UserSettings.Travel.IsThemeOwned(ThemeTypes.Rio));
 	}
 
+	// J32: a downloaded theme is downloaded again once the configuration gives it a newer version.
 	[Fact]
-	public void ParticipationRewardWaitsForClaimAfterRuns()
+	public void ANewerThemeVersionIsDownloadedAgain()
 	{
-		ParticipationRewardManager rewards = LoadDirector().UserSettings.LeagueParticipationRewards;
-		for (int i = 0; i < 4; i++)
-		{
-			rewards.MarkRun();
-		}
+		Game game = BootToMainMenu();
+		string server = Path.Combine(Path.GetTempPath(), "theme-server-" + System.Guid.NewGuid().ToString("N"));
+		System.Environment.SetEnvironmentVariable("THEME_SERVER_DIR", server);
+		Directory.CreateDirectory(Path.Combine(server, "SkylineSkaters/Themes/Production/android", ThemeAssetDownloader.GetThemeFileName(ThemeTypes.Rio)));
+		ThemeAssetDownloader downloader = ThemeManager.Instance.ThemeDownloader;
+		downloader.StartDownload(ThemeTypes.Rio);
+		Player.Run(0.2f);
+		Assert.True(downloader.IsThemeDownloaded(ThemeTypes.Rio));
 
-		Assert.Equal(3, rewards.Runs);
-		Assert.True(rewards.IsThereAnythingThatNeedsClaiming());
-		rewards.SetClaimedRun(3);
-		Assert.False(rewards.IsThereAnythingThatNeedsClaiming());
+		game.Director.ConfigurationManager.UpdateConfiguration("{\"themeAssetVersions\":[{\"theme\":\"Rio\",\"version\":2}]}");
+
+		Assert.False(downloader.IsThemeDownloaded(ThemeTypes.Rio));
+		Assert.NotNull(downloader.StartDownload(ThemeTypes.Rio));
 	}
 
 	[Fact]
@@ -208,5 +262,85 @@ public class DirectorTests
 
 		Assert.False(director.UserSettings.Attention.GroupNeedsAttention(null, "WorldTournament"));
 		Assert.True(director.UserSettings.Attention.GroupNeedsAttention(null, "FriendTournament"));
+	}
+
+	// J37: the fifth return to the menu asks for a review; five stars opens the store's page.
+	[Fact]
+	public void ReviewIsAskedEveryFifthRunAndFiveStarsOpenTheStore()
+	{
+		AppStore.Reset();
+		Game game = BootToMainMenu();
+		for (int i = 0; i < 4; i++)
+		{
+			PlayARun(game);
+		}
+		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
+
+		PlayARun(game);
+		Assert.IsType<RatingView>(game.GameMenu.OverlayViews.ActiveView);
+		Tap("FiveStars");
+		Player.Run(0.5f);
+
+		Assert.Equal(new[] { Constants.ITUNES_ID }, AppStore.OpenedPages);
+		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
+	}
+
+	// J36: the first Facebook login wins the login prize: ten bucks and the Social Blast board in a
+	// gear box.
+	[Fact]
+	public void FirstFacebookLoginWinsTheLoginPrize()
+	{
+		ServicesTests.ResetServices();
+		Game game = BootToMainMenu();
+
+		ServicesTests.LogInWithFriend(game.Director);
+
+		Assert.IsType<LoginPrizeView>(game.GameMenu.OverlayViews.ActiveView);
+		Assert.Equal(10, game.Director.UserSettings.Currency.Diamonds);
+		Assert.Equal("Social Blast", game.Director.UserSettings.Boards.Current.Definition.Name);
+		Tap("LoginPrizeClose");
+		Player.Run(0.5f);
+		Assert.IsType<GearBoxView>(game.GameMenu.OverlayViews.ActiveView);
+	}
+
+	// J36: a player signed in with Facebook gets the daily login bonus on returning to the menu,
+	// once a day.
+	[Fact]
+	public void DailyLoginBonusComesOnceADay()
+	{
+		ServicesTests.ResetServices();
+		Game game = BootToMainMenu();
+		ServicesTests.LogInWithFriend(game.Director);
+		Tap("LoginPrizeClose");
+		Player.Run(0.5f);
+		Tap("GearBox");
+		Tap("GearBox");
+		Player.Run(1f);
+
+		PlayARun(game);
+		Assert.IsType<DailyLoginBonusView>(game.GameMenu.OverlayViews.ActiveView);
+		int coins = game.Director.UserSettings.Currency.Coins;
+		Tap("Collect");
+		Player.Run(0.5f);
+		Assert.Equal(coins + 100, game.Director.UserSettings.Currency.Coins);
+
+		PlayARun(game);
+		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
+	}
+
+	// J35: each run counts towards the participation rewards until one waits to be claimed.
+	[Fact]
+	public void RunsEarnParticipationRewards()
+	{
+		Game game = BootToMainMenu();
+		ParticipationRewardManager rewards = game.Director.UserSettings.LeagueParticipationRewards;
+		for (int i = 0; i < 4; i++)
+		{
+			PlayARun(game);
+		}
+
+		Assert.Equal(3, rewards.Runs);
+		Assert.True(rewards.IsThereAnythingThatNeedsClaiming());
+		Assert.Equal(3, game.Director.UserSettings.TournamentParticipationRewards.Runs);
 	}
 }

@@ -50,7 +50,7 @@ public class FiberTests
 	{
 		TestSetup.ResetPlayer();
 		bool done = false;
-		Fiber fiber = FiberCtrl.Pool.Run(Then(new Fiber.Wait(0.5f), delegate { done = true; }));
+		Fiber fiber = FiberCtrl.Pool.Run(Then(new Fiber.Wait(0.5f), delegate { done = true; }), true);
 
 		for (int i = 0; i < 14; i++)
 		{

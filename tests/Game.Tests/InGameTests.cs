@@ -1,16 +1,32 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class InGameTests
 {
-	// Boots the game from its start and lets the intro begin.
-	static Game BootGame()
+	// Boots the game from its start and runs frames until the state is reached (at most 20 s).
+	static Game BootTo(Game.State state)
 	{
+		GameDirector last = GameDirector.Instance;
 		TestSetup.ResetPlayer();
 		Boot.Start();
-		Boot.Command("wait 12", new StringWriter());
+		RunUntil(delegate { return GameDirector.Instance != null && !ReferenceEquals(GameDirector.Instance, last) && GameDirector.Instance.Game.CurrentState == state; }, 20f);
+		// The state's view comes on in the frames after.
+		Player.Run(0.5f);
 		return GameDirector.Instance.Game;
+	}
+
+	static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (int frame = 0; frame < seconds * 30f && !done(); frame++)
+			Player.Frame();
+		Assert.True(done());
+	}
+
+	static void Tap(string name)
+	{
+		Assert.True(Boot.Command("tap " + name, new StringWriter()));
 	}
 
 	// J4: the menu music plays and the settings toggle mutes it; a looping sound pauses with the
@@ -18,7 +34,7 @@ public class InGameTests
 	[Fact]
 	public void MusicFollowsTheToggleAndLoopsPauseWithTheGame()
 	{
-		Game game = BootGame();
+		Game game = BootTo(Game.State.MainMenu);
 		Assert.True(game.MusicPlayer.IsPlaying);
 		Assert.Same(game.Music.menu, game.MusicPlayer.CurrentClip);
 
@@ -29,6 +45,9 @@ public class InGameTests
 		game.Paused = false;
 		Assert.True(loop.isPlaying);
 
+		game.Director.UserSettings.Settings.MusicEnabled = false;
+		Player.Frame();
+		Assert.True(game.MusicPlayer.GetComponent<AudioSource>().mute);
 		game.Director.UserSettings.Settings.SoundsEnabled = false;
 		Assert.Null(game.Director.Sounds.coin.Play());
 	}
@@ -37,7 +56,7 @@ public class InGameTests
 	[Fact]
 	public void CooldownBlocksASecondPlay()
 	{
-		Game game = BootGame();
+		Game game = BootTo(Game.State.MainMenu);
 		SoundDefinition sound = game.Director.Sounds.coin;
 		sound.cooldownTime = 0.5f;
 		Assert.NotNull(sound.Play());
@@ -46,28 +65,27 @@ public class InGameTests
 		Assert.NotNull(sound.Play());
 	}
 
-	// J6: any key skips the intro logo.
+	// J6: any key skips the intro logo, and the camera goes on to the menu.
 	[Fact]
 	public void AnyKeySkipsTheIntro()
 	{
-		TestSetup.ResetPlayer();
-		Boot.Start();
-		Boot.Command("wait 8", new StringWriter());
-		Game game = GameDirector.Instance.Game;
-		Assert.Equal(Game.State.Intro, game.CurrentState);
+		Game game = BootTo(Game.State.Intro);
 		IntroUI intro = game.GameMenu.GetView<IntroUI>();
+		RunUntil(delegate { return intro.gameObject.activeInHierarchy; }, 2f);
 		Assert.False(intro.Finished);
 
 		Player.Key(KeyCode.Escape);
 		Player.Run(0.5f);
 		Assert.True(intro.Finished);
+		Player.Run(0.5f);
+		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 	}
 
 	// J9: coins earned show a "+N" toast, one after the other.
 	[Fact]
 	public void EarnedCoinsShowAToast()
 	{
-		Game game = BootGame();
+		Game game = BootTo(Game.State.MainMenu);
 		game.Director.UserSettings.Currency.Coins += 25;
 		game.Director.UserSettings.Currency.Diamonds += 2;
 		Player.Frame();
@@ -80,43 +98,91 @@ public class InGameTests
 		Assert.True(view.Finished);
 	}
 
-	// J14: a watched video revives; otherwise the countdown ends the offer, and game over goes
-	// back to the menu.
+	// J9: the run's HUD counts up to the session's score.
+	[Fact]
+	public void TheHudShowsTheScoreOfTheRun()
+	{
+		Game game = BootTo(Game.State.MainMenu);
+		Tap("Start");
+		Player.Run(5f);
+		InGameUI hud = game.GameMenu.GetView<InGameUI>();
+		Assert.True(game.Session.ScoreDisplayValue > 0);
+		Assert.Equal(game.Session.ScoreDisplayValue.ToString(), hud.scoreLabel.text);
+	}
+
+	// J9: a mission completed in a run slides in its notification with the mission's title.
+	[Fact]
+	public void AMissionCompletedInTheRunIsNotified()
+	{
+		Game game = BootTo(Game.State.MainMenu);
+		Tap("Start");
+		Mission mission = game.Director.UserSettings.Missions.ActiveMissions[0];
+		mission.Complete(false);
+		Player.Run(1f);
+
+		InGameMissionNotification notification = game.GameMenu.GetView<InGameUI>().missionNotification;
+		Assert.Equal(mission.Definition.FormattedTitle(game), notification.title.text);
+		Assert.Equal(notification.shownPosition.position, notification.pivot.position);
+	}
+
+	// J14: after a crash a watched video revives; the next time the countdown runs out, game over
+	// shows the run and Next goes back to the menu.
 	[Fact]
 	public void ContinueByVideoAndGameOverBackToMenu()
 	{
-		Game game = BootGame();
-		ContinueView view = game.GameMenu.OverlayViews.PushView<ContinueView>();
-		view.Begin();
-		Player.Frame();
-		view.VideoClicked(new UIEvent());
+		Game game = BootTo(Game.State.MainMenu);
+		Tap("Start");
 		Player.Run(1f);
-		Assert.True(view.Finished);
+
+		game.Player.Hit(GameSession.GameDeathType.Collision);
+		Player.Run(0.5f);
+		ContinueView view = game.GameMenu.GetView<ContinueView>();
+		Assert.True(view.gameObject.activeInHierarchy);
+		Tap("Video");
+		RunUntil(delegate { return game.CurrentState == Game.State.Playing && !game.Player.IsDead; }, 2f);
 		Assert.True(view.Continued);
 
-		view.Begin();
-		Player.Run(view.duration + 0.5f);
-		Assert.True(view.Finished);
+		game.Player.Hit(GameSession.GameDeathType.Collision);
+		RunUntil(delegate { return game.CurrentState == Game.State.GameOver; }, view.duration + 1f);
 		Assert.False(view.Continued);
+		GameOverView gameOver = game.GameMenu.GetView<GameOverView>();
+		Assert.Equal(game.Session.SkateDistanceDisplayValue.ToString(), gameOver.distanceLabel.text);
 
-		game.CurrentState = Game.State.GameOver;
-		Player.Frame();
-		game.GameMenu.GetView<GameOverView>().NextClicked(new UIEvent());
+		Tap("Next");
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 	}
 
-	// J15: a new player gets the tutorial start view; a tap starts the run.
+	// J15: a new player gets the tutorial start view; a tap starts the run, a jump and a double
+	// jump complete the steps, and then the tutorial is done for good.
 	[Fact]
 	public void TutorialStartViewStartsTheRun()
 	{
-		Game game = BootGame();
+		Game game = BootTo(Game.State.MainMenu);
 		Assert.True(game.Director.UserSettings.TutorialActive);
-		Boot.Command("tap Skip", new StringWriter());
-		Boot.Command("wait 4", new StringWriter());
-		Assert.Equal(Game.State.MainMenu, game.CurrentState);
+		Assert.True(game.GameMenu.GetView<StartTutorialView>().gameObject.activeInHierarchy);
 
-		Boot.Command("tap Start", new StringWriter());
-		Player.Frame();
+		Tap("Start");
 		Assert.Equal(Game.State.Playing, game.CurrentState);
+		InGameUI hud = game.GameMenu.GetView<InGameUI>();
+		Assert.Equal(0, hud.tutorial.CurrentStep);
+		Assert.False(hud.distancePivot.activeInHierarchy);
+
+		Player.Run(1f);
+		Jump();
+		Assert.Equal(1, hud.tutorial.CurrentStep);
+		Assert.True(game.Director.UserSettings.TutorialActive);
+
+		Player.Run(1.5f);
+		Jump();
+		Player.Run(0.1f);
+		Jump();
+		Assert.False(game.Director.UserSettings.TutorialActive);
+		Assert.True(hud.distancePivot.activeInHierarchy);
+	}
+
+	static void Jump()
+	{
+		Boot.Command("press", new StringWriter());
+		Boot.Command("release", new StringWriter());
 	}
 }

@@ -19,6 +19,15 @@ public class LevelTests
 		return game;
 	}
 
+	// The right end of an element's colliders (a rail stays while the player is still on it).
+	static float RightEdge(GameElementTraits element)
+	{
+		float x = element.transform.position.x;
+		foreach (Collider collider in element.GetComponentsInChildren<Collider>())
+			x = Mathf.Max(x, collider.bounds.max.x);
+		return x;
+	}
+
 	static List<GameElementTraits> Spawned(GameLevelSpawner spawner)
 	{
 		var list = new List<GameElementTraits>();
@@ -45,7 +54,7 @@ public class LevelTests
 		float cameraX = game.gameCamera.transform.position.x;
 		List<GameElementTraits> spawned = Spawned(game.LevelSpawner);
 		Assert.Contains(spawned, e => e is Coin);
-		Assert.All(spawned, e => Assert.True(e.transform.position.x >= cameraX - 5f));
+		Assert.All(spawned, e => Assert.True(RightEdge(e) >= cameraX - 5f));
 		Assert.All(spawned, e => Assert.True(e.gameObject.activeSelf));
 	}
 
@@ -100,5 +109,90 @@ public class LevelTests
 		Assert.True(line.GetRealLength() > 3f);
 		Assert.True(Vector2.Distance(line.GetPosition(0), new Vector2(0, 0)) < 0.001f);
 		Assert.True(Vector2.Distance(line.GetPosition(line.GetLength()), new Vector2(2, 0)) < 0.001f);
+	}
+
+	// Runs a level of one module for the given seconds and returns the game.
+	static Game RunModule(string module, float seconds)
+	{
+		Game.PlayThisLevel = Level(module);
+		try
+		{
+			Game game = StartRun();
+			Player.Run(seconds);
+			return game;
+		}
+		finally
+		{
+			Game.PlayThisLevel = null;
+		}
+	}
+
+	static T Find<T>(Game game) where T : GameElementTraits
+	{
+		return (T)Spawned(game.LevelSpawner).Find(e => e is T);
+	}
+
+	// J12: running into a spy cam kills, a traffic cone trips, falling into water drowns.
+	[Fact]
+	public void ObstaclesHitTripAndDrownThePlayer()
+	{
+		Assert.Equal(GameSession.GameDeathType.Spycam, RunModule("SpyCam", 2f).Session.DeathType);
+
+		Game game = RunModule("Cone", 1.5f);
+		Assert.True(game.Player.IsStumbling);
+		Assert.False(game.Player.IsDead);
+
+		game = RunModule("Water", 2f);
+		Assert.True(game.Player.IsDrowning);
+		Assert.Equal(GameSession.GameDeathType.Drowning, game.Session.DeathType);
+	}
+
+	// J12: landing on a spy cam breaks it and bounces the player on.
+	[Fact]
+	public void StompingASpyCamScoresAndJumps()
+	{
+		Game game = RunModule("SpyCam", 0f);
+		while (game.Player.transform.position.x < 8.7f)
+			Player.Frame();
+		game.Player.Jump();
+		Player.Run(2f);
+
+		Assert.False(game.Player.IsDead);
+		Assert.True(game.Player.transform.position.x > 12f);
+	}
+
+	// J7: the player grinds a rail while on it and stops after it; a jump zone throws him up.
+	[Fact]
+	public void RailsAreGroundAndJumpZonesJump()
+	{
+		Game game = RunModule("Rail", 0f);
+		Player.Run(0.2f);
+		Assert.True(game.Player.IsGrinding);
+		Player.Run(1f);
+		Assert.False(game.Player.IsGrinding);
+
+		game = RunModule("Jump", 1.5f);
+		Assert.True(game.Player.transform.position.y > 1f);
+	}
+
+	// J8: the elements of a run: glass breaks, the airplane flies with a named banner, a watcher
+	// turns to the player, an effect plays while spawned.
+	[Fact]
+	public void LevelElementsPlayTheirParts()
+	{
+		Game game = RunModule("Glass", 0.6f);
+		Assert.False(Find<WindowGlass>(game).glassPivot.activeSelf);
+		Assert.True(Find<WindowGlass>(game).particleEffect.activeSelf);
+
+		game = RunModule("Airplane", 0f);
+		Airplane plane = Find<Rail>(game).GetComponent<Airplane>();
+		float start = plane.transform.position.x;
+		Assert.NotEqual("", Find<AirplaneMessage>(game).label.text);
+		Player.Run(1f);
+		Assert.True(plane.transform.position.x > start + 2f);
+
+		game = RunModule("SpyCam", 0.3f);
+		Assert.NotEqual(Quaternion.identity, Find<LookAtPlayer>(game).pivotToRotate.rotation);
+		Assert.True(Find<SpawnedParticleEffect>(game).GetComponent<ParticleSystem>().isPlaying);
 	}
 }

@@ -4,15 +4,17 @@ using Xunit;
 
 public class MenuTests
 {
-	// Boots the game from its start as a player past the tutorial, skips the intro and waits for
-	// the main menu.
+	// Boots the game from its start with a save of a player past the tutorial (saved through the
+	// game's own settings), skips the intro and waits for the main menu.
 	static Game BootToMainMenu()
 	{
 		TestSetup.ResetPlayer();
+		UserSettingsManager saved = new UserSettingsManager();
+		saved.TutorialActive = false;
+		saved.Save();
 		Boot.Start();
 		Boot.Command("wait 8", new StringWriter());
 		Game game = GameDirector.Instance.Game;
-		game.Director.UserSettings.TutorialActive = false;
 		Boot.Command("tap Skip", new StringWriter());
 		Boot.Command("wait 4", new StringWriter());
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);
@@ -103,7 +105,7 @@ public class MenuTests
 		int coins = currency.Coins;
 		int bucks = currency.Diamonds;
 
-		Tap("Spin");
+		Tap("WheelSpin");
 		Player.Run(wheel.spinDuration + 0.5f);
 		// A board, coins, bucks or a token: the first three show in the player's settings.
 		Assert.NotEqual(string.Empty, wheel.prizeLabel.text);

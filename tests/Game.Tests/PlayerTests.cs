@@ -4,17 +4,16 @@ using Xunit;
 
 public class PlayerTests
 {
-	// Boots the game from its start, skips the intro and starts a run.
+	// Boots the game from its start and, as a new player, starts the tutorial run with Space.
 	static Game StartRun()
 	{
 		TestSetup.ResetPlayer();
 		Boot.Start();
-		Boot.Command("wait 12", new StringWriter());
-		Boot.Command("tap Skip", new StringWriter());
-		Boot.Command("wait 4", new StringWriter());
-		Game game = GameDirector.Instance.Game;
-		game.CurrentState = Game.State.Playing;
+		Boot.Command("wait 8", new StringWriter());
+		Boot.Command("key Space", new StringWriter());
 		Player.Run(1f);
+		Game game = GameDirector.Instance.Game;
+		Assert.Equal(Game.State.Playing, game.CurrentState);
 		return game;
 	}
 
@@ -49,7 +48,8 @@ public class PlayerTests
 	{
 		Game game = StartRun();
 		GamePlayer player = game.Player;
-		player.controller.enabled = false;
+		Assert.True(player.IsGrounded());
+		player.controller.Move(Vector3.up * 5f);
 		for (int i = 0; i < 5; i++)
 			Assert.True(player.IsGrounded());
 		Assert.False(player.IsGrounded());
@@ -110,6 +110,20 @@ public class PlayerTests
 		cancel = false;
 		rebound.OnGameOver(ref cancel);
 		Assert.False(cancel);
+	}
+
+	// J12: when the player dies the helicopter lowers its claw on a rope down to him.
+	[Fact]
+	public void HelicopterClawComesDownOnTheDeadPlayer()
+	{
+		Game game = StartRun();
+		Rope rope = game.Helicopter.rope;
+		Assert.False(rope.gameObject.activeInHierarchy);
+		game.Player.Hit(GameSession.GameDeathType.Collision);
+		Player.Run(1.5f);
+		Assert.True(rope.gameObject.activeInHierarchy);
+		Assert.InRange(rope.End.x, game.Player.transform.position.x - 1f, game.Player.transform.position.x + 1f);
+		Assert.True(rope.Start.y > rope.End.y + 2f);
 	}
 
 	// J13: the dog follows the player in a run.

@@ -10,17 +10,22 @@ public class ServicesTests
 	// A fresh player and fresh services, and the Game prefab as the game's start loads it.
 	static GameDirector LoadDirector()
 	{
+		ResetServices();
+		TestSetup.ResetPlayer();
+		GameObject game = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Game"));
+		GameDirector director = game.GetComponent<GameDirector>();
+		Player.Run(0.2f);
+		return director;
+	}
+
+	internal static void ResetServices()
+	{
 		GameServer.Reset();
 		FacebookService.Reset();
 		BillingService.Reset();
 		PushService.Reset();
 		AnalyticsService.Reset();
 		SocialShareService.Reset();
-		TestSetup.ResetPlayer();
-		GameObject game = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Game"));
-		GameDirector director = game.GetComponent<GameDirector>();
-		Player.Run(0.2f);
-		return director;
 	}
 
 	static void Run(IEnumerator work)
@@ -30,7 +35,7 @@ public class ServicesTests
 	}
 
 	// A friend who plays already, then the player logs in with Facebook.
-	static string LogInWithFriend(GameDirector director)
+	internal static string LogInWithFriend(GameDirector director)
 	{
 		string friend = FacebookService.AddPerson("Anna Lee", "female");
 		FacebookService.SetInstalled(friend);
@@ -133,19 +138,22 @@ public class ServicesTests
 		Assert.NotNull(director.UserSettings.Boards.GetEntityFromDefinition(director.boardDatabase.FindBoardDefinitionWithPartialInAppId("ufo_board")));
 	}
 
+	// J45: back in the menu after a run, a signed-in player's settings are stored on the game's
+	// server, and the menu registers the device for push.
 	[Fact]
-	public void CloudSyncStoresSettingsAndPushRegisters()
+	public void ReturnToTheMenuSyncsTheCloudAndPushRegisters()
 	{
-		GameDirector director = LoadDirector();
-		LogInWithFriend(director);
-		director.SyncCloud(false);
-		Player.Run(0.2f);
+		ResetServices();
+		Game game = DirectorTests.BootToMainMenu();
+		LogInWithFriend(game.Director);
 		Hashtable load = new Hashtable();
-		load["userId"] = director.CloudClient.CachedMe.CloudId;
-		Assert.NotNull(GameServer.Call("http://127.0.0.1:8080/settings/load", load)["data"]);
+		load["userId"] = game.Director.CloudClient.CachedMe.CloudId;
+		Assert.Null(GameServer.Call("http://127.0.0.1:8080/settings/load", load)["data"]);
 
-		director.OneSignalManager.RegisterForPush();
-		Assert.True(PushService.IsRegistered("local-onesignal-app", director.CloudClient.CachedDevice.DeviceId));
+		DirectorTests.PlayARun(game);
+
+		Assert.NotNull(GameServer.Call("http://127.0.0.1:8080/settings/load", load)["data"]);
+		Assert.True(PushService.IsRegistered("local-onesignal-app", game.Director.CloudClient.CachedDevice.DeviceId));
 	}
 
 	[Fact]

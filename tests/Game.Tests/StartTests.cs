@@ -3,8 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The game's start (LoadingScene, LoadingView, Game), its state machine, theme downloads and the
-// live version check.
+// The game's state machine, theme downloads and the live version check (the boot: BootTests).
 public class StartTests
 {
 	static string ServerDir()
@@ -23,53 +22,33 @@ public class StartTests
 		return (Game)UnityEngine.Object.FindObjectOfType(typeof(Game));
 	}
 
-	// J1: LoadingFirst loads LoadingScene, whose LoadingView loads the Game prefab, reports
-	// progress and starts the game, then goes.
-	[Fact]
-	public void LoadingSceneStartsTheGame()
-	{
-		ServerDir();
-		Game game = Boot(1.6f);
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(LoadingView)));
-
-		Player.Run(0.2f);
-		game = (Game)UnityEngine.Object.FindObjectOfType(typeof(Game));
-		Assert.NotNull(game);
-		Assert.True(((LoadingView)UnityEngine.Object.FindObjectOfType(typeof(LoadingView))).Progress > 0.3f);
-
-		Player.Run(3f);
-		Assert.False(game.IsLoading);
-		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(LoadingView)));
-		Assert.NotNull(game.GameMenu);
-		Assert.NotNull(game.Player);
-		Assert.Equal(Language.Get("MISSION_COMPLETE"), UILocalize.localize("MISSION_COMPLETE"));
-	}
-
-	// J2: Intro ends in the main menu; a run ends in game over and goes back to the menu.
+	// J2: the intro ends in the main menu (a new player's tutorial start); a key starts a run; a fall
+	// below the level goes to FallingDown and, the continue offer run out, to GameOver; Next goes back
+	// to the menu.
 	[Fact]
 	public void StatesGoFromIntroThroughARunBackToTheMenu()
 	{
 		ServerDir();
 		Game game = Boot(6f);
+		StringWriter output = new StringWriter();
 		Assert.Equal(Game.State.Intro, game.CurrentState);
 
 		Player.Run(game.StartEnvironment.IntroCameraDuration + game.StartEnvironment.AlignToIdleDuration + 0.5f);
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 
-		game.CurrentState = Game.State.Playing;
+		global::Boot.Command("key Space", output);
 		Assert.Equal(Game.State.Playing, game.CurrentState);
-		Player.Run(1f);
+		global::Boot.Command("wait 1", output);
 		Assert.True(game.Session.SkateDistanceDisplayValue > 0);
 
-		game.Player.Hit(GameSession.GameDeathType.Spycam);
+		game.Player.SetPosition(game.Player.transform.position + Vector3.down * 20f);
 		Player.Frame();
-		game.GameMenu.GetView<ContinueView>().SkipClicked(new UIEvent());
-		Player.Run(0.2f);
+		Assert.Equal(Game.State.FallingDown, game.CurrentState);
+		global::Boot.Command("wait 6", output);
 		Assert.Equal(Game.State.GameOver, game.CurrentState);
-		Assert.Equal(GameSession.GameDeathType.Spycam, game.Session.DeathType);
+		Assert.Equal(GameSession.GameDeathType.Falling, game.Session.DeathType);
 
-		game.GameMenu.GetView<GameOverView>().NextClicked(new UIEvent());
-		Player.Frame();
+		Assert.True(global::Boot.Command("tap Next", output), output.ToString());
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 	}
 
