@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class GameCamera : MonoBehaviour
 {
-    public Vector3 offset = new Vector3(4f, 2f, -12f);
+    public Vector3 offset = new Vector3(2f, 2f, -12f);
 
     /// <summary>
     /// How fast the camera's height catches up with the player's, per second.

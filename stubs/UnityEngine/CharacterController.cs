@@ -194,12 +194,37 @@ namespace UnityEngine
 			}
 		}
 
+		// As in Unity, trigger contacts found by a move are reported in the next physics step, not
+		// during Move itself.
 		private void Send(Collider trigger, string message)
 		{
-			trigger.SendMessage(message, this, SendMessageOptions.DontRequireReceiver);
-			if (this != null && trigger != null)
+			s_Contacts.Add(new KeyValuePair<CharacterController, KeyValuePair<Collider, string>>(this, new KeyValuePair<Collider, string>(trigger, message)));
+		}
+
+		static readonly List<KeyValuePair<CharacterController, KeyValuePair<Collider, string>>> s_Contacts = new List<KeyValuePair<CharacterController, KeyValuePair<Collider, string>>>();
+
+		static CharacterController()
+		{
+			Player.PhysicsStep += ReportContacts;
+		}
+
+		static void ReportContacts()
+		{
+			KeyValuePair<CharacterController, KeyValuePair<Collider, string>>[] contacts = s_Contacts.ToArray();
+			s_Contacts.Clear();
+			foreach (KeyValuePair<CharacterController, KeyValuePair<Collider, string>> contact in contacts)
 			{
-				SendMessage(message, trigger, SendMessageOptions.DontRequireReceiver);
+				CharacterController controller = contact.Key;
+				Collider trigger = contact.Value.Key;
+				string message = contact.Value.Value;
+				if (trigger != null && controller != null)
+				{
+					trigger.SendMessage(message, controller, SendMessageOptions.DontRequireReceiver);
+				}
+				if (controller != null && trigger != null)
+				{
+					controller.SendMessage(message, trigger, SendMessageOptions.DontRequireReceiver);
+				}
 			}
 		}
 	}

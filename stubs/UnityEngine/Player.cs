@@ -34,6 +34,9 @@ namespace UnityEngine
 		// it runs after Update each frame.
 		internal static event Action FrameUpdated;
 
+		// The physics step, before Update, where trigger contacts are reported.
+		internal static event Action PhysicsStep;
+
 		// ---- The public surface ----
 
 		// Destroys everything, forgets scenes, time, input and loaded assets; saves PlayerPrefs
@@ -98,6 +101,10 @@ namespace UnityEngine
 				Time.Advance();
 				Input.BeginFrame();
 				RunStarts();
+				if (PhysicsStep != null)
+				{
+					PhysicsStep();
+				}
 				Broadcast("Update");
 				if (FrameUpdated != null)
 				{

@@ -171,8 +171,14 @@ public class LevelTests
 		Player.Run(1f);
 		Assert.False(game.Player.IsGrinding);
 
-		game = RunModule("Jump", 1.5f);
-		Assert.True(game.Player.transform.position.y > 1f);
+		game = RunModule("Jump", 0f);
+		float highest = 0f;
+		for (int i = 0; i < 45; i++)
+		{
+			Player.Frame();
+			highest = Mathf.Max(highest, game.Player.transform.position.y);
+		}
+		Assert.True(highest > 1f);
 	}
 
 	// J8: the elements of a run: glass breaks, the airplane flies with a named banner, a watcher
@@ -180,16 +186,19 @@ public class LevelTests
 	[Fact]
 	public void LevelElementsPlayTheirParts()
 	{
-		Game game = RunModule("Glass", 0.6f);
-		Assert.False(Find<WindowGlass>(game).glassPivot.activeSelf);
-		Assert.True(Find<WindowGlass>(game).particleEffect.activeSelf);
+		Game game = RunModule("Glass", 0f);
+		WindowGlass glass = Find<WindowGlass>(game);
+		for (int i = 0; i < 45 && glass.glassPivot.activeSelf; i++)
+			Player.Frame();
+		Assert.False(glass.glassPivot.activeSelf);
+		Assert.True(glass.particleEffect.activeSelf);
 
 		game = RunModule("Airplane", 0f);
 		Airplane plane = Find<Rail>(game).GetComponent<Airplane>();
 		float start = plane.transform.position.x;
 		Assert.NotEqual("", Find<AirplaneMessage>(game).label.text);
-		Player.Run(1f);
-		Assert.True(plane.transform.position.x > start + 2f);
+		Player.Run(0.5f);
+		Assert.True(plane.transform.position.x > start + 1f);
 
 		game = RunModule("SpyCam", 0.3f);
 		Assert.NotEqual(Quaternion.identity, Find<LookAtPlayer>(game).pivotToRotate.rotation);

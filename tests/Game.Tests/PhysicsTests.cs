@@ -56,6 +56,7 @@ public class PhysicsTests
 		for (int i = 0; i < 12; i++)
 		{
 			controller.Move(new Vector3(0.5f, 0f, 0f));
+			Player.Frame();
 		}
 
 		Assert.Equal(1, onZone.enters);
