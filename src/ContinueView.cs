@@ -82,6 +82,7 @@ public class ContinueView : View, IGameView
 	{
 		if (!showingVideo)
 		{
+			time = duration;
 			finished = true;
 		}
 	}

@@ -266,14 +266,23 @@ public class DirectorTests
 
 	// J37: the fifth return to the menu asks for a review; five stars opens the store's page.
 	[Fact]
-	public void ReviewIsAskedEveryFifthRunAndFiveStarsOpenTheStore()
+	public void LoginNagOnTheThirdRunReviewOnTheFifthAndFiveStarsOpenTheStore()
 	{
 		AppStore.Reset();
 		Game game = BootToMainMenu();
+		int nags = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			PlayARun(game);
+			// J36: the login nag comes on the third return to the menu, once a day.
+			if (game.GameMenu.OverlayViews.ActiveView is LoginNagView)
+			{
+				nags++;
+				Tap("LoginNagClose");
+				Player.Run(0.5f);
+			}
 		}
+		Assert.Equal(1, nags);
 		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
 
 		PlayARun(game);
