@@ -102,6 +102,8 @@ public class DirectorTests
 		GameDirector director = LoadDirector();
 		Mission dieAt = ActiveMission(director.UserSettings.Missions, "DieAt500");
 
+		director.GameEventManager.FireEvent(GameEventType.DieAt, 499, true);
+		Assert.Equal(0, dieAt.Progress);
 		director.GameEventManager.FireEvent(GameEventType.DieAt, 601, true);
 		Assert.Equal(0, dieAt.Progress);
 		director.GameEventManager.FireEvent(GameEventType.DieAt, 600, true);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 // Saved JSON through the game's JsonSerializable classes, and the MiniJSON text format under them.
@@ -64,6 +65,25 @@ public class JsonTests
 		Hashtable saved = JsonSerializer.ObjectToHashtable(request);
 		Assert.False(saved.ContainsKey("IsConsumed"));
 		Assert.Equal("7", ((Hashtable)saved["from"])["id"]);
+	}
+
+	// J34's saved league: a score submitted offline goes into the active league and the local
+	// bests, both kept as JSON in the secured prefs, and the next launch's LeagueManager reads
+	// them back.
+	[Fact]
+	public void AnOfflineLeagueScoreComesBackAfterARestart()
+	{
+		TestSetup.ResetPlayer();
+		Object.Instantiate(Resources.Load("Game"));
+		GameDirector.Instance.LeagueManager.SubmitScore(300);
+
+		Player.Reset();
+		GameDirector director = ((GameObject)Object.Instantiate(Resources.Load("Game"))).GetComponent<GameDirector>();
+
+		LeagueManager league = director.LeagueManager;
+		Assert.Equal(300, league.GetActiveLeagueScore().Score);
+		Assert.Equal("Me", league.ActiveLeague.Users[0].DisplayName);
+		Assert.Equal(300, league.GetLocalScore((int)director.UserSettings.Travel.CurrentTheme).Score);
 	}
 
 	[Fact]

@@ -43,7 +43,7 @@ public class MetaTests
 	public void TheLeagueTypeFollowsTheLeagueIdRanges()
 	{
 		LeagueManager.LeagueState league = new LeagueManager.LeagueState();
-		int[] ids = { 0, 19999999, 20000000, 30000000, 40000001 };
+		int[] ids = { 0, 19999999, 20000000, 30000000, 40000000 };
 		LeagueManager.LeagueType[] types = { LeagueManager.LeagueType.Junior, LeagueManager.LeagueType.Junior, LeagueManager.LeagueType.Bronze, LeagueManager.LeagueType.Silver, LeagueManager.LeagueType.Gold };
 		for (int i = 0; i < ids.Length; i++)
 		{
