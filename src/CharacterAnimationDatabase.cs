@@ -8,7 +8,14 @@ public class CharacterAnimationDatabase : MonoBehaviour
 {
 	private string databaseType;
 
-	public AnimationDatabase MenuAnimationDatabase { get; private set; }
+	[SerializeField]
+	private AnimationDatabase menuAnimationDatabase;
+
+	public AnimationDatabase MenuAnimationDatabase
+	{
+		get { return menuAnimationDatabase; }
+		private set { menuAnimationDatabase = value; }
+	}
 
 	public AnimationDatabase GameAnimationDatabase { get; private set; }
 

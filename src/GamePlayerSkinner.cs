@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Puts a character's model (its definition's SkinModel, loaded from Resources/Characters on first
-/// use) under this object, so it follows the player or a view.
+/// use; the prefab is kept as its OutfitSkin, which outfit cards copy) under this object, so it
+/// follows the player or a view.
 /// </summary>
 public class GamePlayerSkinner : MonoBehaviour
 {
@@ -16,6 +17,7 @@ public class GamePlayerSkinner : MonoBehaviour
 			GameObject model = (GameObject)Instantiate(prefab);
 			model.name = definition.SkinName;
 			definition.SkinModel = model.GetComponent<GamePlayerSkin>();
+			definition.OutfitSkin = prefab;
 			definition.SkinModel.animationPlayer.Initialize(definition.SkinModel.animationType, definition.SkinModel.animation);
 		}
 

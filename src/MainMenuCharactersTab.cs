@@ -4,7 +4,8 @@ using UnityEngine;
 /// The characters page: arrows turn the carousel of GameStateMainMenu, the rank bar shows the
 /// current character's rank, and a character not owned yet shows its buy button in place of the
 /// play button. Showing the page focuses the current character, unless
-/// DisableFocusCharacterOnNextTabShown was called just before.
+/// DisableFocusCharacterOnNextTabShown was called just before. It also sets up the outfits page
+/// of the character in focus and keeps the outfits button's badge and sale sticker up to date.
 /// </summary>
 public class MainMenuCharactersTab : MainMenuTab
 {
@@ -19,6 +20,8 @@ public class MainMenuCharactersTab : MainMenuTab
 	public GameObject buyButtonPivot;
 
 	public BuyButton buyButton;
+
+	public MainMenuOutfits outfits;
 
 	private bool focusCharacterOnTabShown = true;
 
@@ -63,6 +66,17 @@ public class MainMenuCharactersTab : MainMenuTab
 		this.game = game;
 		buyButton.OnPurchase(BuyButtonOnPurchase);
 		MainMenuState.CharactersUpdated += UpdateUI;
+		outfits.Initialize(game);
+		outfits.OutfitChanged += HandleOutfitChanged;
+	}
+
+	/// <summary>
+	/// An outfit equipped on the outfits page is put on the character's model and saved.
+	/// </summary>
+	private void HandleOutfitChanged(Character character, CharacterDefinition.Outfit outfit)
+	{
+		character.ApplyOutfit(game.Director.ConfigurationManager.Config);
+		game.SaveUserSettings();
 	}
 
 	private void PreviousClicked(UIEvent e)
@@ -87,7 +101,8 @@ public class MainMenuCharactersTab : MainMenuTab
 	private void UpdateUI()
 	{
 		CharacterDefinition definition = MainMenuState.SelectedCharacter;
-		bool owned = game.Director.UserSettings.Characters.GetEntityFromDefinition(definition) != null;
+		Character character = game.Director.UserSettings.Characters.GetEntityFromDefinition(definition);
+		bool owned = character != null;
 		characterName.text = definition.Name;
 		mottoLabel.text = definition.MottoLocalized;
 		playButton.gameObject.SetActive(owned);
@@ -100,5 +115,6 @@ public class MainMenuCharactersTab : MainMenuTab
 		{
 			buyButton.UpdateUI(game, definition.Price);
 		}
+		outfits.outfitsButton.UpdateUI(game, character, definition);
 	}
 }

@@ -78,6 +78,10 @@ public class MainMenuOutfits : MonoBehaviour
 
         // Saved after equipping, so ownership and the equipped outfit are stored together.
         game.SaveUserSettings();
+
+        EquipClicked = true;
+        UpdateUI(currentCharacter, currentCharacterDefinition);
+        game.GameMenu.OverlayViews.PushView<OutfitUnlockedView>().Show(character, outfit);
     }
 
     public void OutfitPurchased(Character character, CharacterDefinition.Outfit outfit)
@@ -177,6 +181,9 @@ public class MainMenuOutfits : MonoBehaviour
 
     private void TabShown()
     {
+        CharacterDefinition definition = game.GetGameState<GameStateMainMenu>(Game.State.MainMenu).SelectedCharacter;
+        DeleteItem();
+        UpdateUI(game.Director.UserSettings.Characters.GetEntityFromDefinition(definition), definition);
     }
     private void UpdateList(CharacterDefinition character)
     {

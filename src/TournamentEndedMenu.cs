@@ -180,7 +180,7 @@ public class TournamentEndedMenu : MonoBehaviour
 		List<string> themesOwned = game.Director.UserSettings.Travel.ThemesOwned;
 		for (int i = 0; i < themesOwned.Count; i++) {
 			ThemeTypes e;
-			if (ThemeLocalizations.TryGetThemeFromID (themesOwned [i], out e)) {
+			if (ThemeLocalizations.TryGetThemeFromID (themesOwned [i], out e) && e != ThemeManager.DefaultTheme) {
 				this.items.Add (GetResultFromTheme (e, results));
 			}
 		}

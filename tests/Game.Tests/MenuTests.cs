@@ -164,4 +164,116 @@ public class MenuTests
 		Player.Run(1f);
 		Assert.False(view.gameObject.activeSelf);
 	}
+
+	// J19: an outfit unlocked by rank is claimed when the outfits page shows it, bought (with its
+	// celebration) and worn; equipping another one puts that on the character.
+	[Fact]
+	public void AnOutfitUnlockedByRankIsClaimedBoughtAndEquipped()
+	{
+		Game game = BootToMainMenu();
+		Character character = game.Director.UserSettings.Characters.Current;
+		while (character.GetRank(game.Director.rankDatabase) < 2)
+		{
+			character.Medals++;
+		}
+		game.Director.UserSettings.Currency.Coins = 5000;
+		MainMenuView menu = game.GameMenu.GetView<MainMenuView>();
+		menu.tabs.ShowTab("Outfits");
+		Player.Run(1f);
+		MainMenuOutfitItem[] rows = menu.tabs.GetComponentsInChildren<MainMenuOutfitItem>();
+		Assert.Equal(character.Definition.Outfits.Count, rows.Length);
+		MainMenuOutfitItem street = rows[1];
+		Assert.Equal(3, street.CurrentOutfit.MinimumRank);
+		Assert.True(street.CurrentOutfit.IsClaimed(character));
+
+		UICamera.Tap(street.GetComponentInChildren<BuyButton>().transform.Find("OutfitBuy").gameObject);
+		Player.Run(1f);
+		Assert.Equal(5000 - street.CurrentOutfit.Price.CoinPrice, game.Director.UserSettings.Currency.Coins);
+		Assert.Equal(street.CurrentOutfit.ID, character.CurrentOutfitID);
+		Assert.True(game.GameMenu.GetView<OutfitUnlockedView>().gameObject.activeSelf);
+		Tap("OutfitUnlockedClose");
+		Player.Run(1f);
+		Assert.True(street.equippedPivot.activeSelf);
+
+		Tap("OutfitEquip");
+		Player.Run(1f);
+		Assert.Equal(rows[2].CurrentOutfit.ID, character.CurrentOutfitID);
+		Assert.Same(rows[2].CurrentOutfit, character.Definition.SkinModel.outfitChanger.CurrentOutfit);
+		Assert.False(street.equippedPivot.activeSelf);
+	}
+
+	// J22: a theme reached on the travel map is bought, downloaded from the theme server, and the
+	// trip to it starts with the theme loading view.
+	[Fact]
+	public void AThemeOnTheTravelMapIsBoughtDownloadedAndTheTripStarts()
+	{
+		Game game = BootToMainMenu();
+		string server = Path.Combine(Path.GetTempPath(), "theme-server-" + System.Guid.NewGuid().ToString("N"));
+		System.Environment.SetEnvironmentVariable("THEME_SERVER_DIR", server);
+		// The Rio bundle on the server holds the default theme's assets.
+		string bundle = Path.Combine(server, "SkylineSkaters/Themes/Production/android", ThemeAssetDownloader.GetThemeFileName(ThemeTypes.Rio));
+		string resources = Path.Combine(System.AppContext.BaseDirectory, "Resources");
+		foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(bundle, file.Substring(resources.Length + 1));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		game.Director.UserSettings.Travel.InvokeProgress(game.Director.travelWorld.GetMaxProgress());
+		game.Director.UserSettings.Currency.Coins = 20000;
+		Tap("TravelTab");
+		Player.Run(1f);
+		// The dot's buttons are clicked on the dot itself: its first, destroyed instance still stands
+		// by name in the stand-in's hierarchy (see the report).
+		TravelThemeDot dot = Object.FindObjectOfType<TravelThemeDot>();
+		UICamera.Tap(dot.buyButton.gameObject);
+		Player.Run(1f);
+		Assert.True(game.Director.UserSettings.Travel.IsThemeOwned(ThemeTypes.Rio));
+		Assert.Equal(0, game.Director.UserSettings.Currency.Coins);
+		Tap("ThemeUnlockedClose");
+		Player.Run(1f);
+		UICamera.Tap(dot.notDownloadedPivot.transform.Find("ThemeDownload").gameObject);
+		Player.Run(1f);
+		Assert.True(ThemeManager.Instance.ThemeDownloader.IsThemeDownloaded(ThemeTypes.Rio));
+
+		UICamera.Tap(dot.travelButton);
+		Player.Run(0.2f);
+		Assert.True(game.GameMenu.GetView<ThemeLoadingView>().gameObject.activeSelf);
+	}
+
+	// J23: signed in, the player's run score shows in the world league; when the league week ends,
+	// its results show on the tournament tab and their prize is claimed.
+	[Fact]
+	public void TheLeagueShowsTheScoreAndItsResultsAreClaimed()
+	{
+		Game game = BootToMainMenu();
+		MainMenuTournamentTab page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuTournamentTab>();
+		Tap("TournamentTab");
+		Player.Run(1f);
+		Tap("Tab2");
+		Tap("TournamentLogin");
+		Player.Run(2f);
+		Assert.True(game.Director.CloudClient.HasValidUser);
+		game.Director.LeagueManager.SubmitScore(1234);
+		Player.Run(1f);
+		Tap("Tab1");
+		Player.Run(1f);
+		MainMenuScoreBoardItem[] rows = page.league.scoreBoard.grid.GetComponentsInChildren<MainMenuScoreBoardItem>();
+		Assert.Equal(1, rows.Length);
+		Assert.Equal(Language.FormatNumber(1234), rows[0].scoreLabel.text);
+
+		Servers.GameServer.EndLeaguePeriod();
+		game.Director.LeagueManager.SubmitScore(2000);
+		Player.Run(2f);
+		Assert.True(page.tournamentEnded.gameObject.activeSelf);
+		// The week's result on the default theme's board pays the prize of its place in its league.
+		CloudLeagueResult result = game.Director.LeagueManager.PendingResults.Results.Find(r => r.Leaderboard == (int)ThemeManager.DefaultTheme);
+		int prize = game.Director.ConfigurationManager.Config.LeaguePrizes[(int)result.LeagueType].GetPrizeTier(0).GetPlacementPrize(result.Place - 1).Coins;
+		Assert.Equal(prize.FormatNumber(), page.tournamentEnded.totalRewards.coinsLabel.text);
+		int coins = game.Director.UserSettings.Currency.Coins;
+		Tap("TournamentClaim");
+		Player.Run(1f);
+		Assert.True(game.GameMenu.GetView<TournamentEndedView>().gameObject.activeSelf);
+		Assert.Equal(coins + prize, game.Director.UserSettings.Currency.Coins);
+	}
 }
