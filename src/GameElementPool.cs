@@ -101,6 +101,7 @@ public class GameElementPool
 	{
 		traits.gameObject.SendMessage("OnDespawned", SendMessageOptions.DontRequireReceiver);
 		traits.gameObject.SetActive(false);
-		free.Add(traits);
+		if (free != null)
+			free.Add(traits);
 	}
 }

@@ -203,9 +203,9 @@ public class MenuTests
 	}
 
 	// J22: a theme reached on the travel map is bought, downloaded from the theme server, and the
-	// trip to it starts with the theme loading view.
+	// trip to it goes through the theme loading view and the intro back to the menu, in Rio.
 	[Fact]
-	public void AThemeOnTheTravelMapIsBoughtDownloadedAndTheTripStarts()
+	public void AThemeOnTheTravelMapIsBoughtDownloadedAndTravelledTo()
 	{
 		Game game = BootToMainMenu();
 		string server = Path.Combine(Path.GetTempPath(), "theme-server-" + System.Guid.NewGuid().ToString("N"));
@@ -223,22 +223,25 @@ public class MenuTests
 		game.Director.UserSettings.Currency.Coins = 20000;
 		Tap("TravelTab");
 		Player.Run(1f);
-		// The dot's buttons are clicked on the dot itself: its first, destroyed instance still stands
-		// by name in the stand-in's hierarchy (see the report).
-		TravelThemeDot dot = Object.FindObjectOfType<TravelThemeDot>();
-		UICamera.Tap(dot.buyButton.gameObject);
+		Tap("ThemeBuy");
 		Player.Run(1f);
 		Assert.True(game.Director.UserSettings.Travel.IsThemeOwned(ThemeTypes.Rio));
 		Assert.Equal(0, game.Director.UserSettings.Currency.Coins);
 		Tap("ThemeUnlockedClose");
 		Player.Run(1f);
-		UICamera.Tap(dot.notDownloadedPivot.transform.Find("ThemeDownload").gameObject);
+		Tap("ThemeDownload");
 		Player.Run(1f);
 		Assert.True(ThemeManager.Instance.ThemeDownloader.IsThemeDownloaded(ThemeTypes.Rio));
 
-		UICamera.Tap(dot.travelButton);
+		GameSettings newYork = game.Settings;
+		Tap("ThemeTravel");
 		Player.Run(0.2f);
 		Assert.True(game.GameMenu.GetView<ThemeLoadingView>().gameObject.activeSelf);
+		Player.Run(8f);
+		Assert.Equal(ThemeTypes.Rio, ThemeManager.Instance.CurrentTheme);
+		Assert.Equal(Game.State.MainMenu, game.CurrentState);
+		Assert.NotSame(newYork, game.Settings);
+		Assert.Same(ThemeManager.Instance.LoadAsset("GameSettings", typeof(GameObject)), game.Settings.gameObject);
 	}
 
 	// J23: signed in, the player's run score shows in the world league; when the league week ends,
