@@ -2,6 +2,7 @@ using System.IO;
 using Servers;
 using UnityEngine;
 using Xunit;
+using static TestSetup;
 
 public class DirectorTests
 {
@@ -28,19 +29,6 @@ public class DirectorTests
 
 	// Boots the game from its start with a save past the tutorial, skips the intro, and waits for
 	// the main menu.
-	internal static Game BootToMainMenu()
-	{
-		TestSetup.ResetPlayer();
-		UserSettingsManager saved = new UserSettingsManager();
-		saved.TutorialActive = false;
-		saved.Save();
-		Boot.Start();
-		Player.Run(8f);
-		Boot.Command("tap Skip", new StringWriter());
-		Player.Run(4f);
-		return GameDirector.Instance.Game;
-	}
-
 	// A run from the menu: Play, a hit, no continue, and game over's Next back to the menu.
 	internal static void PlayARun(Game game)
 	{
@@ -53,12 +41,6 @@ public class DirectorTests
 		game.GameMenu.GetView<GameOverView>().NextClicked(new UIEvent());
 		Player.Run(1f);
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);
-	}
-
-	static void Tap(string name)
-	{
-		StringWriter output = new StringWriter();
-		Assert.True(Boot.Command("tap " + name, output), output.ToString());
 	}
 
 	static Mission ActiveMission(MissionManager missions, string id)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestSetup;
 
 public class InGameTests
 {
@@ -22,11 +23,6 @@ public class InGameTests
 		for (int frame = 0; frame < seconds * 30f && !done(); frame++)
 			Player.Frame();
 		Assert.True(done());
-	}
-
-	static void Tap(string name)
-	{
-		Assert.True(Boot.Command("tap " + name, new StringWriter()));
 	}
 
 	// J4: the menu music plays and the settings toggle mutes it; a looping sound pauses with the

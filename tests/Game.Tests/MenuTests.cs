@@ -1,32 +1,12 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestSetup;
 
 public class MenuTests
 {
 	// Boots the game from its start with a save of a player past the tutorial (saved through the
 	// game's own settings), skips the intro and waits for the main menu.
-	static Game BootToMainMenu()
-	{
-		TestSetup.ResetPlayer();
-		UserSettingsManager saved = new UserSettingsManager();
-		saved.TutorialActive = false;
-		saved.Save();
-		Boot.Start();
-		Boot.Command("wait 8", new StringWriter());
-		Game game = GameDirector.Instance.Game;
-		Boot.Command("tap Skip", new StringWriter());
-		Boot.Command("wait 4", new StringWriter());
-		Assert.Equal(Game.State.MainMenu, game.CurrentState);
-		return game;
-	}
-
-	static void Tap(string name)
-	{
-		StringWriter output = new StringWriter();
-		Assert.True(Boot.Command("tap " + name, output), output.ToString());
-	}
-
 	// J16: Escape asks before quitting; Cancel keeps the game, and Play starts a run.
 	[Fact]
 	public void EscapeAsksBeforeQuittingAndPlayStartsARun()

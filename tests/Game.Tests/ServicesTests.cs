@@ -144,7 +144,7 @@ public class ServicesTests
 	public void ReturnToTheMenuSyncsTheCloudAndPushRegisters()
 	{
 		ResetServices();
-		Game game = DirectorTests.BootToMainMenu();
+		Game game = TestSetup.BootToMainMenu();
 		LogInWithFriend(game.Director);
 		Hashtable load = new Hashtable();
 		load["userId"] = game.Director.CloudClient.CachedMe.CloudId;

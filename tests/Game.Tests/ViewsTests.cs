@@ -1,28 +1,15 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestSetup;
 
 // The settings view and the celebration views, loaded from their prefabs by the game's menu.
 public class ViewsTests
 {
 	// Boots the game from its start as a player past the tutorial and waits for the main menu.
-	static Game BootToMainMenu()
-	{
-		TestSetup.ResetPlayer();
-		Boot.Start();
-		Boot.Command("wait 3", new StringWriter());
-		Game game = GameDirector.Instance.Game;
-		game.Director.UserSettings.TutorialActive = false;
-		Boot.Command("tap Skip", new StringWriter());
-		Boot.Command("wait 4", new StringWriter());
-		Assert.Equal(Game.State.MainMenu, game.CurrentState);
-		return game;
-	}
-
 	static void Tap(string name)
 	{
-		StringWriter output = new StringWriter();
-		Assert.True(Boot.Command("tap " + name, output), output.ToString());
+		TestSetup.Tap(name);
 		Player.Run(0.5f);
 	}
 
