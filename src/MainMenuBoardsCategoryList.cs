@@ -25,7 +25,7 @@ public class MainMenuBoardsCategoryList : MonoBehaviour
 	/// </summary>
 	private MainMenuBoardsCategory CreateItem(GameObject prefab, Transform parent, bool instantiate, ThemeTypes? theme)
 	{
-		GameObject gameObject = (!instantiate) ? prefab : (GameObject)UnityEngine.Object.Instantiate(prefab);
+		GameObject gameObject = (!instantiate) ? prefab : UnityEngine.Object.Instantiate<GameObject>(prefab);
 		Collider[] componentsInChildren = gameObject.GetComponentsInChildren<Collider>(true);
 		foreach (Collider collider in componentsInChildren)
 		{

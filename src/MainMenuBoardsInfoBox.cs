@@ -195,7 +195,7 @@ public class MainMenuBoardsInfoBox : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(this.boardObject);
 		}
-		this.boardObject = (GameObject)UnityEngine.Object.Instantiate(boardDefinition.prefab);
+		this.boardObject = UnityEngine.Object.Instantiate<GameObject>(boardDefinition.prefab);
 		// Any class other than Skateboard goes under scooterLocation.
 		this.boardObject.transform.parent = ((boardDefinition.boardClass != BoardDefinition.BoardClass.Skateboard) ? this.scooterLocation : this.boardLocation);
 		this.boardObject.transform.localScale = Vector3.one;

@@ -83,7 +83,7 @@ public class MainMenuBoardsList : MonoBehaviour
 
 	private void CreateItem(BoardDefinition boardDefinition, Transform parent)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.itemPrefab);
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
 		Collider[] componentsInChildren = gameObject.GetComponentsInChildren<Collider>(true);
 		foreach (Collider collider in componentsInChildren)
 		{

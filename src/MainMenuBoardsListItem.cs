@@ -44,7 +44,7 @@ public class MainMenuBoardsListItem : MonoBehaviour
 
 	private void CreateBoardMesh()
 	{
-		this.boardObject = (GameObject)UnityEngine.Object.Instantiate(this.boardDefinition.prefab);
+		this.boardObject = UnityEngine.Object.Instantiate<GameObject>(this.boardDefinition.prefab);
 		// Non-skateboard classes are placed under scooterPivot.
 		this.boardObject.transform.parent = ((this.boardDefinition.boardClass != BoardDefinition.BoardClass.Skateboard) ? this.scooterPivot : this.boardPivot);
 		this.boardObject.transform.localPosition = Vector3.zero;

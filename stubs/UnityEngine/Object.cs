@@ -243,6 +243,11 @@ namespace UnityEngine
 			return comp != null ? (Object)map[comp] : copy;
 		}
 
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Instantiate((Object)original);
+		}
+
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object result = Instantiate(original);
