@@ -6,29 +6,6 @@ using static TestSetup;
 
 public class DirectorTests
 {
-	// The Game prefab as the game's start loads it, in a fresh player.
-	static GameDirector LoadDirector()
-	{
-		TestSetup.ResetPlayer();
-		return StartDirector();
-	}
-
-	static GameDirector StartDirector()
-	{
-		GameObject game = (GameObject)Object.Instantiate(Resources.Load("Game"));
-		return game.GetComponent<GameDirector>();
-	}
-
-	// Saves, reloads the prefs from the save folder as a new launch does, and starts again.
-	static GameDirector Relaunch(GameDirector director)
-	{
-		director.UserSettings.Save();
-		Player.Reset();
-		return StartDirector();
-	}
-
-	// Boots the game from its start with a save past the tutorial, skips the intro, and waits for
-	// the main menu.
 	// A run from the menu: Play, a hit, no continue, and game over's Next back to the menu.
 	internal static void PlayARun(Game game)
 	{

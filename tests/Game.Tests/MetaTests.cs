@@ -1,30 +1,19 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestSetup;
 
-// The player's currency, owned boards and pets, ranks and league types, as the managers keep and
-// save them.
+// The player's currency, owned boards and pets, ranks and league types, as the Game prefab's
+// GameDirector keeps and saves them.
 public class MetaTests
 {
-	// Through JSON text and back, as the user settings are saved and loaded.
-	static T Reload<T>(T saved)
-	{
-		return JsonSerializer.HashtableToObject<T>(JsonSerializer.ObjectToHashtable(saved).toJson().hashtableFromJson());
-	}
-
-	static BoardDefinition Board(string id, string category)
-	{
-		BoardDefinition board = new BoardDefinition();
-		board.ID = id;
-		board.Name = id;
-		board.category = category;
-		return board;
-	}
-
 	[Fact]
 	public void CoinsAndBucksEarnedAndSpentReportEachChangeAndAreSaved()
 	{
-		CurrencyManager currency = new CurrencyManager();
+		GameDirector director = LoadDirector();
+		CurrencyManager currency = director.UserSettings.Currency;
+		int coins = currency.Coins;
+		int bucks = currency.Diamonds;
 		List<string> changes = new List<string>();
 		currency.CoinsChanged += (manager, previous, current) => changes.Add("coins " + previous + ">" + current);
 		currency.DiamondsChanged += (manager, previous, current) => changes.Add("bucks " + previous + ">" + current);
@@ -33,10 +22,10 @@ public class MetaTests
 		currency.Coins -= 500;
 		currency.Diamonds += 10;
 
-		Assert.Equal(new[] { "coins 0>2000", "coins 2000>1500", "bucks 0>10" }, changes);
-		CurrencyManager loaded = Reload(currency);
-		Assert.Equal(1500, loaded.Coins);
-		Assert.Equal(10, loaded.Diamonds);
+		Assert.Equal(new[] { "coins " + coins + ">" + (coins + 2000), "coins " + (coins + 2000) + ">" + (coins + 1500), "bucks " + bucks + ">" + (bucks + 10) }, changes);
+		currency = Relaunch(director).UserSettings.Currency;
+		Assert.Equal(coins + 1500, currency.Coins);
+		Assert.Equal(bucks + 10, currency.Diamonds);
 	}
 
 	[Fact]
@@ -59,20 +48,18 @@ public class MetaTests
 	[Fact]
 	public void RanksPastTheListTakeEightMedalsUpToTheMaximum()
 	{
-		TestSetup.ResetPlayer();
-		RankDatabase ranks = new GameObject("Ranks").AddComponent<RankDatabase>();
-		ranks.ranks = new List<RankDatabase.Rank>();
-		ranks.ranks.Add(new RankDatabase.Rank { medals = 3 });
-		ranks.ranks.Add(new RankDatabase.Rank { medals = 5 });
-		Character character = new Character();
+		GameDirector director = LoadDirector();
+		RankDatabase ranks = director.rankDatabase;
+		int listed = ranks.ranks.Count;
+		Character character = director.UserSettings.Characters.Current;
 		int maxedOutEvents = 0;
 		character.IsRankMaxedOutChanged += c => maxedOutEvents++;
 
-		Assert.Equal(24, ranks.GetMedalsToReachRank(4));
-		character.Medals = 10;
-		Assert.Equal(2, character.GetRank(ranks));
-		character.Medals = 24;
-		Assert.Equal(4, character.GetRank(ranks));
+		Assert.Equal(ranks.GetMedalsToReachRank(listed) + 2 * 8, ranks.GetMedalsToReachRank(listed + 2));
+		character.Medals = ranks.GetMedalsToReachRank(listed + 2);
+		Assert.Equal(listed + 2, character.GetRank(ranks));
+		character.Medals = ranks.GetMedalsToReachRank(listed + 2) - 1;
+		Assert.Equal(listed + 1, character.GetRank(ranks));
 
 		character.Medals = ranks.GetMedalsToReachRank(Character.MaxRank);
 		character.CheckForMaxedOut(ranks);
@@ -84,39 +71,25 @@ public class MetaTests
 	[Fact]
 	public void OwnedBoardsKeepTheirCurrentBoardAcrossASave()
 	{
-		TestSetup.ResetPlayer();
-		BoardDatabase database = new GameObject("Boards").AddComponent<BoardDatabase>();
-		database.entities.Add(Board("Classic", "NewYork"));
-		database.entities.Add(Board("Social Blast", "Special"));
-		database.Initialize(new ConfigurationManager(null));
-		BoardManager boards = new BoardManager();
-		boards.Initialize(database);
-
-		Board classic = boards.Create(database.GetBoardFromName("Classic"));
-		Board social = boards.Create(database.GetBoardFromName("Social Blast"));
-		Assert.Same(classic, boards.Current);
+		GameDirector director = LoadDirector();
+		BoardManager boards = director.UserSettings.Boards;
+		int owned = boards.BoardsOwnedInCategory("NewYork");
+		Board social = boards.Create(director.boardDatabase.GetBoardFromName("Social Blast"));
 		boards.Current = social;
 		social.Level = 2;
 
-		BoardManager loaded = Reload(boards);
-		loaded.Initialize(database);
-		Assert.Same(database.GetBoardFromName("Social Blast"), loaded.Current.Definition);
-		Assert.Equal(2, loaded.Current.Level);
-		Assert.Equal(1, loaded.BoardsOwnedInCategory("NewYork"));
+		boards = Relaunch(director).UserSettings.Boards;
+		Assert.Equal("Social Blast", boards.Current.Definition.Name);
+		Assert.Equal(2, boards.Current.Level);
+		Assert.Equal(owned, boards.BoardsOwnedInCategory("NewYork"));
 	}
 
 	[Fact]
 	public void APetBoughtComesAlongUntilDeselected()
 	{
-		TestSetup.ResetPlayer();
-		PetDatabase database = new GameObject("Pets").AddComponent<PetDatabase>();
-		PetDefinition dog = new PetDefinition();
-		dog.ID = "Dog";
-		dog.Prefab = new GameObject("Dog");
-		database.entities.Add(dog);
-		database.Initialize(new ConfigurationManager(null));
-		PetManager pets = new PetManager();
-		pets.Initialize(database);
+		GameDirector director = LoadDirector();
+		PetManager pets = director.UserSettings.Pets;
+		PetDefinition dog = director.petDatabase.entities.Find(p => p.ID == "Dog");
 		Assert.Null(pets.CurrentPet);
 
 		Pet pet = pets.Create(dog);
@@ -126,9 +99,9 @@ public class MetaTests
 
 		pets.Current = null;
 		Assert.Null(pets.CurrentPet);
-		PetManager loaded = Reload(pets);
-		loaded.Initialize(database);
-		Assert.Null(loaded.Current);
-		Assert.Same(dog, loaded.GetEntityFromDefinition(dog).Definition);
+		director = Relaunch(director);
+		pets = director.UserSettings.Pets;
+		Assert.Null(pets.Current);
+		Assert.NotNull(pets.GetEntityFromDefinition(director.petDatabase.entities.Find(p => p.ID == "Dog")));
 	}
 }

@@ -56,10 +56,9 @@ public class StartTests
 	[Fact]
 	public void ThemeDownloadCachesTheBundleOrReportsTheError()
 	{
-		TestSetup.ResetPlayer();
+		TestSetup.LoadDirector().UpdatePlayerWorld();
 		string server = ServerDir();
-		ThemeAssetDownloader downloader = new ThemeAssetDownloader();
-		downloader.SetConfigurationManager(new ConfigurationManager(null));
+		ThemeAssetDownloader downloader = ThemeManager.Instance.ThemeDownloader;
 		Directory.CreateDirectory(Path.Combine(server, "SkylineSkaters/Themes/Production/android", ThemeAssetDownloader.GetThemeFileName(ThemeTypes.Rio)));
 
 		ThemeAssetDownloader.DownloadingTheme rio = downloader.StartDownload(ThemeTypes.Rio);

@@ -17,19 +17,17 @@ static class TestSetup
 		return dir;
 	}
 
-	// A booted game in the main menu, for a player past the tutorial (saved through the game's own
-	// settings before the start).
+	// A booted game in the main menu, for a player past the tutorial (the game's own setting, set
+	// during the intro).
 	public static Game BootToMainMenu()
 	{
 		ResetPlayer();
-		UserSettingsManager saved = new UserSettingsManager();
-		saved.TutorialActive = false;
-		saved.Save();
 		Boot.Start();
-		Boot.Command("wait 8", new StringWriter());
+		Boot.Command("wait 3", new StringWriter());
+		Game game = GameDirector.Instance.Game;
+		game.Director.UserSettings.TutorialActive = false;
 		Boot.Command("tap Skip", new StringWriter());
 		Boot.Command("wait 4", new StringWriter());
-		Game game = GameDirector.Instance.Game;
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 		return game;
 	}
@@ -39,5 +37,26 @@ static class TestSetup
 	{
 		StringWriter output = new StringWriter();
 		Assert.True(Boot.Command("tap " + name, output), output.ToString());
+	}
+
+	// The Game prefab as the game's start loads it, in a fresh player.
+	public static GameDirector LoadDirector()
+	{
+		ResetPlayer();
+		return StartDirector();
+	}
+
+	static GameDirector StartDirector()
+	{
+		GameObject game = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Game"));
+		return game.GetComponent<GameDirector>();
+	}
+
+	// Saves, reloads the prefs from the save folder as a new launch does, and starts again.
+	public static GameDirector Relaunch(GameDirector director)
+	{
+		director.UserSettings.Save();
+		Player.Reset();
+		return StartDirector();
 	}
 }
