@@ -77,7 +77,7 @@ public class Game : MonoBehaviour
             handler(this, warningPosition);
     }
 
-    private IEnumerable<MissionDefinition> GetCustomMissions()
+    public IEnumerable<MissionDefinition> GetCustomMissions()
     {
         for (int i = 0; i < Director.missionDatabase.travelMissions.Count; i++)
         {

@@ -127,7 +127,7 @@ public class GameDirector : MonoBehaviour
 		UserSettings.Tokens.Initialize(ConfigurationManager, UserSettings.Characters, UserSettings.Boards);
 
 		missionDatabase.CustomMissionDefinitionLogic = travelWorld.GetMissionDefinitionFromID;
-		UserSettings.Missions.Initialize(missionDatabase, GameEventManager, GetTravelMissions);
+		UserSettings.Missions.Initialize(missionDatabase, GameEventManager, Game.GetCustomMissions);
 		UserSettings.Achievements.Initialize(missionDatabase, GameEventManager, GetAchievements);
 		UserSettings.DailyEvent.Initialize(missionDatabase, GameEventManager, GetDailyEventMissions);
 		UserSettings.Travel.SetMissions(UserSettings.Missions);
@@ -173,14 +173,6 @@ public class GameDirector : MonoBehaviour
 	private IEnumerable<MissionDefinition> GetAchievements()
 	{
 		return missionDatabase.missions.FindAll(m => m.additionalIDs != null && m.additionalIDs.Length > 0);
-	}
-
-	/// <summary>
-	/// The travel missions of the player's travel step.
-	/// </summary>
-	private IEnumerable<MissionDefinition> GetTravelMissions()
-	{
-		return missionDatabase.travelMissions.FindAll(m => m.Order == UserSettings.Travel.Progress);
 	}
 
 	/// <summary>
