@@ -204,4 +204,14 @@ public class LevelTests
 		Assert.NotEqual(Quaternion.identity, Find<LookAtPlayer>(game).pivotToRotate.rotation);
 		Assert.True(Find<SpawnedParticleEffect>(game).GetComponent<ParticleSystem>().isPlaying);
 	}
+
+	// J10: a powerup lying in the level is picked up by running through it.
+	[Fact]
+	public void APowerupInTheLevelIsPickedUpByRunningThroughIt()
+	{
+		Game game = RunModule("PowerupMagnet", 0f);
+		for (int i = 0; i < 60 && !game.Player.IsPowerUpActive(PowerupType.Magnet); i++)
+			Player.Frame();
+		Assert.True(game.Player.IsPowerUpActive(PowerupType.Magnet));
+	}
 }

@@ -80,7 +80,7 @@ public class PlayerTests
 
 		player.StandingStillDisabled = true;
 		Player.Run(16f);
-		Assert.False(player.IsPowerUpActive(PowerupType.Shield));
+		Assert.True(shield.IsFinished);
 	}
 
 	// J10: the score doubler doubles the score multiplier while it lasts.
