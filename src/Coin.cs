@@ -40,7 +40,7 @@ public class Coin : GameElementTraits
 
 	private void OnTriggerEnter(Collider collider)
 	{
-		if (game != null && collider.gameObject == game.Player.gameObject)
+		if (game != null && (collider.gameObject == game.Player.gameObject || collider.GetComponentInParent<PetBehaviour>() != null))
 			Pickup(false);
 	}
 

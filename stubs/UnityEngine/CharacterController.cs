@@ -19,7 +19,6 @@ namespace UnityEngine
 		private bool m_IsGrounded;
 		private Vector3 m_Velocity;
 		private CollisionFlags m_CollisionFlags;
-		private List<Collider> m_Triggers = new List<Collider>();
 
 		public Vector3 center
 		{
@@ -91,7 +90,7 @@ namespace UnityEngine
 			List<Collider> triggers = new List<Collider>();
 			foreach (Collider c in Physics.LiveColliders())
 			{
-				if (c == this || c.transform.IsChildOf(transform) || Physics.GetIgnoreLayerCollision(gameObject.layer, c.gameObject.layer))
+				if (Ignores(c))
 				{
 					continue;
 				}
@@ -113,6 +112,11 @@ namespace UnityEngine
 				if (!Overlap(a, b, out push))
 				{
 					continue;
+				}
+				float stepUp = b.max.y - a.min.y;
+				if (push.y <= 0f && stepUp <= m_StepOffset)
+				{
+					push = new Vector3(0f, stepUp, 0f);
 				}
 				transform.position += push;
 				Vector3 normal = push.normalized;
@@ -136,96 +140,6 @@ namespace UnityEngine
 			}
 			UpdateTriggers(triggers);
 			return flags;
-		}
-
-		// The push that takes box a out of box b, if they overlap.
-		private bool Overlap(Bounds a, Bounds b, out Vector3 push)
-		{
-			push = Vector3.zero;
-			float best = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				float up = b.max[i] - a.min[i];
-				float down = a.max[i] - b.min[i];
-				if (up <= 0f || down <= 0f)
-				{
-					return false;
-				}
-				float amount = up < down ? up : -down;
-				if (Mathf.Abs(amount) < best)
-				{
-					best = Mathf.Abs(amount);
-					push = Vector3.zero;
-					push[i] = amount;
-				}
-			}
-			float stepUp = b.max.y - a.min.y;
-			if (push.y <= 0f && stepUp <= m_StepOffset)
-			{
-				push = new Vector3(0f, stepUp, 0f);
-			}
-			return true;
-		}
-
-		private void UpdateTriggers(List<Collider> triggers)
-		{
-			Bounds a = bounds;
-			List<Collider> inside = new List<Collider>();
-			Vector3 push;
-			foreach (Collider c in triggers)
-			{
-				if (Overlap(a, c.bounds, out push))
-				{
-					inside.Add(c);
-				}
-			}
-			List<Collider> before = m_Triggers;
-			m_Triggers = inside;
-			foreach (Collider c in before)
-			{
-				if (c != null && !inside.Contains(c))
-				{
-					Send(c, "OnTriggerExit");
-				}
-			}
-			foreach (Collider c in inside)
-			{
-				Send(c, before.Contains(c) ? "OnTriggerStay" : "OnTriggerEnter");
-			}
-		}
-
-		// As in Unity, trigger contacts found by a move are reported in the next physics step, not
-		// during Move itself.
-		private void Send(Collider trigger, string message)
-		{
-			s_Contacts.Add(new KeyValuePair<CharacterController, KeyValuePair<Collider, string>>(this, new KeyValuePair<Collider, string>(trigger, message)));
-		}
-
-		static readonly List<KeyValuePair<CharacterController, KeyValuePair<Collider, string>>> s_Contacts = new List<KeyValuePair<CharacterController, KeyValuePair<Collider, string>>>();
-
-		static CharacterController()
-		{
-			Player.PhysicsStep += ReportContacts;
-		}
-
-		static void ReportContacts()
-		{
-			KeyValuePair<CharacterController, KeyValuePair<Collider, string>>[] contacts = s_Contacts.ToArray();
-			s_Contacts.Clear();
-			foreach (KeyValuePair<CharacterController, KeyValuePair<Collider, string>> contact in contacts)
-			{
-				CharacterController controller = contact.Key;
-				Collider trigger = contact.Value.Key;
-				string message = contact.Value.Value;
-				if (trigger != null && controller != null)
-				{
-					trigger.SendMessage(message, controller, SendMessageOptions.DontRequireReceiver);
-				}
-				if (controller != null && trigger != null)
-				{
-					controller.SendMessage(message, trigger, SendMessageOptions.DontRequireReceiver);
-				}
-			}
 		}
 	}
 }

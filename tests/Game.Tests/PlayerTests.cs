@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -136,6 +137,34 @@ public class PlayerTests
 		GameObject pet = game.Director.UserSettings.Pets.CurrentPet;
 		Player.Run(1f);
 		Assert.InRange(pet.transform.position.x, game.Player.transform.position.x - 1.5f, game.Player.transform.position.x);
+	}
+
+	// J13: the parrot flies back for a coin the player has run past (out of his reach) and
+	// collects it for the run.
+	[Fact]
+	public void ParrotCollectsACoinThePlayerMissed()
+	{
+		Game game = StartRun();
+		game.Director.UserSettings.Pets.Current = game.Director.UserSettings.Pets.Create(game.Director.petDatabase.Get("Parrot"));
+		Assert.NotNull(game.Director.UserSettings.Pets.CurrentPet);
+		for (int frame = 0; frame < 150; frame++)
+		{
+			List<Coin> missed = new List<Coin>();
+			foreach (GameElementTraits element in game.LevelSpawner.GameElementSpawner.SpawnedElements)
+			{
+				Coin coin = element as Coin;
+				if (coin != null && !coin.IsPickedUp && coin.transform.position.x < game.Player.transform.position.x - 1f)
+					missed.Add(coin);
+			}
+			int coins = game.Session.Coins;
+			Player.Frame();
+			if (missed.Exists(coin => coin.IsPickedUp))
+			{
+				Assert.Equal(coins + 1, game.Session.Coins);
+				return;
+			}
+		}
+		Assert.Fail("the parrot collected no missed coin");
 	}
 
 	// J30: buying a character in the store makes it owned and current, once.
