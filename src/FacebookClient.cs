@@ -85,15 +85,6 @@ public class FacebookClient
 		callback(result);
 	}
 
-	public void Logout()
-	{
-		Servers.FacebookService.LogOut(accessToken);
-		accessToken = string.Empty;
-		CachedMe = null;
-		CachedFriends = new List<FacebookUser>();
-		SynetroPlayerPrefs.SetSecuredString(PREFS_ACCESS_TOKEN, string.Empty);
-	}
-
 	private IEnumerator LoadMeAndFriendsCr(Action<object> callback)
 	{
 		yield return null;
@@ -110,16 +101,6 @@ public class FacebookClient
 		CachedMe = JsonSerializer.HashtableToObject<FacebookUser>(me);
 		CachedFriends = JsonSerializer.ArrayListToGenericList<FacebookUser>(friends);
 		callback(null);
-	}
-
-	/// <summary>
-	/// The friends who don't play yet, to invite.
-	/// </summary>
-	public IEnumerator GetInvitableFriendsCr(Action<object, List<FacebookInvitableFriend>> callback)
-	{
-		yield return null;
-		ArrayList friends = Servers.FacebookService.Get("me/invitable_friends", accessToken) as ArrayList;
-		callback(friends == null ? "no session" : null, friends == null ? null : JsonSerializer.ArrayListToGenericList<FacebookInvitableFriend>(friends));
 	}
 
 	/// <summary>

@@ -68,8 +68,6 @@ public class GameSession
 
     public GameDeathType DeathType { get; private set; }
 
-    public Vector3 DeathPosition { get; private set; }
-
     /// <summary>
     /// The score shown after the game over view, once the run has ended; 0 before.
     /// </summary>
@@ -89,8 +87,6 @@ public class GameSession
             }
         }
     }
-
-    public int PowerupsPickedUp { get; private set; }
 
     public int ScoreDisplayValue
     {
@@ -126,7 +122,6 @@ public class GameSession
 
     public void NotifyPowerupPickedUp(PowerupType powerupType, Game game)
     {
-        PowerupsPickedUp++;
         GiveScore(PointsPerPowerup);
 
         // The second power-up in a row and every one after it pays its streak in coins.
@@ -150,7 +145,6 @@ public class GameSession
             return false;
 
         DeathType = deathType;
-        DeathPosition = position;
         return true;
     }
 

@@ -14,6 +14,4 @@ public class MorphDatabase : MonoBehaviour
 		public string name;
 		public List<MegaFloatKeyControl> channelAnimations = new List<MegaFloatKeyControl>();
 	}
-
-	public List<MorphFile> morphFiles = new List<MorphFile>();
 }

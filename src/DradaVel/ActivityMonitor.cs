@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace DradaVel
 {
 	/// <summary>
@@ -22,14 +20,7 @@ namespace DradaVel
 
 		public class Activity
 		{
-			public float StartTime { get; private set; }
-
 			public ActivityData ConfigData { get; set; }
-
-			public Activity(float startTime)
-			{
-				StartTime = startTime;
-			}
 		}
 
 		private static ActivityMonitor instance;
@@ -41,7 +32,7 @@ namespace DradaVel
 				if (instance == null)
 				{
 					instance = new ActivityMonitor();
-					instance.ActiveActivity = new Activity(Time.realtimeSinceStartup);
+					instance.ActiveActivity = new Activity();
 				}
 				return instance;
 			}

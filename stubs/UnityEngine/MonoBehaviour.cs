@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Start(routine, null);
+			return Start(routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -30,10 +30,10 @@ namespace UnityEngine
 			}
 			object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
 			IEnumerator routine = method.Invoke(this, args) as IEnumerator;
-			return routine != null ? Start(routine, methodName) : null;
+			return routine != null ? Start(routine) : null;
 		}
 
-		Coroutine Start(IEnumerator routine, string methodName)
+		Coroutine Start(IEnumerator routine)
 		{
 			if (routine == null)
 			{
@@ -45,30 +45,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return Player.StartCoroutine(this, routine, methodName);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Player.StopCoroutines(this, methodName, null);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Player.StopCoroutines(this, null, routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this)
-			{
-				Player.Stop(routine);
-			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			Player.StopCoroutines(this, null, null);
+			return Player.StartCoroutine(this, routine);
 		}
 
 		public static void print(object message)

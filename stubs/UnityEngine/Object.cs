@@ -239,7 +239,7 @@ namespace UnityEngine
 					CopyFields(source, pair.Value, map, IsBuiltIn(source.GetType()));
 				}
 			}
-			Player.Activate(copy);
+			Player.Refresh(copy);
 			return comp != null ? (Object)map[comp] : copy;
 		}
 

@@ -151,17 +151,6 @@ namespace UnityEngine
 			Input.Key(key);
 		}
 
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in Behaviours(false))
-			{
-				if (mb.gameObject.activeInHierarchy)
-				{
-					Call(mb, "OnApplicationPause", paused);
-				}
-			}
-		}
-
 		// ---- Scene ----
 
 		internal static void Register(GameObject go)
@@ -174,7 +163,7 @@ namespace UnityEngine
 			return s_Scene;
 		}
 
-		static List<MonoBehaviour> Behaviours(bool started)
+		static List<MonoBehaviour> StartedBehaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject go in s_Scene)
@@ -182,7 +171,7 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components)
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && (!started || (mb.m_Started && mb.m_EnabledActive)))
+					if (mb != null && mb.m_Started && mb.m_EnabledActive)
 					{
 						list.Add(mb);
 					}
@@ -224,11 +213,6 @@ namespace UnityEngine
 			Refresh(list);
 		}
 
-		internal static void Activate(GameObject root)
-		{
-			Refresh(root);
-		}
-
 		static void Refresh(List<Behaviour> list)
 		{
 			foreach (Behaviour b in list)
@@ -257,7 +241,7 @@ namespace UnityEngine
 			bool active = !b.m_Destroyed && b.m_GameObject != null && b.m_GameObject.activeInHierarchy;
 			if (!active && mb != null)
 			{
-				StopCoroutines(mb, null, null);
+				StopCoroutines(mb);
 			}
 			bool should = active && b.m_Enabled && (mb == null || mb.m_Awoken);
 			if (should == b.m_EnabledActive)
@@ -294,7 +278,7 @@ namespace UnityEngine
 
 		static void Broadcast(string message)
 		{
-			foreach (MonoBehaviour mb in Behaviours(true))
+			foreach (MonoBehaviour mb in StartedBehaviours())
 			{
 				if (mb.m_EnabledActive && !mb.m_Destroyed)
 				{
@@ -406,12 +390,10 @@ namespace UnityEngine
 
 		// ---- Coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine c = new Coroutine();
 			c.m_Owner = owner;
-			c.m_MethodName = methodName;
-			c.m_Routine = routine;
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			owner.m_Coroutines.Add(c);
@@ -473,7 +455,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Stop(Coroutine c)
+		static void Stop(Coroutine c)
 		{
 			if (c.m_Done)
 			{
@@ -491,7 +473,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+		static void StopCoroutines(MonoBehaviour owner)
 		{
 			if (owner.m_Coroutines.Count == 0)
 			{
@@ -499,10 +481,7 @@ namespace UnityEngine
 			}
 			foreach (Coroutine c in owner.m_Coroutines.ToArray())
 			{
-				if ((methodName == null || c.m_MethodName == methodName) && (routine == null || c.m_Routine == routine))
-				{
-					Stop(c);
-				}
+				Stop(c);
 			}
 		}
 
@@ -666,7 +645,7 @@ namespace UnityEngine
 				MonoBehaviour mb = b as MonoBehaviour;
 				if (mb != null)
 				{
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 					if (mb.m_Awoken && !mb.m_Destroyed)
 					{
 						Call(mb, "OnDestroy", null);
@@ -728,24 +707,16 @@ namespace UnityEngine
 				s_Building = false;
 			}
 			List<Behaviour> list = new List<Behaviour>();
-			foreach (GameObject go in s_Deferred.ToArray())
+			HashSet<Transform> roots = new HashSet<Transform>();
+			foreach (GameObject go in s_Deferred)
 			{
-				if (!go.m_Destroyed && !go.m_IsAsset)
+				if (!go.m_Destroyed && !go.m_IsAsset && roots.Add(go.transform.root))
 				{
 					CollectBehaviours(go.transform.root, list);
 				}
 			}
 			s_Deferred.Clear();
-			List<Behaviour> distinct = new List<Behaviour>();
-			HashSet<Behaviour> seen = new HashSet<Behaviour>();
-			foreach (Behaviour b in list)
-			{
-				if (seen.Add(b))
-				{
-					distinct.Add(b);
-				}
-			}
-			Refresh(distinct);
+			Refresh(list);
 		}
 	}
 }
