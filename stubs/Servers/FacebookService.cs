@@ -99,14 +99,9 @@ namespace Servers
 			return token;
 		}
 
-		public static void LogOut(string token)
-		{
-			sessions.Remove(token);
-		}
-
 		/// <summary>
-		/// A Graph API call with an access token: "me", "me/friends", "me/invitable_friends",
-		/// "{id}/picture". Null for a bad token or an unknown path.
+		/// A Graph API call with an access token: "me", "me/friends", "{id}/picture". Null for a bad
+		/// token or an unknown path.
 		/// </summary>
 		public static object Get(string path, string token)
 		{
@@ -119,13 +114,12 @@ namespace Servers
 			{
 				return new Hashtable(people[me]);
 			}
-			if (path == "me/friends" || path == "me/invitable_friends")
+			if (path == "me/friends")
 			{
-				bool installed = path == "me/friends";
 				ArrayList list = new ArrayList();
 				foreach (string id in friends[me])
 				{
-					if ((bool)people[id]["installed"] == installed)
+					if ((bool)people[id]["installed"])
 					{
 						list.Add(new Hashtable(people[id]));
 					}
