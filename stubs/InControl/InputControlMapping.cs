@@ -1,7 +1,5 @@
-// Replacement for InControl's InputControlMapping: maps one joystick input (Source) to one
-// control (Target), taking the part of the input in SourceRange to TargetRange, inverted if asked.
-using UnityEngine;
-
+// Replacement for InControl's InputControlMapping: the mapping of one joystick input (Source) to
+// one control (Target), with its source and target ranges and inversion, as a profile declares it.
 namespace InControl
 {
 	public class InputControlMapping
@@ -20,11 +18,6 @@ namespace InControl
 				Minimum = minimum;
 				Maximum = maximum;
 			}
-
-			public bool Includes(float value)
-			{
-				return value >= Minimum && value <= Maximum;
-			}
 		}
 
 		public string Handle = "";
@@ -33,17 +26,5 @@ namespace InControl
 		public Range SourceRange = Range.Complete;
 		public Range TargetRange = Range.Complete;
 		public bool Invert;
-
-		/// <summary>
-		/// The control's value for a source value; 0 when the value is outside SourceRange (the
-		/// other half of a shared axis).
-		/// </summary>
-		public float MapValue(float value)
-		{
-			if (!SourceRange.Includes(value)) return 0f;
-			float t = Mathf.InverseLerp(SourceRange.Minimum, SourceRange.Maximum, value);
-			float result = Mathf.Lerp(TargetRange.Minimum, TargetRange.Maximum, t);
-			return Invert ? -result : result;
-		}
 	}
 }

@@ -1,8 +1,6 @@
 // Replacement for InControl's UnityInputDeviceProfile: the description of a game pad as Unity
 // reports it (the joystick names it goes by, where it runs) and how its buttons and axes map to
 // controls. A subclass fills it in its constructor.
-using System.Text.RegularExpressions;
-
 namespace InControl
 {
 	public class UnityInputDeviceProfile
@@ -41,17 +39,5 @@ namespace InControl
 		protected static readonly InputControlSource Analog4 = new InputControlSource(false, 4);
 		protected static readonly InputControlSource Analog5 = new InputControlSource(false, 5);
 		protected static readonly InputControlSource Analog6 = new InputControlSource(false, 6);
-
-		/// <summary>
-		/// Whether a joystick Unity reports under this name is this device: an exact name from
-		/// JoystickNames, else a match of RegexName.
-		/// </summary>
-		public bool HasJoystickName(string joystickName)
-		{
-			if (string.IsNullOrEmpty(joystickName)) return false;
-			for (int i = 0; i < JoystickNames.Length; ++i)
-				if (JoystickNames[i] == joystickName) return true;
-			return !string.IsNullOrEmpty(RegexName) && Regex.IsMatch(joystickName, RegexName);
-		}
 	}
 }

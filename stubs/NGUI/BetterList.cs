@@ -15,7 +15,6 @@ public class BetterList<T>
 	public T this[int i]
 	{
 		get { return buffer[i]; }
-		set { buffer[i] = value; }
 	}
 
 	public void Add(T item)

@@ -38,7 +38,6 @@ public class UILabel : UIWidget
 	public bool multiLine
 	{
 		get { return mMultiline; }
-		set { if (mMultiline != value) { mMultiline = value; MarkAsChanged(); } }
 	}
 
 	/// <summary>

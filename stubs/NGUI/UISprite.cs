@@ -4,15 +4,8 @@ using UnityEngine;
 
 public class UISprite : UIWidget
 {
-	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName = "";
 	[SerializeField] float mFillAmount = 1f;
-
-	public UIAtlas atlas
-	{
-		get { return mAtlas; }
-		set { if (mAtlas != value) { mAtlas = value; MarkAsChanged(); } }
-	}
 
 	public string spriteName
 	{

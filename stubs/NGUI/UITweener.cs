@@ -11,14 +11,6 @@ public abstract class UITweener : MonoBehaviour
 	float mDirection = 1f;
 
 	/// <summary>
-	/// How far the tween is, from 0 (start) to 1 (end).
-	/// </summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-	}
-
-	/// <summary>
 	/// Puts the tween back at the start of the direction it plays in.
 	/// </summary>
 	public void ResetToBeginning()

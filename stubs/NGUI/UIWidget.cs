@@ -34,25 +34,9 @@ public class UIWidget : MonoBehaviour
 		set { if (mColor != value) { mColor = value; MarkAsChanged(); } }
 	}
 
-	public float alpha
-	{
-		get { return mColor.a; }
-		set { Color c = mColor; c.a = value; color = c; }
-	}
-
 	public Pivot pivot
 	{
 		get { return mPivot; }
-		set { if (mPivot != value) { mPivot = value; MarkAsChanged(); } }
-	}
-
-	/// <summary>
-	/// Drawing order: a higher depth is drawn later, over lower ones.
-	/// </summary>
-	public int depth
-	{
-		get { return mDepth; }
-		set { if (mDepth != value) { mDepth = value; MarkAsChanged(); } }
 	}
 
 	public virtual Texture mainTexture
@@ -124,13 +108,6 @@ public class UIWidget : MonoBehaviour
 		scale.y = Mathf.Max(1f, Mathf.Round(scale.y));
 		t.localScale = scale;
 		MarkAsChanged();
-	}
-
-	/// <summary>
-	/// Fills the widget's geometry; a plain widget has none of its own.
-	/// </summary>
-	public virtual void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color> cols)
-	{
 	}
 
 	protected virtual void Update()

@@ -6,7 +6,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		private string m_ClassName;
 
@@ -24,35 +24,9 @@ namespace UnityEngine
 			return Nothing<ReturnType>();
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-		}
-
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-		{
-			return Nothing<ReturnType>();
-		}
-
 		public FieldType Get<FieldType>(string fieldName)
 		{
 			return Field<FieldType>(fieldName);
-		}
-
-		public void Set<FieldType>(string fieldName, FieldType val)
-		{
-		}
-
-		public FieldType GetStatic<FieldType>(string fieldName)
-		{
-			return Field<FieldType>(fieldName);
-		}
-
-		public void SetStatic<FieldType>(string fieldName, FieldType val)
-		{
-		}
-
-		public void Dispose()
-		{
 		}
 
 		/// <summary>android.util.DisplayMetrics of the Screen; nothing for other fields.</summary>

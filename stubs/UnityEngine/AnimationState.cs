@@ -27,7 +27,6 @@ namespace UnityEngine
 		public string name
 		{
 			get { return m_Name; }
-			set { m_Name = value; }
 		}
 
 		public AnimationClip clip
@@ -68,12 +67,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		public float speed
 		{
 			get { return m_Speed; }
@@ -93,7 +86,6 @@ namespace UnityEngine
 		public int layer
 		{
 			get { return m_Layer; }
-			set { m_Layer = value; }
 		}
 
 		/// <summary>The clip's wrap mode, unless set here; Default means the Animation's.</summary>
@@ -101,11 +93,6 @@ namespace UnityEngine
 		{
 			get { return m_WrapMode != WrapMode.Default ? m_WrapMode : m_Animation.wrapMode; }
 			set { m_WrapMode = value; }
-		}
-
-		internal void SetWrapMode(WrapMode mode)
-		{
-			m_WrapMode = mode;
 		}
 
 		// Brings the time up to the game's time.

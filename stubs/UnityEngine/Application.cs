@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		internal static LogCallback s_LogCallback;
 		internal static string s_LoadedLevelName = "";
-		internal static int s_LoadedLevel = -1;
 		static int s_TargetFrameRate = -1;
 
 		public static RuntimePlatform platform
@@ -65,11 +64,6 @@ namespace UnityEngine
 			get { return s_LoadedLevelName; }
 		}
 
-		public static int loadedLevel
-		{
-			get { return s_LoadedLevel; }
-		}
-
 		public static void LoadLevel(string name)
 		{
 			Player.RequestLoad(name);
@@ -101,7 +95,6 @@ namespace UnityEngine
 		{
 			s_LogCallback = null;
 			s_LoadedLevelName = "";
-			s_LoadedLevel = -1;
 			s_TargetFrameRate = -1;
 		}
 	}

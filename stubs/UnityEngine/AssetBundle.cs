@@ -54,11 +54,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool Contains(string name)
-		{
-			return Find(name) != null;
-		}
-
 		public Object Load(string name)
 		{
 			return Load(name, typeof(Object));
@@ -68,28 +63,6 @@ namespace UnityEngine
 		{
 			string entry = Find(name);
 			return entry != null ? LoadEntry(entry, type ?? typeof(Object)) : null;
-		}
-
-		public Object[] LoadAll()
-		{
-			return LoadAll(typeof(Object));
-		}
-
-		public Object[] LoadAll(Type type)
-		{
-			List<Object> all = new List<Object>();
-			if (!m_Unloaded)
-			{
-				foreach (string entry in m_Entries.Keys)
-				{
-					Object o = LoadEntry(entry, type);
-					if (o != null)
-					{
-						all.Add(o);
-					}
-				}
-			}
-			return all.ToArray();
 		}
 
 		/// <summary>Closes the bundle; with true the assets loaded from it are destroyed too.</summary>

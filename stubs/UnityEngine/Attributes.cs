@@ -23,40 +23,20 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		private string m_AddComponentMenu;
-
 		public AddComponentMenu(string menuName)
 		{
-			m_AddComponentMenu = menuName;
 		}
-
-		public string componentMenu { get { return m_AddComponentMenu; } }
 	}
 
-	// Components of these types are added first when the marked component is added.
+	// A component of this type is added first when the marked component is added.
 	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent)
 		{
 			m_Type0 = requiredComponent;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
 		}
 	}
 }

@@ -64,21 +64,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The play position in seconds.</summary>
-		public float time
-		{
-			get
-			{
-				Advance();
-				return m_Time;
-			}
-			set
-			{
-				Advance();
-				m_Time = value;
-			}
-		}
-
 		/// <summary>Starts the clip from its beginning, or goes on after Pause.</summary>
 		public void Play()
 		{

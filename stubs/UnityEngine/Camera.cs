@@ -13,7 +13,6 @@ namespace UnityEngine
 		private bool m_Orthographic;
 		private float m_OrthographicSize = 5f;
 		private float m_Depth;
-		private float m_Aspect = -1f;
 		private int m_CullingMask = -1;
 		private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
 		private Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -123,26 +122,14 @@ namespace UnityEngine
 			set { m_TargetTexture = value; }
 		}
 
-		/// <summary>Width over height of the pixel rect unless set.</summary>
+		/// <summary>Width over height of the pixel rect.</summary>
 		public float aspect
 		{
 			get
 			{
-				if (m_Aspect > 0f)
-				{
-					return m_Aspect;
-				}
 				Rect r = pixelRect;
 				return r.height > 0f ? r.width / r.height : 1f;
 			}
-			set { m_Aspect = value; }
-		}
-
-		/// <summary>The part of the target, 0 to 1 on each axis.</summary>
-		public Rect rect
-		{
-			get { return m_Rect; }
-			set { m_Rect = value; }
 		}
 
 		private float TargetWidth
@@ -181,7 +168,6 @@ namespace UnityEngine
 			m_Orthographic = other.m_Orthographic;
 			m_OrthographicSize = other.m_OrthographicSize;
 			m_Depth = other.m_Depth;
-			m_Aspect = other.m_Aspect;
 			m_CullingMask = other.m_CullingMask;
 			m_ClearFlags = other.m_ClearFlags;
 			m_BackgroundColor = other.m_BackgroundColor;
@@ -191,10 +177,6 @@ namespace UnityEngine
 			transform.position = other.transform.position;
 			transform.rotation = other.transform.rotation;
 			gameObject.layer = other.gameObject.layer;
-		}
-
-		public void Render()
-		{
 		}
 
 		// Half the view's height and width at one unit (perspective) or in all (orthographic).

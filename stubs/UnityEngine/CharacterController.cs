@@ -2,8 +2,7 @@
 // box: after the move it is pushed out of each solid collider it overlaps, along the axis that
 // needs the smallest push (or up onto a ledge no higher than stepOffset), hits are sent to its
 // object in OnControllerColliderHit, and the triggers it enters, stays in and leaves get
-// OnTriggerEnter/Stay/Exit on both sides. Colliders of its own hierarchy and of layers set to
-// ignore its layer (Physics.IgnoreLayerCollision) are passed through.
+// OnTriggerEnter/Stay/Exit on both sides. Colliders of its own hierarchy are passed through.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,11 +13,7 @@ namespace UnityEngine
 		private float m_Radius = 0.5f;
 		private float m_Height = 2f;
 		private float m_StepOffset = 0.3f;
-		private float m_SlopeLimit = 45f;
-		private bool m_DetectCollisions = true;
 		private bool m_IsGrounded;
-		private Vector3 m_Velocity;
-		private CollisionFlags m_CollisionFlags;
 
 		public Vector3 center
 		{
@@ -38,40 +33,10 @@ namespace UnityEngine
 			set { m_Height = value; }
 		}
 
-		public float stepOffset
-		{
-			get { return m_StepOffset; }
-			set { m_StepOffset = value; }
-		}
-
-		public float slopeLimit
-		{
-			get { return m_SlopeLimit; }
-			set { m_SlopeLimit = value; }
-		}
-
-		/// <summary>Whether other controllers collide with this one.</summary>
-		public bool detectCollisions
-		{
-			get { return m_DetectCollisions; }
-			set { m_DetectCollisions = value; }
-		}
-
 		/// <summary>Whether the last Move ended on something below.</summary>
 		public bool isGrounded
 		{
 			get { return m_IsGrounded; }
-		}
-
-		/// <summary>The last Move's actual motion per second.</summary>
-		public Vector3 velocity
-		{
-			get { return m_Velocity; }
-		}
-
-		public CollisionFlags collisionFlags
-		{
-			get { return m_CollisionFlags; }
 		}
 
 		internal override void GetLocalBox(out Vector3 center, out Vector3 size)
@@ -94,12 +59,11 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				CharacterController other = c as CharacterController;
 				if (c.isTrigger)
 				{
 					triggers.Add(c);
 				}
-				else if (other == null || other.m_DetectCollisions)
+				else
 				{
 					solids.Add(c);
 				}
@@ -122,17 +86,9 @@ namespace UnityEngine
 				Vector3 normal = push.normalized;
 				flags |= normal.y > 0.5f ? CollisionFlags.Below : normal.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
 				ControllerColliderHit hit = new ControllerColliderHit();
-				hit.m_Controller = this;
 				hit.m_Collider = c;
-				hit.m_Normal = normal;
-				hit.m_Point = Vector3.Max(b.min, Vector3.Min(b.max, a.center));
-				hit.m_MoveDirection = motion.normalized;
-				hit.m_MoveLength = motion.magnitude;
 				hits.Add(hit);
 			}
-			float dt = Time.deltaTime;
-			m_Velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
-			m_CollisionFlags = flags;
 			m_IsGrounded = (flags & CollisionFlags.Below) != 0;
 			foreach (ControllerColliderHit hit in hits)
 			{

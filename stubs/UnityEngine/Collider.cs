@@ -51,25 +51,16 @@ namespace UnityEngine
 			get { return m_Enabled && this != null && gameObject != null && gameObject.activeInHierarchy; }
 		}
 
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			hitInfo = new RaycastHit();
-			return IsLive && Physics.CastBox(ray, bounds, 0f, distance, this, ref hitInfo);
-		}
-
 		/// <summary>The Rigidbody that carries it: on its object or the nearest parent.</summary>
 		internal Rigidbody AttachedRigidbody
 		{
 			get { return GetComponentInParent<Rigidbody>(); }
 		}
 
-		/// <summary>
-		/// Passes through the other collider: itself, its own hierarchy's, or of a layer set to
-		/// ignore its layer (Physics.IgnoreLayerCollision).
-		/// </summary>
+		/// <summary>Passes through the other collider: itself or its own hierarchy's.</summary>
 		internal bool Ignores(Collider c)
 		{
-			return c == this || c.transform.IsChildOf(transform) || Physics.GetIgnoreLayerCollision(gameObject.layer, c.gameObject.layer);
+			return c == this || c.transform.IsChildOf(transform);
 		}
 
 		/// <summary>The push that takes box a out of box b along the axis that needs the least, if they overlap.</summary>

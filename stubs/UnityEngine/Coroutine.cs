@@ -53,10 +53,5 @@ namespace UnityEngine
 		{
 			get { return m_IsDone; }
 		}
-
-		public float progress
-		{
-			get { return m_IsDone ? 1f : 0f; }
-		}
 	}
 }

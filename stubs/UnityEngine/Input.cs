@@ -59,7 +59,6 @@ namespace UnityEngine
 			Touch t = new Touch();
 			t.m_FingerId = 0;
 			t.m_Position = s_Position;
-			t.m_PositionDelta = s_Down ? Vector2.zero : s_Position - s_LastPosition;
 			t.m_Phase = s_Down ? TouchPhase.Began : s_Up ? TouchPhase.Ended : s_Position != s_LastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
 			return t;
 		}
@@ -68,11 +67,6 @@ namespace UnityEngine
 		{
 			get { return s_MultiTouch; }
 			set { s_MultiTouch = value; }
-		}
-
-		public static bool anyKey
-		{
-			get { return s_Pressed || s_KeysDown.Count > 0; }
 		}
 
 		public static bool anyKeyDown

@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		private int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		private static string[] BuildLayerNames()
 		{
 			string[] names = new string[32];
@@ -35,15 +33,6 @@ namespace UnityEngine
 				return -1;
 			}
 			return Array.IndexOf(s_LayerNames, layerName);
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= 32)
-			{
-				return "";
-			}
-			return s_LayerNames[layer] ?? "";
 		}
 
 		public static implicit operator int(LayerMask mask)

@@ -9,10 +9,7 @@ namespace UnityEngine
 		private int m_RenderQueue = -1;
 		private Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		private Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
 		private Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-		private Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
-		private Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 
 		// The renderer that made this material as its own copy (Renderer.material).
 		internal Renderer m_Owner;
@@ -39,7 +36,6 @@ namespace UnityEngine
 		public Shader shader
 		{
 			get { return m_Shader; }
-			set { m_Shader = value; }
 		}
 
 		public int renderQueue
@@ -67,18 +63,6 @@ namespace UnityEngine
 			set { SetTexture("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
-
 		public void SetColor(string propertyName, Color color)
 		{
 			m_Colors[propertyName] = color;
@@ -96,23 +80,6 @@ namespace UnityEngine
 			m_Floats[propertyName] = value;
 		}
 
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return m_Floats.TryGetValue(propertyName, out f) ? f : 0f;
-		}
-
-		public void SetVector(string propertyName, Vector4 vector)
-		{
-			m_Vectors[propertyName] = vector;
-		}
-
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 v;
-			return m_Vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero;
-		}
-
 		public void SetTexture(string propertyName, Texture texture)
 		{
 			m_Textures[propertyName] = texture;
@@ -124,44 +91,11 @@ namespace UnityEngine
 			return m_Textures.TryGetValue(propertyName, out t) ? t : null;
 		}
 
-		public void SetTextureOffset(string propertyName, Vector2 offset)
-		{
-			m_Offsets[propertyName] = offset;
-		}
-
-		public Vector2 GetTextureOffset(string propertyName)
-		{
-			Vector2 v;
-			return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-		}
-
-		public void SetTextureScale(string propertyName, Vector2 scale)
-		{
-			m_Scales[propertyName] = scale;
-		}
-
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 v;
-			return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
-		}
-
-		/// <summary>The shader's properties are not known here: a property is one that was set.</summary>
-		public bool HasProperty(string propertyName)
-		{
-			return propertyName == "_Color" || propertyName == "_MainTex" || m_Colors.ContainsKey(propertyName) ||
-				m_Floats.ContainsKey(propertyName) || m_Vectors.ContainsKey(propertyName) ||
-				m_Textures.ContainsKey(propertyName);
-		}
-
 		public void CopyPropertiesFromMaterial(Material mat)
 		{
 			m_Colors = new Dictionary<string, Color>(mat.m_Colors);
 			m_Floats = new Dictionary<string, float>(mat.m_Floats);
-			m_Vectors = new Dictionary<string, Vector4>(mat.m_Vectors);
 			m_Textures = new Dictionary<string, Texture>(mat.m_Textures);
-			m_Offsets = new Dictionary<string, Vector2>(mat.m_Offsets);
-			m_Scales = new Dictionary<string, Vector2>(mat.m_Scales);
 		}
 	}
 }

@@ -32,11 +32,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public int vertexCount
-		{
-			get { return m_Vertices.Length; }
-		}
-
 		public Vector3[] vertices
 		{
 			get { return (Vector3[])m_Vertices.Clone(); }
@@ -83,7 +78,6 @@ namespace UnityEngine
 		public Bounds bounds
 		{
 			get { return m_Bounds; }
-			set { m_Bounds = value; }
 		}
 
 		public void Clear()

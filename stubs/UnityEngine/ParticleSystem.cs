@@ -1,38 +1,18 @@
-// Stand-in for Unity's (Shuriken) ParticleSystem: plays, pauses and stops silently and counts the
-// particles emitted by Emit until their lifetime has passed. Its time follows game time; a system
-// that does not loop stops once its duration and the particles' lifetime have passed. Play, Stop,
-// Pause, Clear and Simulate reach the particle systems of the children too unless asked not to.
+// Stand-in for Unity's (Shuriken) ParticleSystem: plays, pauses and stops silently; no particles
+// are counted, so Clear has nothing to do. Its time follows game time and, as the system loops,
+// starts over after its duration. Play, Stop, Pause and Simulate reach the particle systems of the
+// children too unless asked not to.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
 	{
-		private bool m_Loop = true;
 		private float m_Duration = 5f;
-		private float m_StartLifetime = 5f;
 		private bool m_Playing;
 		private bool m_Paused;
 		private float m_Time;
 		private float m_Stamp;
-		private List<float> m_Births = new List<float>();
-
-		public bool loop
-		{
-			get { return m_Loop; }
-			set { m_Loop = value; }
-		}
-
-		public float duration
-		{
-			get { return m_Duration; }
-		}
-
-		public float startLifetime
-		{
-			get { return m_StartLifetime; }
-			set { m_StartLifetime = value; }
-		}
 
 		public bool isPlaying
 		{
@@ -40,24 +20,6 @@ namespace UnityEngine
 			{
 				Advance();
 				return m_Playing && !m_Paused;
-			}
-		}
-
-		public bool isPaused
-		{
-			get
-			{
-				Advance();
-				return m_Paused;
-			}
-		}
-
-		public bool isStopped
-		{
-			get
-			{
-				Advance();
-				return !m_Playing && !m_Paused;
 			}
 		}
 
@@ -73,24 +35,6 @@ namespace UnityEngine
 			{
 				Advance();
 				m_Time = value;
-			}
-		}
-
-		public int particleCount
-		{
-			get
-			{
-				float now = Time.time;
-				m_Births.RemoveAll(delegate(float birth) { return now - birth >= m_StartLifetime || now < birth; });
-				return m_Births.Count;
-			}
-		}
-
-		public void Emit(int count)
-		{
-			for (int i = 0; i < count; i++)
-			{
-				m_Births.Add(Time.time);
 			}
 		}
 
@@ -135,11 +79,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Pause()
-		{
-			Pause(true);
-		}
-
 		public void Pause(bool withChildren)
 		{
 			Advance();
@@ -160,14 +99,6 @@ namespace UnityEngine
 
 		public void Clear(bool withChildren)
 		{
-			m_Births.Clear();
-			if (withChildren)
-			{
-				foreach (ParticleSystem child in Children())
-				{
-					child.Clear(false);
-				}
-			}
 		}
 
 		public void Simulate(float t)
@@ -205,17 +136,9 @@ namespace UnityEngine
 			if (m_Playing && !m_Paused && now > m_Stamp)
 			{
 				m_Time += now - m_Stamp;
-				if (m_Loop)
+				if (m_Time >= m_Duration)
 				{
-					if (m_Time >= m_Duration)
-					{
-						m_Time %= m_Duration;
-					}
-				}
-				else if (m_Time >= m_Duration + m_StartLifetime)
-				{
-					m_Playing = false;
-					m_Time = m_Duration;
+					m_Time %= m_Duration;
 				}
 			}
 			m_Stamp = now;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Physics: ray and sphere casts against the world boxes of the enabled
 // colliders on active objects (triggers included, as Unity 4 does by default), nearest first,
-// honouring the layer mask; and the matrix of layers that collide.
+// honouring the layer mask.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,28 +9,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
-
-		private static readonly int[] s_IgnoredLayers = new int[32];
-
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-		{
-			if (ignore)
-			{
-				s_IgnoredLayers[layer1] |= 1 << layer2;
-				s_IgnoredLayers[layer2] |= 1 << layer1;
-			}
-			else
-			{
-				s_IgnoredLayers[layer1] &= ~(1 << layer2);
-				s_IgnoredLayers[layer2] &= ~(1 << layer1);
-			}
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return (s_IgnoredLayers[layer1] & (1 << layer2)) != 0;
-		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
@@ -50,11 +28,6 @@ namespace UnityEngine
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo)
 		{
 			return SphereCast(ray, radius, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance)
-		{
-			return SphereCast(ray, radius, out hitInfo, distance, DefaultRaycastLayers);
 		}
 
 		/// <summary>A sphere swept along the ray, taken as the ray against boxes grown by the radius.</summary>
@@ -144,7 +117,7 @@ namespace UnityEngine
 			}
 			Vector3 normal = Vector3.zero;
 			normal[axis] = d[axis] > 0f ? -1f : 1f;
-			hit = new RaycastHit(ray.GetPoint(enter) - normal * radius, normal, enter, collider);
+			hit = new RaycastHit(normal, enter, collider);
 			return true;
 		}
 	}

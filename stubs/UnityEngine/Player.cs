@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		static readonly List<GameObject> s_Scene = new List<GameObject>();
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
-		static readonly List<string> s_SceneOrder = new List<string>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
@@ -59,7 +58,6 @@ namespace UnityEngine
 			s_DestroyQueue.Clear();
 			s_Delayed.Clear();
 			s_Scenes.Clear();
-			s_SceneOrder.Clear();
 			s_PendingLoad = null;
 			QuitRequested = false;
 			Time.Reset();
@@ -72,10 +70,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build)
 		{
-			if (!s_Scenes.ContainsKey(name))
-			{
-				s_SceneOrder.Add(name);
-			}
 			s_Scenes[name] = build;
 		}
 
@@ -692,7 +686,6 @@ namespace UnityEngine
 			}
 			Time.s_LevelTime = 0;
 			Application.s_LoadedLevelName = name;
-			Application.s_LoadedLevel = s_SceneOrder.IndexOf(name);
 			s_Building = true;
 			try
 			{

@@ -7,7 +7,6 @@ namespace UnityEngine
 		private static readonly string[] s_Names = new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		private static int s_Level = 3;
 		private static int s_VSyncCount = 1;
-		private static int s_AntiAliasing;
 
 		public static string[] names
 		{
@@ -33,12 +32,6 @@ namespace UnityEngine
 		{
 			get { return s_VSyncCount; }
 			set { s_VSyncCount = Mathf.Clamp(value, 0, 2); }
-		}
-
-		public static int antiAliasing
-		{
-			get { return s_AntiAliasing; }
-			set { s_AntiAliasing = value; }
 		}
 	}
 }

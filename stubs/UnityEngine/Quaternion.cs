@@ -51,10 +51,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		private static float Wrap360(float angle)

@@ -8,7 +8,6 @@ namespace UnityEngine
 		private Material[] m_Materials;
 		private bool m_CastShadows = true;
 		private bool m_ReceiveShadows = true;
-		private int m_SortingOrder;
 
 		public bool enabled
 		{
@@ -26,18 +25,6 @@ namespace UnityEngine
 		{
 			get { return m_ReceiveShadows; }
 			set { m_ReceiveShadows = value; }
-		}
-
-		public int sortingOrder
-		{
-			get { return m_SortingOrder; }
-			set { m_SortingOrder = value; }
-		}
-
-		/// <summary>Nothing is culled here: seen while enabled on an active object.</summary>
-		public bool isVisible
-		{
-			get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; }
 		}
 
 		private Material[] Shared
@@ -69,7 +56,6 @@ namespace UnityEngine
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])Shared.Clone(); }
-			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
 		}
 
 		/// <summary>The first material, made this renderer's own copy on first read.</summary>
@@ -101,7 +87,6 @@ namespace UnityEngine
 				}
 				return (Material[])m_Materials.Clone();
 			}
-			set { sharedMaterials = value; }
 		}
 
 		private Material Own(int index)

@@ -1,11 +1,10 @@
-// Stand-in for Unity's Screen: the device's display, 1280x720 pixels unless SetResolution
-// changes it.
+// Stand-in for Unity's Screen: the device's display, 1280x720 pixels.
 namespace UnityEngine
 {
 	public sealed class Screen
 	{
-		private static int s_Width = 1280;
-		private static int s_Height = 720;
+		private static readonly int s_Width = 1280;
+		private static readonly int s_Height = 720;
 
 		public static int width
 		{
@@ -21,12 +20,6 @@ namespace UnityEngine
 		public static float dpi
 		{
 			get { return 320f; }
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			s_Width = width;
-			s_Height = height;
 		}
 	}
 }

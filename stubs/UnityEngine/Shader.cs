@@ -27,11 +27,6 @@ namespace UnityEngine
 			return shader;
 		}
 
-		public bool isSupported
-		{
-			get { return true; }
-		}
-
 		/// <summary>Transparent shaders draw in the transparent queue, the rest as geometry.</summary>
 		public int renderQueue
 		{

@@ -1,8 +1,5 @@
-// Stand-in for Unity's SystemInfo: the values of a plain Android phone. The unique identifier
-// is made from the machine's name, so it stays the same from run to run.
+// Stand-in for Unity's SystemInfo: the values of a plain Android phone.
 using System;
-using System.Security.Cryptography;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -16,23 +13,6 @@ namespace UnityEngine
 		public static string deviceModel
 		{
 			get { return "Generic Android Phone"; }
-		}
-
-		public static string deviceName
-		{
-			get { return "<unknown>"; }
-		}
-
-		public static string deviceUniqueIdentifier
-		{
-			get
-			{
-				using (MD5 md5 = MD5.Create())
-				{
-					byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName));
-					return BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
-				}
-			}
 		}
 
 		public static int systemMemorySize

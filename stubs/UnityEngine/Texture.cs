@@ -1,4 +1,4 @@
-// Stand-in for Unity's Texture: the size and sampling settings of a picture. Draws nothing.
+// Stand-in for Unity's Texture: the size of a picture. Draws nothing.
 namespace UnityEngine
 {
 	public class Texture : Object
@@ -6,16 +6,14 @@ namespace UnityEngine
 		protected int m_Width;
 		protected int m_Height;
 
-		public virtual int width
+		public int width
 		{
 			get { return m_Width; }
-			set { m_Width = value; }
 		}
 
-		public virtual int height
+		public int height
 		{
 			get { return m_Height; }
-			set { m_Height = value; }
 		}
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		internal int m_FingerId;
 		internal Vector2 m_Position;
-		internal Vector2 m_PositionDelta;
 		internal TouchPhase m_Phase;
 
 		public int fingerId
@@ -16,21 +15,6 @@ namespace UnityEngine
 		public Vector2 position
 		{
 			get { return m_Position; }
-		}
-
-		public Vector2 deltaPosition
-		{
-			get { return m_PositionDelta; }
-		}
-
-		public float deltaTime
-		{
-			get { return Time.deltaTime; }
-		}
-
-		public int tapCount
-		{
-			get { return 1; }
 		}
 
 		public TouchPhase phase

@@ -1,6 +1,6 @@
 // Stand-in for Unity's TouchScreenKeyboard: the on-screen keyboard. Open shows one; whoever
 // plays the user (the host, a test) finds it in TouchScreenKeyboard.Current, types into text
-// and sets done (or wasCanceled) as the keyboard's Done (or Back) key would.
+// and sets done as the keyboard's Done key would.
 namespace UnityEngine
 {
 	public sealed class TouchScreenKeyboard
@@ -8,7 +8,6 @@ namespace UnityEngine
 		private string m_Text;
 		private bool m_Active;
 		private bool m_Done;
-		private bool m_WasCanceled;
 
 		/// <summary>Stand-in hook: the keyboard opened last, or null before any.</summary>
 		public static TouchScreenKeyboard Current;
@@ -19,16 +18,6 @@ namespace UnityEngine
 		{
 			m_Text = text ?? string.Empty;
 			m_Active = true;
-		}
-
-		public static TouchScreenKeyboard Open(string text)
-		{
-			return Open(text, TouchScreenKeyboardType.Default);
-		}
-
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
-		{
-			return Open(text, keyboardType, true);
 		}
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection)
@@ -64,20 +53,6 @@ namespace UnityEngine
 				if (value)
 				{
 					m_Active = false;
-				}
-			}
-		}
-
-		/// <summary>Set by the user's Back key; the keyboard is then done too.</summary>
-		public bool wasCanceled
-		{
-			get { return m_WasCanceled; }
-			set
-			{
-				m_WasCanceled = value;
-				if (value)
-				{
-					done = true;
 				}
 			}
 		}

@@ -40,7 +40,6 @@ namespace UnityEngine
 		private string m_LocalPath;
 		private AssetBundle m_AssetBundle;
 		private bool m_BundleRead;
-		private Texture2D m_Texture;
 
 		public WWW(string url) : this(url, (byte[])null, null)
 		{
@@ -69,11 +68,6 @@ namespace UnityEngine
 				Caching.Add(url, version);
 			}
 			return www;
-		}
-
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-		{
-			return LoadFromCacheOrDownload(url, version);
 		}
 
 		private void Fetch(byte[] postData)
@@ -175,11 +169,6 @@ namespace UnityEngine
 			get { return m_Error; }
 		}
 
-		public byte[] bytes
-		{
-			get { return m_Bytes; }
-		}
-
 		public string text
 		{
 			get { return Encoding.UTF8.GetString(m_Bytes); }
@@ -197,25 +186,6 @@ namespace UnityEngine
 				}
 				return m_AssetBundle;
 			}
-		}
-
-		/// <summary>The fetched picture: a blank one, as pictures are not decoded here.</summary>
-		public Texture2D texture
-		{
-			get
-			{
-				if (m_Texture == null)
-				{
-					m_Texture = new Texture2D(2, 2);
-					LoadImageIntoTexture(m_Texture);
-				}
-				return m_Texture;
-			}
-		}
-
-		public void LoadImageIntoTexture(Texture2D tex)
-		{
-			tex.LoadImage(m_Bytes);
 		}
 
 		public void Dispose()
