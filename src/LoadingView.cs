@@ -212,7 +212,7 @@ public class LoadingView : View
         Destroy(gameObject);
     }
 
-    private const string ConfigurationUrl = "http://static.themes.example/SkylineSkaters/Configuration.json";
+    private const string ConfigurationUrl = "http://static.themes.example/Configuration.json";
 
     /// <summary>
     /// Lays the screen out for size (world units): the picture fills it, the tips sit at its

@@ -174,7 +174,7 @@ public class DirectorTests
 		Game game = BootToMainMenu();
 		string server = Path.Combine(Path.GetTempPath(), "theme-server-" + System.Guid.NewGuid().ToString("N"));
 		System.Environment.SetEnvironmentVariable("THEME_SERVER_DIR", server);
-		Directory.CreateDirectory(Path.Combine(server, "SkylineSkaters/Themes/Production/android", ThemeAssetDownloader.GetThemeFileName(ThemeTypes.Rio)));
+		Directory.CreateDirectory(ThemeBundleFolder(server, ThemeTypes.Rio));
 		ThemeAssetDownloader downloader = ThemeManager.Instance.ThemeDownloader;
 		downloader.StartDownload(ThemeTypes.Rio);
 		Player.Run(0.2f);

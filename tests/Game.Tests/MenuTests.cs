@@ -191,7 +191,7 @@ public class MenuTests
 		string server = Path.Combine(Path.GetTempPath(), "theme-server-" + System.Guid.NewGuid().ToString("N"));
 		System.Environment.SetEnvironmentVariable("THEME_SERVER_DIR", server);
 		// The Rio bundle on the server holds the default theme's assets.
-		string bundle = Path.Combine(server, "SkylineSkaters/Themes/Production/android", ThemeAssetDownloader.GetThemeFileName(ThemeTypes.Rio));
+		string bundle = ThemeBundleFolder(server, ThemeTypes.Rio);
 		string resources = Path.Combine(System.AppContext.BaseDirectory, "Resources");
 		foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
 		{

@@ -9,7 +9,7 @@ public class StartTests
 	static string ServerDir()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "theme-server-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(dir, "SkylineSkaters"));
+		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("THEME_SERVER_DIR", dir);
 		return dir;
 	}
@@ -59,7 +59,7 @@ public class StartTests
 		TestSetup.LoadDirector().UpdatePlayerWorld();
 		string server = ServerDir();
 		ThemeAssetDownloader downloader = ThemeManager.Instance.ThemeDownloader;
-		Directory.CreateDirectory(Path.Combine(server, "SkylineSkaters/Themes/Production/android", ThemeAssetDownloader.GetThemeFileName(ThemeTypes.Rio)));
+		Directory.CreateDirectory(TestSetup.ThemeBundleFolder(server, ThemeTypes.Rio));
 
 		ThemeAssetDownloader.DownloadingTheme rio = downloader.StartDownload(ThemeTypes.Rio);
 		ThemeAssetDownloader.DownloadingTheme sf = downloader.StartDownload(ThemeTypes.SF);
@@ -78,7 +78,7 @@ public class StartTests
 	public void LiveVersionFromTheServerIsTheLatestVersion()
 	{
 		string server = ServerDir();
-		File.WriteAllText(Path.Combine(server, "SkylineSkaters/LiveVersion.json"), "{\"VersionNumber\": 7}");
+		File.WriteAllText(Path.Combine(server, "LiveVersion.json"), "{\"VersionNumber\": 7}");
 		Game game = Boot(6f);
 
 		Assert.Equal(7, game.Director.LatestVersionNumber);

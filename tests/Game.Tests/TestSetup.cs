@@ -32,6 +32,15 @@ static class TestSetup
 		return game;
 	}
 
+	// The folder of the theme server (THEME_SERVER_DIR) that holds a theme's bundle, at the path of
+	// the address the game downloads it from.
+	public static string ThemeBundleFolder(string server, ThemeTypes theme)
+	{
+		object url = typeof(ThemeAssetDownloader).GetMethod("GetThemeDownloadPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.Invoke(ThemeManager.Instance.ThemeDownloader, new object[] { theme });
+		return Path.Combine(server, new Uri((string)url).AbsolutePath.TrimStart('/'));
+	}
+
 	// A player's tap on the named object of the screen.
 	public static void Tap(string name)
 	{

@@ -11,7 +11,7 @@ namespace DradaVel.Net
 	/// </summary>
 	public class AssetDownloadManager
 	{
-		private const string LiveVersionUrl = "http://static.themes.example/SkylineSkaters/LiveVersion.json";
+		private const string LiveVersionUrl = "http://static.themes.example/LiveVersion.json";
 
 		private static AssetDownloadManager instance;
 
