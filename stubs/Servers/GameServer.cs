@@ -1,9 +1,13 @@
 // Stand-in for the game's own server (the cloud): devices, users, saved settings, friend tournaments,
-// weekly leagues, ad reports and the asset bundle list. Requests and answers are JSON objects as
-// Hashtables, as the client's JSON reader makes them; the data is kept in memory for the run.
+// weekly leagues, ad reports and priorities and the asset bundle list. Requests and answers are JSON
+// objects as Hashtables, as the client's JSON reader makes them; the data is kept in GameServer.json
+// in the GAME_SERVER_DIR folder (in memory for the run when that is unset), so players of other save
+// folders meet there.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 
 namespace Servers
 {
@@ -19,29 +23,76 @@ namespace Servers
 			public int VideoId;
 		}
 
+		// All the server keeps, as it is written to its data file.
+		class Data
+		{
+			public Dictionary<string, Hashtable> Devices = new Dictionary<string, Hashtable>();
+			public Dictionary<string, Hashtable> Users = new Dictionary<string, Hashtable>();
+			public Dictionary<string, string> UsersByFacebookId = new Dictionary<string, string>();
+			public Dictionary<string, string> Settings = new Dictionary<string, string>();
+			public Dictionary<string, int> TournamentScores = new Dictionary<string, int>();
+			public List<LeagueEntry> LeagueEntries = new List<LeagueEntry>();
+			public List<Hashtable> AdReports = new List<Hashtable>();
+			public Hashtable AdPriorities = new Hashtable();
+			public Hashtable AssetBundles = new Hashtable();
+			public int AssetBundlesVersion;
+			public int Period = 1;
+			public DateTime PeriodStart = DateTime.UtcNow;
+			public int NextId = 1;
+		}
+
 		const int TIER_STEP = 10000000;
 		const int TIER_COUNT = 4;
-		static readonly TimeSpan PeriodLength = TimeSpan.FromDays(7);
 
-		static Dictionary<string, Hashtable> devices = new Dictionary<string, Hashtable>();
-		static Dictionary<string, Hashtable> users = new Dictionary<string, Hashtable>();
-		static Dictionary<string, string> usersByFacebookId = new Dictionary<string, string>();
-		static Dictionary<string, string> settings = new Dictionary<string, string>();
-		static Dictionary<string, int> tournamentScores = new Dictionary<string, int>();
-		static List<LeagueEntry> leagueEntries = new List<LeagueEntry>();
-		static List<Hashtable> adReports = new List<Hashtable>();
-		static Hashtable assetBundles = new Hashtable();
-		static int assetBundlesVersion;
-		static int period = 1;
-		static DateTime periodStart = DateTime.UtcNow;
-		static int nextId = 1;
+		static Data data = new Data();
+
+		/// <summary>
+		/// A league period lasts LEAGUE_PERIOD_SECONDS, seven days unless it is set.
+		/// </summary>
+		static TimeSpan PeriodLength
+		{
+			get
+			{
+				string seconds = Environment.GetEnvironmentVariable("LEAGUE_PERIOD_SECONDS");
+				return string.IsNullOrEmpty(seconds) ? TimeSpan.FromDays(7) : TimeSpan.FromSeconds(double.Parse(seconds, System.Globalization.CultureInfo.InvariantCulture));
+			}
+		}
+
+		/// <summary>
+		/// GameServer.json in the GAME_SERVER_DIR folder, or null when it is unset and the data is
+		/// kept in memory for the run.
+		/// </summary>
+		static string DataPath
+		{
+			get
+			{
+				string folder = Environment.GetEnvironmentVariable("GAME_SERVER_DIR");
+				return string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "GameServer.json");
+			}
+		}
+
+		static void Load()
+		{
+			if (DataPath != null)
+			{
+				data = DataFile.Read<Data>(DataPath) ?? new Data();
+			}
+		}
+
+		static void Save()
+		{
+			if (DataPath != null)
+			{
+				DataFile.Write(DataPath, data);
+			}
+		}
 
 		/// <summary>
 		/// The ad reports received, oldest first.
 		/// </summary>
 		public static List<Hashtable> AdReports
 		{
-			get { return adReports; }
+			get { return data.AdReports; }
 		}
 
 		/// <summary>
@@ -49,9 +100,11 @@ namespace Servers
 		/// </summary>
 		public static void EndLeaguePeriod()
 		{
+			Load();
 			CurrentPeriod();
-			period++;
-			periodStart = DateTime.UtcNow;
+			data.Period++;
+			data.PeriodStart = DateTime.UtcNow;
+			Save();
 		}
 
 		/// <summary>
@@ -60,8 +113,10 @@ namespace Servers
 		/// </summary>
 		public static void PublishAssetBundles(Hashtable bundles)
 		{
-			assetBundles = bundles;
-			assetBundlesVersion++;
+			Load();
+			data.AssetBundles = bundles;
+			data.AssetBundlesVersion++;
+			Save();
 		}
 
 		/// <summary>
@@ -69,17 +124,8 @@ namespace Servers
 		/// </summary>
 		public static void Reset()
 		{
-			devices.Clear();
-			users.Clear();
-			usersByFacebookId.Clear();
-			settings.Clear();
-			tournamentScores.Clear();
-			leagueEntries.Clear();
-			adReports.Clear();
-			assetBundles = new Hashtable();
-			assetBundlesVersion = 0;
-			period = 1;
-			periodStart = DateTime.UtcNow;
+			data = new Data();
+			Save();
 		}
 
 		/// <summary>
@@ -95,6 +141,7 @@ namespace Servers
 				path = slash >= 0 ? path.Substring(slash + 1) : string.Empty;
 			}
 			path = path.Trim('/');
+			Load();
 			try
 			{
 				switch (path)
@@ -109,8 +156,8 @@ namespace Servers
 				case "leagues/submit": return LeagueSubmit(request);
 				case "leagues/scores": return LeagueScores(request);
 				case "leagues/pending": return LeaguePending(request);
-				case "ads/report": adReports.Add(request); return new Hashtable();
-				case "ads/priority": return Answer("priorities", new Hashtable());
+				case "ads/report": return AdReport(request);
+				case "ads/priority": return Answer("priorities", data.AdPriorities);
 				case "assetbundles": return AssetBundles(request);
 				}
 			}
@@ -118,26 +165,37 @@ namespace Servers
 			{
 				return Error("unknown id");
 			}
+			finally
+			{
+				Save();
+			}
 			return Error("not found: " + path);
+		}
+
+		static Hashtable AdReport(Hashtable request)
+		{
+			data.AdReports.Add(request);
+			Debug.Log("[GameServer] ad report: type=" + Str(request, "type") + " location=" + Str(request, "location") + " provider=" + Str(request, "provider") + " impression=" + Str(request, "impression") + " device=" + Str(request, "deviceId"));
+			return new Hashtable();
 		}
 
 		static Hashtable RegisterDevice(Hashtable request)
 		{
 			string id = Str(request, "_id");
 			Hashtable device;
-			if (string.IsNullOrEmpty(id) || !devices.TryGetValue(id, out device))
+			if (string.IsNullOrEmpty(id) || !data.Devices.TryGetValue(id, out device))
 			{
 				device = new Hashtable();
-				device["_id"] = "device" + (nextId++).ToString();
+				device["_id"] = "device" + (data.NextId++).ToString();
 				device["pushEnabled"] = true;
-				devices[(string)device["_id"]] = device;
+				data.Devices[(string)device["_id"]] = device;
 			}
 			return Answer("device", device);
 		}
 
 		static Hashtable UpdateDevice(Hashtable request)
 		{
-			Hashtable device = devices[Str(request, "_id")];
+			Hashtable device = data.Devices[Str(request, "_id")];
 			device["pushEnabled"] = request["pushEnabled"];
 			device["pushToken"] = request["pushToken"];
 			return Answer("device", device);
@@ -148,20 +206,20 @@ namespace Servers
 			string facebookId = Str(request, "facebookId");
 			string cloudId;
 			Hashtable user;
-			if (string.IsNullOrEmpty(facebookId) || !usersByFacebookId.TryGetValue(facebookId, out cloudId))
+			if (string.IsNullOrEmpty(facebookId) || !data.UsersByFacebookId.TryGetValue(facebookId, out cloudId))
 			{
 				user = new Hashtable();
-				user["_id"] = "user" + (nextId++).ToString();
+				user["_id"] = "user" + (data.NextId++).ToString();
 				user["facebookId"] = facebookId;
-				users[(string)user["_id"]] = user;
+				data.Users[(string)user["_id"]] = user;
 				if (!string.IsNullOrEmpty(facebookId))
 				{
-					usersByFacebookId[facebookId] = (string)user["_id"];
+					data.UsersByFacebookId[facebookId] = (string)user["_id"];
 				}
 			}
 			else
 			{
-				user = users[cloudId];
+				user = data.Users[cloudId];
 			}
 			user["displayName"] = request["displayName"];
 
@@ -172,9 +230,9 @@ namespace Servers
 			{
 				foreach (object friendId in friendIds)
 				{
-					if (friendId != null && usersByFacebookId.TryGetValue(friendId.ToString(), out cloudId))
+					if (friendId != null && data.UsersByFacebookId.TryGetValue(friendId.ToString(), out cloudId))
 					{
-						friends.Add(users[cloudId]);
+						friends.Add(data.Users[cloudId]);
 					}
 				}
 			}
@@ -185,26 +243,26 @@ namespace Servers
 
 		static Hashtable SaveSettings(Hashtable request)
 		{
-			settings[users[Str(request, "userId")]["_id"].ToString()] = Str(request, "data");
+			data.Settings[data.Users[Str(request, "userId")]["_id"].ToString()] = Str(request, "data");
 			return new Hashtable();
 		}
 
 		static Hashtable LoadSettings(Hashtable request)
 		{
-			string data;
-			settings.TryGetValue(users[Str(request, "userId")]["_id"].ToString(), out data);
-			return Answer("data", data);
+			string saved;
+			data.Settings.TryGetValue(data.Users[Str(request, "userId")]["_id"].ToString(), out saved);
+			return Answer("data", saved);
 		}
 
 		static Hashtable TournamentSubmit(Hashtable request)
 		{
-			string userId = users[Str(request, "userId")]["_id"].ToString();
+			string userId = data.Users[Str(request, "userId")]["_id"].ToString();
 			int leaderboard = Int(request, "leaderboard");
 			string key = leaderboard.ToString() + "/" + userId;
 			int best;
-			tournamentScores.TryGetValue(key, out best);
+			data.TournamentScores.TryGetValue(key, out best);
 			best = Math.Max(best, Int(request, "score"));
-			tournamentScores[key] = best;
+			data.TournamentScores[key] = best;
 			return Answer("score", Score(userId, best, leaderboard));
 		}
 
@@ -215,7 +273,7 @@ namespace Servers
 		{
 			int leaderboard = Int(request, "leaderboard");
 			List<string> ids = new List<string>();
-			ids.Add(users[Str(request, "userId")]["_id"].ToString());
+			ids.Add(data.Users[Str(request, "userId")]["_id"].ToString());
 			ArrayList friendIds = request["friendIds"] as ArrayList;
 			if (friendIds != null)
 			{
@@ -228,7 +286,7 @@ namespace Servers
 			foreach (string id in ids)
 			{
 				int score;
-				if (tournamentScores.TryGetValue(leaderboard.ToString() + "/" + id, out score))
+				if (data.TournamentScores.TryGetValue(leaderboard.ToString() + "/" + id, out score))
 				{
 					scores.Add(Score(id, score, leaderboard));
 				}
@@ -241,12 +299,12 @@ namespace Servers
 
 		static int CurrentPeriod()
 		{
-			while (DateTime.UtcNow >= periodStart + PeriodLength)
+			while (DateTime.UtcNow >= data.PeriodStart + PeriodLength)
 			{
-				period++;
-				periodStart += PeriodLength;
+				data.Period++;
+				data.PeriodStart += PeriodLength;
 			}
-			return period;
+			return data.Period;
 		}
 
 		/// <summary>
@@ -256,7 +314,7 @@ namespace Servers
 		static int TierFor(string ownerId, int leaderboard, int currentPeriod)
 		{
 			LeagueEntry last = null;
-			foreach (LeagueEntry entry in leagueEntries)
+			foreach (LeagueEntry entry in data.LeagueEntries)
 			{
 				if (entry.OwnerId == ownerId && entry.Leaderboard == leaderboard && entry.Period < currentPeriod && (last == null || entry.Period > last.Period))
 				{
@@ -286,7 +344,7 @@ namespace Servers
 
 		static LeagueEntry FindEntry(string ownerId, int leaderboard, int inPeriod)
 		{
-			foreach (LeagueEntry entry in leagueEntries)
+			foreach (LeagueEntry entry in data.LeagueEntries)
 			{
 				if (entry.OwnerId == ownerId && entry.Leaderboard == leaderboard && entry.Period == inPeriod)
 				{
@@ -299,7 +357,7 @@ namespace Servers
 		static int Place(LeagueEntry of)
 		{
 			int place = 1;
-			foreach (LeagueEntry entry in leagueEntries)
+			foreach (LeagueEntry entry in data.LeagueEntries)
 			{
 				if (entry.LeagueId == of.LeagueId && entry.Period == of.Period && entry.Score > of.Score)
 				{
@@ -311,7 +369,7 @@ namespace Servers
 
 		static Hashtable LeagueSubmit(Hashtable request)
 		{
-			string userId = users[Str(request, "userId")]["_id"].ToString();
+			string userId = data.Users[Str(request, "userId")]["_id"].ToString();
 			int leaderboard = Int(request, "leaderboard");
 			int currentPeriod = CurrentPeriod();
 			LeagueEntry entry = FindEntry(userId, leaderboard, currentPeriod);
@@ -322,7 +380,7 @@ namespace Servers
 				entry.Leaderboard = leaderboard;
 				entry.Period = currentPeriod;
 				entry.LeagueId = LeagueIdFor(TierFor(userId, leaderboard, currentPeriod), currentPeriod, leaderboard);
-				leagueEntries.Add(entry);
+				data.LeagueEntries.Add(entry);
 			}
 			if (Int(request, "score") > entry.Score)
 			{
@@ -350,7 +408,7 @@ namespace Servers
 			}
 			else if (!string.IsNullOrEmpty(userId))
 			{
-				userId = users[userId]["_id"].ToString();
+				userId = data.Users[userId]["_id"].ToString();
 				LeagueEntry entry = FindEntry(userId, leaderboard, currentPeriod);
 				leagueId = entry != null ? entry.LeagueId : LeagueIdFor(TierFor(userId, leaderboard, currentPeriod), currentPeriod, leaderboard);
 			}
@@ -363,21 +421,21 @@ namespace Servers
 
 		static Hashtable LeagueAnswer(int leaderboard, int leagueId, int currentPeriod)
 		{
-			List<LeagueEntry> entries = leagueEntries.FindAll(e => e.LeagueId == leagueId && e.Period == currentPeriod);
+			List<LeagueEntry> entries = data.LeagueEntries.FindAll(e => e.LeagueId == leagueId && e.Period == currentPeriod);
 			entries.Sort((x, y) => y.Score.CompareTo(x.Score));
 			ArrayList scores = new ArrayList();
 			ArrayList leagueUsers = new ArrayList();
 			foreach (LeagueEntry entry in entries)
 			{
 				scores.Add(Score(entry.OwnerId, entry.Score, leaderboard));
-				leagueUsers.Add(users[entry.OwnerId]);
+				leagueUsers.Add(data.Users[entry.OwnerId]);
 			}
 			Hashtable answer = Answer("scores", scores);
 			answer["users"] = leagueUsers;
 			answer["leaderboard"] = leaderboard;
 			answer["periodId"] = currentPeriod;
 			answer["leagueId"] = leagueId;
-			answer["endsIn"] = (int)Math.Ceiling((periodStart + PeriodLength - DateTime.UtcNow).TotalSeconds);
+			answer["endsIn"] = (int)Math.Ceiling((data.PeriodStart + PeriodLength - DateTime.UtcNow).TotalSeconds);
 			return answer;
 		}
 
@@ -386,10 +444,10 @@ namespace Servers
 		/// </summary>
 		static Hashtable LeaguePending(Hashtable request)
 		{
-			string userId = users[Str(request, "userId")]["_id"].ToString();
+			string userId = data.Users[Str(request, "userId")]["_id"].ToString();
 			int lastPeriod = CurrentPeriod() - 1;
 			ArrayList results = new ArrayList();
-			foreach (LeagueEntry entry in leagueEntries)
+			foreach (LeagueEntry entry in data.LeagueEntries)
 			{
 				if (entry.OwnerId == userId && entry.Period == lastPeriod)
 				{
@@ -417,10 +475,10 @@ namespace Servers
 
 		static Hashtable AssetBundles(Hashtable request)
 		{
-			Hashtable answer = Answer("version", assetBundlesVersion);
-			if (assetBundlesVersion > Int(request, "version"))
+			Hashtable answer = Answer("version", data.AssetBundlesVersion);
+			if (data.AssetBundlesVersion > Int(request, "version"))
 			{
-				answer["bundles"] = assetBundles;
+				answer["bundles"] = data.AssetBundles;
 			}
 			return answer;
 		}
