@@ -149,6 +149,20 @@ public class LeagueManager {
         // Every user change wipes league state, so a cached league never carries over between
         // accounts.
         this.cloudClient.UserChanged += new Action<CloudUser>(this.UserChangedHandler);
+        FiberCtrl.Pool.Run(this.UpdateActiveLeagueOnceRegisteredCr(), false);
+    }
+
+    /// <summary>
+    /// A player who isn't signed in gets a league through the device path, so the first refresh
+    /// waits for the device's registration.
+    /// </summary>
+    private IEnumerator UpdateActiveLeagueOnceRegisteredCr()
+    {
+        while (!this.cloudClient.HasValidDevice)
+        {
+            yield return null;
+        }
+        yield return this.UpdateActiveLeagueCr();
     }
 
     public void ClearLastResult()
