@@ -1,9 +1,15 @@
 // Stand-in for Facebook: the sign-in dialog, the Graph API (the player, friends, portraits), app
-// request dialogs, feed posts and Open Graph actions. People and friendships are kept in memory for
-// the run; the one who signs in on this device is "Player" unless SignInAs names someone else.
+// request dialogs, feed posts and Open Graph actions. People, friendships and who signs in on this
+// device come from the JSON file that FACEBOOK_DATA names, if set:
+//   {"people": [{"id": "1", "name": "Anna Lee", "gender": "female", "installed": true}, ...],
+//    "friends": [["1", "2"], ...], "login": "2"}
+// ("installed": the person plays the game already). The rest is kept in memory for the run; the one
+// who signs in is "Player" unless the file or SignInAs names someone else. A session's token names
+// its person, so it stays good across runs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Servers
 {
@@ -11,11 +17,38 @@ namespace Servers
 	{
 		static Dictionary<string, Hashtable> people = new Dictionary<string, Hashtable>();
 		static Dictionary<string, List<string>> friends = new Dictionary<string, List<string>>();
-		static Dictionary<string, string> sessions = new Dictionary<string, string>();
 		static List<Hashtable> posts = new List<Hashtable>();
 		static List<Hashtable> requests = new List<Hashtable>();
 		static string deviceAccount;
 		static int nextId = 1000;
+
+		static FacebookService()
+		{
+			Load();
+		}
+
+		static void Load()
+		{
+			string path = Environment.GetEnvironmentVariable("FACEBOOK_DATA");
+			Hashtable file = string.IsNullOrEmpty(path) ? null : DataFile.Read<Hashtable>(path);
+			if (file == null)
+			{
+				return;
+			}
+			foreach (Hashtable entry in (ArrayList)file["people"] ?? new ArrayList())
+			{
+				string id = AddPerson(entry["id"].ToString(), (string)entry["name"], (string)entry["gender"]);
+				people[id]["installed"] = Equals(entry["installed"], true);
+			}
+			foreach (ArrayList pair in (ArrayList)file["friends"] ?? new ArrayList())
+			{
+				MakeFriends(pair[0].ToString(), pair[1].ToString());
+			}
+			if (file["login"] != null)
+			{
+				SignInAs(file["login"].ToString());
+			}
+		}
 
 		/// <summary>
 		/// Feed posts and Open Graph actions, oldest first.
@@ -38,8 +71,12 @@ namespace Servers
 		/// </summary>
 		public static string AddPerson(string name, string gender)
 		{
+			return AddPerson((nextId++).ToString(), name, gender);
+		}
+
+		static string AddPerson(string id, string name, string gender)
+		{
 			Hashtable person = new Hashtable();
-			string id = (nextId++).ToString();
 			person["id"] = id;
 			person["name"] = name;
 			person["first_name"] = name.Split(' ')[0];
@@ -77,10 +114,19 @@ namespace Servers
 		{
 			people.Clear();
 			friends.Clear();
-			sessions.Clear();
 			posts.Clear();
 			requests.Clear();
 			deviceAccount = null;
+			Load();
+		}
+
+		/// <summary>
+		/// The person a token was given to, or null for a bad token.
+		/// </summary>
+		static string Session(string token)
+		{
+			string id = token != null && token.StartsWith("token") ? token.Substring(5) : null;
+			return id != null && people.ContainsKey(id) ? id : null;
 		}
 
 		/// <summary>
@@ -93,10 +139,9 @@ namespace Servers
 			{
 				deviceAccount = AddPerson("Player", "male");
 			}
-			string token = "token" + (nextId++).ToString();
-			sessions[token] = deviceAccount;
 			SetInstalled(deviceAccount);
-			return token;
+			Debug.Log("[Facebook] log in: " + people[deviceAccount]["name"] + " (" + deviceAccount + ")");
+			return "token" + deviceAccount;
 		}
 
 		/// <summary>
@@ -105,8 +150,8 @@ namespace Servers
 		/// </summary>
 		public static object Get(string path, string token)
 		{
-			string me;
-			if (token == null || !sessions.TryGetValue(token, out me))
+			string me = Session(token);
+			if (me == null)
 			{
 				return null;
 			}
@@ -134,7 +179,12 @@ namespace Servers
 		/// </summary>
 		public static int[] GetPicture(string id)
 		{
-			return people.ContainsKey(id) ? new int[] { 128, 128 } : null;
+			if (!people.ContainsKey(id))
+			{
+				return null;
+			}
+			Debug.Log("[Facebook] picture: " + people[id]["name"] + " (" + id + ")");
+			return new int[] { 128, 128 };
 		}
 
 		/// <summary>
@@ -143,8 +193,8 @@ namespace Servers
 		/// </summary>
 		public static string SendRequest(string token, List<string> to, bool toAppUsers, string objectId, string title, string message, string data)
 		{
-			string me;
-			if (token == null || !sessions.TryGetValue(token, out me))
+			string me = Session(token);
+			if (me == null)
 			{
 				return null;
 			}
@@ -169,6 +219,7 @@ namespace Servers
 			request["message"] = message;
 			request["data"] = data;
 			requests.Add(request);
+			Debug.Log("[Facebook] app request " + request["id"] + " from " + me + " to " + string.Join(", ", recipients.ToArray()) + ": " + title + " - " + message);
 			return (string)request["id"];
 		}
 
@@ -178,8 +229,8 @@ namespace Servers
 		/// </summary>
 		public static string Post(string token, string path, Hashtable fields)
 		{
-			string me;
-			if (token == null || !sessions.TryGetValue(token, out me))
+			string me = Session(token);
+			if (me == null)
 			{
 				return null;
 			}
@@ -188,7 +239,19 @@ namespace Servers
 			post["from"] = me;
 			post["path"] = path;
 			posts.Add(post);
+			Debug.Log("[Facebook] post " + post["id"] + " from " + me + " to " + path + ": " + Fields(fields));
 			return (string)post["id"];
+		}
+
+		static string Fields(Hashtable fields)
+		{
+			List<string> list = new List<string>();
+			foreach (DictionaryEntry field in fields)
+			{
+				list.Add(field.Key + "=" + field.Value);
+			}
+			list.Sort();
+			return string.Join(" ", list.ToArray());
 		}
 	}
 }
