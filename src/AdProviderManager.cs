@@ -384,6 +384,7 @@ public class AdProviderManager : AdProviderManagerBase
 			}
 			if (!SystemInfoHelper.IsLowPerformanceDevice())
 			{
+				this.interstitialCreators.Add(AdProvider.AmazonAds, () => new AdProviderAmazon(Constants.AMAZON_APP_KEY));
 			}
 		}
 	}

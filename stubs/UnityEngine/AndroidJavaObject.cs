@@ -1,14 +1,34 @@
-// Stand-in for Unity's AndroidJavaObject and AndroidJavaClass: a Java object on a plain device
-// with no plugins. Calls do nothing and answer nothing (a Java object where one is asked for, so
-// calls can chain, and an empty string where a string is asked for); the one thing a bare device
-// answers is its display metrics.
+// Stand-in for Unity's AndroidJavaObject and AndroidJavaClass: a Java object on a plain device.
+// Calls do nothing and answer nothing (a Java object where one is asked for, so calls can chain, and
+// an empty string where a string is asked for), but a plugin class that a stand-in plays (Plugins)
+// gets its calls; the one thing a bare device answers is its display metrics.
 using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
+		/// <summary>
+		/// The plugin classes that stand-ins play, by Java class name: given a call's method name and
+		/// arguments (each stand-in in the Servers namespace claims its classes when a Java object is
+		/// first made).
+		/// </summary>
+		public static readonly Dictionary<string, Action<string, object[]>> Plugins = new Dictionary<string, Action<string, object[]>>();
+
 		private string m_ClassName;
+
+		static AndroidJavaObject()
+		{
+			foreach (Type type in typeof(AndroidJavaObject).Assembly.GetTypes())
+			{
+				if (type.Namespace == "Servers")
+				{
+					RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				}
+			}
+		}
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
@@ -17,6 +37,11 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args)
 		{
+			Action<string, object[]> plugin;
+			if (Plugins.TryGetValue(m_ClassName, out plugin))
+			{
+				plugin(methodName, args);
+			}
 		}
 
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)

@@ -40,12 +40,13 @@ public class AdsTests
 		Assert.Equal(shown + 1, AdService.ShownCount("Fyber", "video"));
 	}
 
-	// J41: an interstitial below the required rank is refused; a forced one is shown.
+	// J41: an interstitial below the required rank is refused; a forced one is shown, from Amazon,
+	// first in the ranking.
 	[Fact]
 	public void InterstitialNeedsTheRankUnlessForced()
 	{
 		GameDirector director = BootGame();
-		int shown = AdService.ShownCount("Fyber", "interstitial");
+		int shown = AdService.ShownCount("Amazon", "interstitial");
 		bool refused = true;
 
 		FiberCtrl.Pool.Run(director.AdProviderManager.ShowInterstitial(AdProviderManager.SCENE_TRANSITIONS_LOCATION, 1, 5, true, delegate(bool didShow)
@@ -54,13 +55,13 @@ public class AdsTests
 		}));
 		Player.Run(0.5f);
 		Assert.True(refused);
-		Assert.Equal(shown, AdService.ShownCount("Fyber", "interstitial"));
+		Assert.Equal(shown, AdService.ShownCount("Amazon", "interstitial"));
 
 		FiberCtrl.Pool.Run(director.AdProviderManager.ShowSceneTransitionsInterstitial(1, delegate(bool didShow)
 		{
 		}, true));
 		Player.Run(0.5f);
-		Assert.Equal(shown + 1, AdService.ShownCount("Fyber", "interstitial"));
+		Assert.Equal(shown + 1, AdService.ShownCount("Amazon", "interstitial"));
 	}
 
 	// J50: the ad tester's button plays the video of its location.
