@@ -1,6 +1,7 @@
 // Stand-in for the analytics collection service: it keeps the events sent to it, in order, in
-// memory for the run.
+// memory for the run, and logs each with its parameters.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Servers
 {
@@ -30,6 +31,12 @@ namespace Servers
 			e.Name = name;
 			e.Parameters = new Dictionary<string, object>(parameters);
 			events.Add(e);
+			List<string> values = new List<string>();
+			foreach (KeyValuePair<string, object> parameter in parameters)
+			{
+				values.Add(parameter.Key + "=" + parameter.Value);
+			}
+			Debug.Log("[Analytics] " + name + ": " + string.Join(" ", values.ToArray()));
 		}
 	}
 }

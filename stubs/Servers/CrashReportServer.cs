@@ -1,6 +1,6 @@
 // Stand-in for HockeyApp's crash report server: takes the crash uploads the game posts to
-// https://rink.hockeyapp.net/api/2/apps/<app id>/crashes/upload and keeps them for the run. It
-// claims its address in WWW.Server as soon as WWW is used.
+// https://rink.hockeyapp.net/api/2/apps/<app id>/crashes/upload and keeps them for the run, logging
+// each. It claims its address in WWW.Server as soon as WWW is used.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -28,6 +28,7 @@ namespace Servers
 			if (postData != null && url.Contains("/crashes/upload"))
 			{
 				reports.Add(Encoding.UTF8.GetString(postData));
+				Debug.Log("[CrashReports] upload to " + url + ": " + reports[reports.Count - 1].Replace("\r", "").Replace('\n', ' '));
 				return "{\"status\":\"ok\"}";
 			}
 			return null;

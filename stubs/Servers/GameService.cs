@@ -1,6 +1,8 @@
 // Stand-in for the platform's game service (achievements and leaderboards): it keeps each
-// achievement's progress and which of its screens was opened last, in memory for the run.
+// achievement's progress and which of its screens was opened last, in memory for the run, and logs
+// each progress it is sent.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Servers
 {
@@ -27,6 +29,7 @@ namespace Servers
 			float old;
 			achievements.TryGetValue(id, out old);
 			achievements[id] = System.Math.Max(old, System.Math.Min(100f, percent));
+			Debug.Log("[GameService] achievement " + id + ": " + percent + "%");
 		}
 
 		public static float GetAchievementProgress(string id)

@@ -1,8 +1,9 @@
 // Stand-in for the push notification service and the device's local notifications: devices
 // register for push and get a token; local notifications are scheduled by name on the device. All
-// kept in memory for the run.
+// kept in memory for the run; each registration is logged.
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Servers
 {
@@ -38,6 +39,7 @@ namespace Servers
 				token = "push" + (nextId++).ToString();
 				registrations[appId + "/" + deviceId] = token;
 			}
+			Debug.Log("[Push] register: app " + appId + " device " + deviceId + " token " + token);
 			return token;
 		}
 

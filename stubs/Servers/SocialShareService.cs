@@ -1,6 +1,7 @@
 // Stand-in for the device's share sheets of Twitter and Google+: the person sends what the game
-// put in the composer, and the posts are kept in memory for the run.
+// put in the composer, and the posts are kept in memory for the run and logged.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Servers
 {
@@ -31,12 +32,14 @@ namespace Servers
 		public static bool Tweet(string message)
 		{
 			twitterPosts.Add(message);
+			Debug.Log("[Twitter] tweet: " + message);
 			return true;
 		}
 
 		public static bool ShareOnGooglePlus(string message)
 		{
 			googlePlusPosts.Add(message);
+			Debug.Log("[GooglePlus] post: " + message);
 			return true;
 		}
 	}
