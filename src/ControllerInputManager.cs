@@ -51,10 +51,12 @@ public class ControllerInputManager : MonoBehaviour
 
 	/// <summary>
 	/// Collects the groups that are active now and have something to select. A selection in a
-	/// group that is gone is dropped; the next direction enters the first group again.
+	/// group that is gone is dropped; the next direction enters the first group again, which is one
+	/// that has just come on screen (the view that asked) when there is one.
 	/// </summary>
 	public void RefreshGroups()
 	{
+		List<AbstractGroup> old = new List<AbstractGroup>(groups);
 		groups.Clear();
 		foreach (AbstractGroup group in FindObjectsOfType(typeof(AbstractGroup)))
 		{
@@ -68,6 +70,13 @@ public class ControllerInputManager : MonoBehaviour
 				}
 			}
 		}
+		AbstractGroup shown = groups.Find(g => !old.Contains(g));
+		if (shown != null)
+		{
+			groups.Remove(shown);
+			groups.Insert(0, shown);
+			currentGroup = null;
+		}
 		if (currentGroup != null && !groups.Contains(currentGroup))
 		{
 			currentGroup = null;
@@ -76,6 +85,11 @@ public class ControllerInputManager : MonoBehaviour
 
 	private void Move(Direction direction)
 	{
+		// The view of the selection has gone: the groups on screen now are looked for again.
+		if (currentGroup != null && !currentGroup.gameObject.activeInHierarchy)
+		{
+			RefreshGroups();
+		}
 		if (currentGroup == null)
 		{
 			if (groups.Count > 0)

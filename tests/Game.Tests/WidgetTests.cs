@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -241,5 +242,26 @@ public class WidgetTests
 
 		Assert.Equal(new[] { 0 }, downs.ToArray());
 		Assert.Equal(new Vector2(10f, 20f), input.GetPosition(0));
+	}
+
+	// J51: the arrow keys move the selection through the shown view's buttons and Return clicks
+	// the selected one, as a game pad does: the quit question is answered "Cancel".
+	[Fact]
+	public void ArrowKeysSelectAButtonOfTheShownViewAndReturnClicksIt()
+	{
+		Game game = TestSetup.BootToMainMenu();
+		Boot.Command("key Escape", new StringWriter());
+		Player.Run(1f);
+		MessageBoxView box = game.GameMenu.GetView<MessageBoxView>();
+		Assert.True(box.gameObject.activeSelf);
+
+		Boot.Command("key DownArrow", new StringWriter());
+		Boot.Command("key RightArrow", new StringWriter());
+		Assert.Same(box.button1, UICamera.selectedObject);
+		Boot.Command("key Return", new StringWriter());
+		Player.Run(1f);
+
+		Assert.False(box.gameObject.activeSelf);
+		Assert.False(Boot.QuitRequested);
 	}
 }
