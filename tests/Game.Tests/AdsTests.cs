@@ -12,6 +12,8 @@ public class AdsTests
 	{
 		TestSetup.ResetPlayer();
 		Boot.Start();
+		// A new start of the app makes the Amazon plugin's manager again, which a reset player lost.
+		Prime31.AbstractManager.initialize(typeof(AmazonAdsManager));
 		Boot.Command("wait 8", new StringWriter());
 		return GameDirector.Instance;
 	}

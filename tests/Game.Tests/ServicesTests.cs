@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -103,6 +104,50 @@ public class ServicesTests
 
 		Assert.True(ended);
 		Assert.Equal(1, director.LeagueManager.PendingResults.Results[0].Place);
+	}
+
+	// J34: a player who hasn't logged in gets a league once the device is registered.
+	[Fact]
+	public void APlayerNotLoggedInGetsALeague()
+	{
+		GameDirector director = LoadDirector();
+		Player.Run(0.5f);
+		Assert.True(director.LeagueManager.ActiveLeague.IsValid);
+	}
+
+	// J33: the game server keeps its data in its folder, so once it has restarted a player of
+	// another save folder, logged in as a friend from the Facebook data, meets the first there.
+	[Fact]
+	public void PlayersOfTwoSaveFoldersMeetThroughTheServersFolder()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "facebook.json"), "{\"people\": [{\"id\": \"1\", \"name\": \"Anna Lee\"}, {\"id\": \"2\", \"name\": \"Bob Stone\"}], \"friends\": [[\"1\", \"2\"]], \"login\": \"1\"}");
+		Environment.SetEnvironmentVariable("GAME_SERVER_DIR", folder);
+		Environment.SetEnvironmentVariable("FACEBOOK_DATA", Path.Combine(folder, "facebook.json"));
+		try
+		{
+			GameDirector anna = LoadDirector();
+			Run(FacebookUtils.EnsureLoggedInAndUserRegistered(anna.Game, anna.FacebookClient, anna.CloudClient));
+			anna.TournamentManager.SubmitScore(700);
+			Player.Run(0.5f);
+			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+			GameServer.Reset();
+			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", folder);
+
+			GameDirector bob = TestSetup.LoadDirector();
+			FacebookService.SignInAs("2");
+			Run(FacebookUtils.EnsureLoggedInAndUserRegistered(bob.Game, bob.FacebookClient, bob.CloudClient));
+
+			Assert.Equal("Anna Lee", bob.CloudClient.CachedFriends[0].DisplayName);
+			Assert.Equal(700, bob.TournamentManager.ActiveTournament.Scores[0].Score);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+			Environment.SetEnvironmentVariable("FACEBOOK_DATA", null);
+			ResetServices();
+		}
 	}
 
 	[Fact]
