@@ -33,7 +33,14 @@ public static class Boot
 			Player.Run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
 			return true;
 		case "tap":
-			GameObject target = FindActive(argument);
+			// "tap NAME N" takes the Nth active object of that name (1 is the first).
+			int nth;
+			int space = argument.LastIndexOf(' ');
+			if (space > 0 && int.TryParse(argument.Substring(space + 1), out nth))
+				argument = argument.Substring(0, space);
+			else
+				nth = 1;
+			GameObject target = FindActive(argument, nth);
 			if (target == null)
 			{
 				output.WriteLine("nothing named " + argument + " on the screen");
@@ -65,10 +72,10 @@ public static class Boot
 		return false;
 	}
 
-	static GameObject FindActive(string name)
+	static GameObject FindActive(string name, int nth)
 	{
 		return Roots().SelectMany(root => root.GetComponentsInChildren<Transform>())
-			.Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+			.Select(t => t.gameObject).Where(go => go.name == name).Skip(nth - 1).FirstOrDefault();
 	}
 
 	static GameObject[] Roots()
