@@ -36,7 +36,7 @@ public class BoardLevelUpView : View, IGameView
 	{
 		finished = false;
 		boardName.text = board.Definition.Name;
-		levelLabel.text = board.Level.ToString();
+		levelLabel.text = (board.Level + 1).ToString();
 		priceLabel.text = coinPrice.FormatNumber(true);
 		game.Director.Sounds.levelUp.Play();
 		background.GetInstanceAs<CelebrationBackground>().UpdateUI(CelebrationBackground.TabToContinueState.Left);

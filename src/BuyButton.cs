@@ -68,8 +68,15 @@ public class BuyButton : MonoBehaviour
 		}
 		else if (currency.Coins >= price.CoinPrice && currency.Diamonds >= price.BucksPrice)
 		{
-			currency.Coins -= price.CoinPrice;
-			currency.Diamonds -= price.BucksPrice;
+			// Only what is spent changes: a currency written unchanged would still be reported.
+			if (price.CoinPrice > 0)
+			{
+				currency.Coins -= price.CoinPrice;
+			}
+			if (price.BucksPrice > 0)
+			{
+				currency.Diamonds -= price.BucksPrice;
+			}
 			game.SaveUserSettings();
 			success = true;
 		}

@@ -28,7 +28,7 @@ public class CurrencyBar : MonoBehaviour
 
 	private void HandleCoinsChanged(CurrencyManager currencyManager, int previous, int current)
 	{
-		coinsLabel.text = current.FormatNumber(true);
+		coinsLabel.text = current.ToString();
 	}
 
 	private void HandleDiamondsChanged(CurrencyManager currencyManager, int previous, int current)

@@ -63,6 +63,7 @@ public class MainMenuTournament : MonoBehaviour
 		this.game = game;
 		scoreBoard.Initialize(game, ItemPrefeb);
 		scoreBoard.GetScoreFunction = GetScoreFunction;
+		scoreBoard.GetPlacementFunction = GetPrizeFunction;
 		scoreBoard.IsLocalUser = IsLocalUser;
 		// Subscribes to login events and applies the current state at once, in case the session is
 		// already valid.

@@ -50,7 +50,12 @@ public class MissionPanel : MonoBehaviour
 			yield return item.MoveMedal(rankBar.medals[medal].transform);
 		}
 		item.CompleteAndClaim(skipped);
-		game.Director.GameEventManager.FireEvent(GameEventType.CompleteMission);
+		// A mission completed by play was counted when it completed (Game); a skipped one counts
+		// here.
+		if (skipped)
+		{
+			game.Director.GameEventManager.FireEvent(GameEventType.CompleteMission);
+		}
 
 		if (travel.IsRankComplete)
 		{

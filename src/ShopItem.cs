@@ -88,8 +88,15 @@ public class ShopItem
 		}
 		else if ( currency.Coins >= GetActualCoinPrice( game ) && currency.Diamonds >= Price.BucksPrice )
 		{
-			currency.Coins -= GetActualCoinPrice( game );
-			currency.Diamonds -= Price.BucksPrice;
+			// Only what is spent changes: a currency written unchanged would still be reported.
+			if ( GetActualCoinPrice( game ) > 0 )
+			{
+				currency.Coins -= GetActualCoinPrice( game );
+			}
+			if ( Price.BucksPrice > 0 )
+			{
+				currency.Diamonds -= Price.BucksPrice;
+			}
 			success = true;
 		}
 

@@ -27,13 +27,13 @@ public class MenuTests
 		Assert.Equal(Game.State.Playing, game.CurrentState);
 	}
 
-	// J16: the currency bar follows the coins.
+	// J16: the currency bar follows the coins, showing the amount as the bucks label does.
 	[Fact]
 	public void CurrencyBarFollowsTheCoins()
 	{
 		Game game = BootToMainMenu();
-		game.Director.UserSettings.Currency.Coins = 1234;
-		Assert.Equal(1234.FormatNumber(true), game.GameMenu.GetView<MainMenuView>().currencyBar.GetComponent<CurrencyBar>().coinsLabel.text);
+		game.Director.UserSettings.Currency.Coins = 480;
+		Assert.Equal("480", game.GameMenu.GetView<MainMenuView>().currencyBar.GetComponent<CurrencyBar>().coinsLabel.text);
 	}
 
 	// J17: the next character in the carousel is bought with coins and becomes the current one.
@@ -48,11 +48,15 @@ public class MenuTests
 		CharacterDefinition next = menu.SelectedCharacter;
 		Assert.Null(game.Director.UserSettings.Characters.GetEntityFromDefinition(next));
 		int price = next.Price.CoinPrice;
+		int bucksWrites = 0;
+		game.Director.UserSettings.Currency.DiamondsChanged += (currency, previous, current) => bucksWrites++;
 
 		Tap("CharacterBuy");
 		Player.Run(1f);
 		Assert.Same(next, game.Director.UserSettings.Characters.Current.Definition);
 		Assert.Equal(50000 - price, game.Director.UserSettings.Currency.Coins);
+		// Only the coins spent change; the bucks are not written (no "+0" toast).
+		Assert.Equal(0, bucksWrites);
 	}
 
 	// J17: without enough coins nothing is bought.
@@ -128,6 +132,27 @@ public class MenuTests
 		Assert.True(mission.IsClaimed);
 		Assert.Equal(medals + 1, character.Medals);
 		Assert.Equal(1, game.Director.UserSettings.Travel.RankProgress);
+	}
+
+	// J26: a mission completed in play and claimed counts once toward "complete N missions", and a
+	// skipped one counts once too.
+	[Fact]
+	public void AClaimedOrSkippedMissionCountsOnce()
+	{
+		Game game = BootToMainMenu();
+		Mission completeMissions = game.Director.UserSettings.Achievements.ActiveMissions.Find(m => m.Definition.Objective == GameEventType.CompleteMission);
+		Mission mission = game.Director.UserSettings.Missions.ActiveMissions[0];
+		mission.Progress = mission.Definition.Goal;
+		game.Director.UserSettings.Currency.Diamonds = 5;
+		game.GameMenu.GetView<MainMenuView>().tabs.ShowTab("Missions");
+		Player.Run(1f);
+
+		Tap("Claim0");
+		Player.Run(2f);
+		Assert.Equal(1, completeMissions.Progress);
+		Tap("Skip1");
+		Player.Run(2f);
+		Assert.Equal(2, completeMissions.Progress);
 	}
 
 	// J25: a celebration view closes with a tap.
@@ -258,5 +283,26 @@ public class MenuTests
 		Player.Run(1f);
 		Assert.True(game.GameMenu.GetView<TournamentEndedView>().gameObject.activeSelf);
 		Assert.Equal(coins + prize, game.Director.UserSettings.Currency.Coins);
+	}
+
+	// J33: signed in, the friends' tournament rows show the prize of their place.
+	[Fact]
+	public void FriendTournamentRowsShowTheirPrizes()
+	{
+		ServicesTests.ResetServices();
+		Game game = BootToMainMenu();
+		ServicesTests.LogInWithFriend(game.Director);
+		game.Director.TournamentManager.SubmitScore(500);
+		Player.Run(0.5f);
+		Tap("TournamentTab");
+		Player.Run(1f);
+		Tap("Tab2");
+		Player.Run(1f);
+		MainMenuTournament page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuTournamentTab>().tournament;
+		MainMenuScoreBoardItem[] rows = page.scoreBoard.grid.GetComponentsInChildren<MainMenuScoreBoardItem>();
+		int participants = game.Director.TournamentManager.ActiveTournament.Scores.Count;
+		CompetitionPlacementPrize prize = game.Director.ConfigurationManager.Config.TournamentPrizes.GetPrizeTier(participants).GetPlacementPrize(0);
+		Assert.True(rows[0].prizePivot.activeSelf);
+		Assert.Equal(Language.FormatNumber(prize.Bucks > 0 ? prize.Bucks : prize.Coins), rows[0].prizeLabel.text);
 	}
 }

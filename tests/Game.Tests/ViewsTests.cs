@@ -213,4 +213,18 @@ public class ViewsTests
 		Tap("AdTesterClose");
 		Assert.False(Shown<AdTesterView>(game));
 	}
+
+	// J18, J25: a board upgraded in the info box is celebrated with its new level, as the box
+	// shows it.
+	[Fact]
+	public void TheBoardLevelUpShowsTheNewLevel()
+	{
+		Game game = BootToMainMenu();
+		game.Director.UserSettings.Currency.Coins = 5000;
+		Tap("BoardsTab");
+		Tap("UpgradeButton");
+		Assert.True(Shown<BoardLevelUpView>(game));
+		Assert.Equal(1, game.Director.UserSettings.Boards.Current.Level);
+		Assert.Equal("2", game.GameMenu.GetView<BoardLevelUpView>().levelLabel.text);
+	}
 }
