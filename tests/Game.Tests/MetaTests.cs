@@ -104,4 +104,20 @@ public class MetaTests
 		Assert.Null(pets.Current);
 		Assert.NotNull(pets.GetEntityFromDefinition(director.petDatabase.entities.Find(p => p.ID == "Dog")));
 	}
+
+	// J26: every mission's title and description read whole: no key left in brackets, no blank
+	// where its data goes (the lucky spin names its city).
+	[Fact]
+	public void EveryMissionReadsWhole()
+	{
+		GameDirector director = LoadDirector();
+		List<MissionDefinition> missions = new List<MissionDefinition>(director.missionDatabase.missions);
+		missions.AddRange(director.missionDatabase.travelMissions);
+		foreach (MissionDefinition mission in missions)
+		{
+			string text = mission.FormattedTitle(director.Game) + " " + mission.FormattedDescription(director.Game);
+			Assert.DoesNotContain("[", text);
+			Assert.False(text.EndsWith(" "), text);
+		}
+	}
 }
