@@ -305,4 +305,28 @@ public class MenuTests
 		Assert.True(rows[0].prizePivot.activeSelf);
 		Assert.Equal(Language.FormatNumber(prize.Bucks > 0 ? prize.Bucks : prize.Coins), rows[0].prizeLabel.text);
 	}
+
+	// J18: the Special category lists the Social Blast and UFO boards; the second item is tapped
+	// by its place among the clones, and an owned special board is equipped.
+	[Fact]
+	public void TheSpecialBoardsAreListedAndEquipped()
+	{
+		Game game = BootToMainMenu();
+		BoardManager boards = game.Director.UserSettings.Boards;
+		Board social = boards.Create(game.Director.boardDatabase.GetBoardFromName("Social Blast"));
+		MainMenuBoardsTab page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuBoardsTab>();
+		Tap("BoardsTab");
+		Player.Run(1f);
+		Tap("SpecialCategory");
+		Player.Run(0.5f);
+		Tap("BoardItem(Clone) 2");
+		Player.Run(0.5f);
+		Assert.Equal("UFO", page.boardsList.SelectedItem.BoardDefinition.Name);
+
+		Tap("BoardItem(Clone) 1");
+		Player.Run(0.5f);
+		Tap("EquipButton");
+		Player.Run(0.5f);
+		Assert.Same(social, boards.Current);
+	}
 }
