@@ -364,12 +364,12 @@ public class MainMenuView : View, IGameView
 
 		// Determine what popups/views should be shown when opening this menu
 		bool wasPostLevelInterstitalSowned = false;
-		// The version check runs only if no login bonus was shown. Review, the login nag and
-		// post-level ads apply only on return visits when neither popup appeared.
+		// The version check runs only if no login bonus was shown. Review, the login nag, the
+		// starter pack and post-level ads apply only on return visits when neither popup appeared.
 		bool done = ShowLoginBonus() || game.Director.ShowNotLatestVersion();
 		if ( !done && !isFirstTime )
 		{
-			done = ShowAskForReview() || ShowNagScreen();
+			done = ShowAskForReview() || ShowNagScreen() || ShowStarterPack();
 			
 			if (!done)
 			{

@@ -61,6 +61,9 @@ public class StarterPackView : View, IGameView
 			{
 				if(success)
 				{
+					// An owned pack ends the pop-up (MainMenuView.ShowStarterPack).
+					gameMenu.Game.Director.UserSettings.PackNumber++;
+					gameMenu.Game.SaveUserSettings();
 					Hide();
 				}
 				isBuying = false;

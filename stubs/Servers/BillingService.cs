@@ -1,13 +1,15 @@
-// Stand-in for the store's billing service: the product catalogue with prices, purchases and the
-// purchases a player owns (for restore). A purchase answers unpaid unless a test's own call has
-// set PayForPurchases; the data is kept in memory for the run.
+// Stand-in for the store's billing service: the product catalogue with prices (the game's
+// products, read from BillingProducts.txt beside this file), purchases and the purchases a player
+// owns (for restore). A purchase answers unpaid unless a test's own call has set PayForPurchases;
+// the data is kept in memory for the run.
 using System.Collections.Generic;
+using System.IO;
 
 namespace Servers
 {
 	public static class BillingService
 	{
-		static Dictionary<string, string> prices = new Dictionary<string, string>();
+		static Dictionary<string, string> prices = LoadProducts();
 		static List<string> owned = new List<string>();
 
 		/// <summary>
@@ -22,9 +24,27 @@ namespace Servers
 
 		public static void Reset()
 		{
-			prices.Clear();
+			prices = LoadProducts();
 			owned.Clear();
 			PayForPurchases = false;
+		}
+
+		static Dictionary<string, string> LoadProducts()
+		{
+			Dictionary<string, string> products = new Dictionary<string, string>();
+			using (StreamReader reader = new StreamReader(typeof(BillingService).Assembly.GetManifestResourceStream("BillingProducts.txt")))
+			{
+				string line;
+				while ((line = reader.ReadLine()) != null)
+				{
+					int separator = line.IndexOf('=');
+					if (separator > 0 && !line.StartsWith("#"))
+					{
+						products[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim();
+					}
+				}
+			}
+			return products;
 		}
 
 		/// <summary>

@@ -99,20 +99,31 @@ public class MenuTests
 		Assert.False(wheel.gameObject.activeSelf);
 	}
 
-	// J20: the starter pack's store purchase is answered unpaid, so nothing is given.
+	// J20: the configuration's Nth return to the menu offers the starter pack at the store's
+	// price; the store answers unpaid, so nothing is given. Paid, the pack is given and owned.
 	[Fact]
-	public void TheStarterPackIsNotGivenUnpaid()
+	public void TheStarterPackIsOfferedAtTheStorePriceAndNotGivenUnpaid()
 	{
 		Game game = BootToMainMenu();
 		CurrencyManager currency = game.Director.UserSettings.Currency;
+		SynetroPlayerPrefs.SetInt("StarterPackRunPrefs", game.Director.ConfigurationManager.Config.StarterPackNagEveryNth - 1);
+		DirectorTests.PlayARun(game);
+		StarterPackView view = game.GameMenu.GetView<StarterPackView>();
+		Assert.Same(view, game.GameMenu.OverlayViews.ActiveView);
+		Assert.NotNull(Servers.BillingService.GetPrice("starter_pack"));
+		Assert.Equal(Servers.BillingService.GetPrice("starter_pack"), view.iapPriceLabel.text);
 		int coins = currency.Coins;
-		StarterPackView view = game.GameMenu.OverlayViews.PushView<StarterPackView>();
-		view.Show();
-		Player.Run(1f);
 		Tap("StarterPackBuy");
 		Player.Run(1f);
 		Assert.False(view.Finished);
 		Assert.Equal(coins, currency.Coins);
+
+		Servers.BillingService.PayForPurchases = true;
+		Tap("StarterPackBuy");
+		Player.Run(1f);
+		Servers.BillingService.PayForPurchases = false;
+		Assert.True(currency.Coins > coins);
+		Assert.Equal(1, game.Director.UserSettings.PackNumber);
 	}
 
 	// J21: a completed mission is claimed from the missions tab and gives a medal.
