@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The boards page: a category list, the boards of the selected category, and the info box of the
 /// selected board with its buy, equip, upgrade and spin buttons. A category asked for by
-/// SetFocusCategory is selected the next time the page is shown.
+/// SetFocusCategory is selected the next time the page is shown. The first visit shows the boards'
+/// welcome.
 /// </summary>
 public class MainMenuBoardsTab : MainMenuTab
 {
@@ -63,6 +64,13 @@ public class MainMenuBoardsTab : MainMenuTab
 
 	private void TabShown()
 	{
+		// The first visit to the boards shows their welcome, once.
+		if (!game.Director.UserSettings.Welcome.BoardsWelcomeShown)
+		{
+			game.Director.UserSettings.Welcome.BoardsWelcomeShown = true;
+			game.SaveUserSettings();
+			game.GameMenu.OverlayViews.PushView<WelcomeBoardsView>().Show();
+		}
 		categoryList.TabShown();
 		if (!string.IsNullOrEmpty(focusCategory))
 		{

@@ -356,6 +356,21 @@ public class MainMenuView : View, IGameView
 	}
 
 	/// <summary>
+	/// The welcome shows on the first main menu the player sees, and never again.
+	/// </summary>
+	bool ShowWelcome()
+	{
+		if (game.Director.UserSettings.Welcome.WelcomeShown)
+		{
+			return false;
+		}
+		game.Director.UserSettings.Welcome.WelcomeShown = true;
+		game.SaveUserSettings();
+		gameMenu.OverlayViews.PushView<WelcomeView>().Show();
+		return true;
+	}
+
+	/// <summary>
 	/// Returns true when an interstitial was requested, not necessarily shown.
 	/// </summary>
 	public bool TryShowAnyPopups( bool isFirstTime )
@@ -364,9 +379,10 @@ public class MainMenuView : View, IGameView
 
 		// Determine what popups/views should be shown when opening this menu
 		bool wasPostLevelInterstitalSowned = false;
-		// The version check runs only if no login bonus was shown. Review, the login nag, the
-		// starter pack and post-level ads apply only on return visits when neither popup appeared.
-		bool done = ShowLoginBonus() || game.Director.ShowNotLatestVersion();
+		// The welcome comes before all, once. The version check runs only if no login bonus was
+		// shown. Review, the login nag, the starter pack and post-level ads apply only on return
+		// visits when neither popup appeared.
+		bool done = ShowWelcome() || ShowLoginBonus() || game.Director.ShowNotLatestVersion();
 		if ( !done && !isFirstTime )
 		{
 			done = ShowAskForReview() || ShowNagScreen() || ShowStarterPack();

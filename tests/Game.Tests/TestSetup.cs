@@ -17,15 +17,16 @@ static class TestSetup
 		return dir;
 	}
 
-	// A booted game in the main menu, for a player past the tutorial (the game's own setting, set
-	// during the intro).
-	public static Game BootToMainMenu()
+	// A booted game in the main menu, for a player past the tutorial and, unless told otherwise,
+	// the welcome (the game's own settings, set during the intro).
+	public static Game BootToMainMenu(bool welcomeShown = true)
 	{
 		ResetPlayer();
 		Boot.Start();
 		Boot.Command("wait 3", new StringWriter());
 		Game game = GameDirector.Instance.Game;
 		game.Director.UserSettings.TutorialActive = false;
+		game.Director.UserSettings.Welcome.WelcomeShown = welcomeShown;
 		Boot.Command("tap Skip", new StringWriter());
 		Boot.Command("wait 4", new StringWriter());
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);

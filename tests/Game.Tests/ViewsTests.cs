@@ -214,6 +214,27 @@ public class ViewsTests
 		Assert.False(Shown<AdTesterView>(game));
 	}
 
+	// J25, J38: the welcome shows on the first main menu and the boards' welcome on the first visit
+	// to the boards, each once, as their saved flags tell.
+	[Fact]
+	public void TheWelcomesShowOnceEach()
+	{
+		Game game = BootToMainMenu(false);
+		WelcomeManager welcome = game.Director.UserSettings.Welcome;
+		Assert.True(Shown<WelcomeView>(game));
+		Assert.True(welcome.WelcomeShown);
+		Tap("WelcomeClose");
+		Assert.False(welcome.BoardsWelcomeShown);
+		Tap("BoardsTab");
+		Assert.True(Shown<WelcomeBoardsView>(game));
+		Assert.True(welcome.BoardsWelcomeShown);
+		Tap("WelcomeBoardsClose");
+		Tap("CharactersTab");
+		Tap("BoardsTab");
+		Assert.False(Shown<WelcomeBoardsView>(game));
+		Assert.False(Shown<WelcomeView>(game));
+	}
+
 	// J18, J25: a board upgraded in the info box is celebrated with its new level, as the box
 	// shows it.
 	[Fact]
