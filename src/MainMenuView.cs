@@ -11,6 +11,7 @@ public class MainMenuView : View, IGameView
 {
 	public GameObject currencyBar;
 	public MainMenuTabs tabs;
+	public MainMenuPets pets;
 	public string TabToFocus { get; set; }
 
 	MainMenuCharactersTab characters;
@@ -123,6 +124,7 @@ public class MainMenuView : View, IGameView
 		game.Director.LeagueManager.PendingLeagueResultsAvailable += HandlePendingLeagueResultsAvailable;
 		// Must run before the PlayClicked hookup below, because it assigns characters.
 		InitializeTabs();
+		pets.Initialize(gameMenu);
 		
 		ActivityManager.onResumeEvent += ApplicationWillEnterForeground;
 		lastTabClickedTimeStamp = -1;

@@ -340,4 +340,44 @@ public class MenuTests
 		Player.Run(0.5f);
 		Assert.Same(social, boards.Current);
 	}
+
+	// J31: a pet is bought on the pets page for its coins (refused with too few), stands beside the
+	// character, is left at home and chosen again, and runs with the player.
+	[Fact]
+	public void APetIsBoughtDroppedAndChosenOnThePetsPage()
+	{
+		Game game = BootToMainMenu();
+		PetManager pets = game.Director.UserSettings.Pets;
+		CurrencyManager currency = game.Director.UserSettings.Currency;
+		MainMenuView menu = game.GameMenu.GetView<MainMenuView>();
+		Tap("PetsTab");
+		Player.Run(1f);
+		Tap("PetItem(Clone) 2");
+		Assert.Equal("Parrot", menu.pets.nameLabel.text);
+		Tap("PetItem(Clone) 1");
+		PetDefinition dog = game.Director.petDatabase.Get("Dog");
+		currency.Coins = dog.CoinPrice - 1;
+		Tap("PetBuy");
+		Player.Run(0.5f);
+		Assert.Null(pets.Current);
+		Assert.Equal("Shop", menu.tabs.SelectedTabName);
+
+		currency.Coins = dog.CoinPrice;
+		Tap("PetsTab");
+		Player.Run(1f);
+		Tap("PetBuy");
+		Assert.Same(dog, pets.Current.Definition);
+		Assert.Equal(0, currency.Coins);
+		Assert.Equal(game.StartEnvironment.petLocation.position, pets.CurrentPet.transform.position);
+		Tap("PetDeselect");
+		Assert.Null(pets.CurrentPet);
+		Tap("PetSelect");
+		Assert.Same(dog, pets.Current.Definition);
+
+		Tap("CharactersTab");
+		Player.Run(1f);
+		Tap("Play");
+		Player.Run(2f);
+		Assert.InRange(game.Player.transform.position.x - pets.CurrentPet.transform.position.x, 0f, 1.5f);
+	}
 }
