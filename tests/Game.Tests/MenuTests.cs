@@ -27,13 +27,13 @@ public class MenuTests
 		Assert.Equal(Game.State.Playing, game.CurrentState);
 	}
 
-	// J16: the currency bar follows the coins.
+	// J16: the currency bar follows the coins, showing the amount as the bucks label does.
 	[Fact]
 	public void CurrencyBarFollowsTheCoins()
 	{
 		Game game = BootToMainMenu();
-		game.Director.UserSettings.Currency.Coins = 1234;
-		Assert.Equal(1234.FormatNumber(true), game.GameMenu.GetView<MainMenuView>().currencyBar.GetComponent<CurrencyBar>().coinsLabel.text);
+		game.Director.UserSettings.Currency.Coins = 480;
+		Assert.Equal("480", game.GameMenu.GetView<MainMenuView>().currencyBar.GetComponent<CurrencyBar>().coinsLabel.text);
 	}
 
 	// J17: the next character in the carousel is bought with coins and becomes the current one.
@@ -48,11 +48,15 @@ public class MenuTests
 		CharacterDefinition next = menu.SelectedCharacter;
 		Assert.Null(game.Director.UserSettings.Characters.GetEntityFromDefinition(next));
 		int price = next.Price.CoinPrice;
+		int bucksWrites = 0;
+		game.Director.UserSettings.Currency.DiamondsChanged += (currency, previous, current) => bucksWrites++;
 
 		Tap("CharacterBuy");
 		Player.Run(1f);
 		Assert.Same(next, game.Director.UserSettings.Characters.Current.Definition);
 		Assert.Equal(50000 - price, game.Director.UserSettings.Currency.Coins);
+		// Only the coins spent change; the bucks are not written (no "+0" toast).
+		Assert.Equal(0, bucksWrites);
 	}
 
 	// J17: without enough coins nothing is bought.
@@ -95,20 +99,31 @@ public class MenuTests
 		Assert.False(wheel.gameObject.activeSelf);
 	}
 
-	// J20: the starter pack's store purchase is answered unpaid, so nothing is given.
+	// J20: the configuration's Nth return to the menu offers the starter pack at the store's
+	// price; the store answers unpaid, so nothing is given. Paid, the pack is given and owned.
 	[Fact]
-	public void TheStarterPackIsNotGivenUnpaid()
+	public void TheStarterPackIsOfferedAtTheStorePriceAndNotGivenUnpaid()
 	{
 		Game game = BootToMainMenu();
 		CurrencyManager currency = game.Director.UserSettings.Currency;
+		SynetroPlayerPrefs.SetInt("StarterPackRunPrefs", game.Director.ConfigurationManager.Config.StarterPackNagEveryNth - 1);
+		DirectorTests.PlayARun(game);
+		StarterPackView view = game.GameMenu.GetView<StarterPackView>();
+		Assert.Same(view, game.GameMenu.OverlayViews.ActiveView);
+		Assert.NotNull(Servers.BillingService.GetPrice("starter_pack"));
+		Assert.Equal(Servers.BillingService.GetPrice("starter_pack"), view.iapPriceLabel.text);
 		int coins = currency.Coins;
-		StarterPackView view = game.GameMenu.OverlayViews.PushView<StarterPackView>();
-		view.Show();
-		Player.Run(1f);
 		Tap("StarterPackBuy");
 		Player.Run(1f);
 		Assert.False(view.Finished);
 		Assert.Equal(coins, currency.Coins);
+
+		Servers.BillingService.PayForPurchases = true;
+		Tap("StarterPackBuy");
+		Player.Run(1f);
+		Servers.BillingService.PayForPurchases = false;
+		Assert.True(currency.Coins > coins);
+		Assert.Equal(1, game.Director.UserSettings.PackNumber);
 	}
 
 	// J21: a completed mission is claimed from the missions tab and gives a medal.
@@ -128,6 +143,27 @@ public class MenuTests
 		Assert.True(mission.IsClaimed);
 		Assert.Equal(medals + 1, character.Medals);
 		Assert.Equal(1, game.Director.UserSettings.Travel.RankProgress);
+	}
+
+	// J26: a mission completed in play and claimed counts once toward "complete N missions", and a
+	// skipped one counts once too.
+	[Fact]
+	public void AClaimedOrSkippedMissionCountsOnce()
+	{
+		Game game = BootToMainMenu();
+		Mission completeMissions = game.Director.UserSettings.Achievements.ActiveMissions.Find(m => m.Definition.Objective == GameEventType.CompleteMission);
+		Mission mission = game.Director.UserSettings.Missions.ActiveMissions[0];
+		mission.Progress = mission.Definition.Goal;
+		game.Director.UserSettings.Currency.Diamonds = 5;
+		game.GameMenu.GetView<MainMenuView>().tabs.ShowTab("Missions");
+		Player.Run(1f);
+
+		Tap("Claim0");
+		Player.Run(2f);
+		Assert.Equal(1, completeMissions.Progress);
+		Tap("Skip1");
+		Player.Run(2f);
+		Assert.Equal(2, completeMissions.Progress);
 	}
 
 	// J25: a celebration view closes with a tap.
@@ -258,5 +294,90 @@ public class MenuTests
 		Player.Run(1f);
 		Assert.True(game.GameMenu.GetView<TournamentEndedView>().gameObject.activeSelf);
 		Assert.Equal(coins + prize, game.Director.UserSettings.Currency.Coins);
+	}
+
+	// J33: signed in, the friends' tournament rows show the prize of their place.
+	[Fact]
+	public void FriendTournamentRowsShowTheirPrizes()
+	{
+		ServicesTests.ResetServices();
+		Game game = BootToMainMenu();
+		ServicesTests.LogInWithFriend(game.Director);
+		game.Director.TournamentManager.SubmitScore(500);
+		Player.Run(0.5f);
+		Tap("TournamentTab");
+		Player.Run(1f);
+		Tap("Tab2");
+		Player.Run(1f);
+		MainMenuTournament page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuTournamentTab>().tournament;
+		MainMenuScoreBoardItem[] rows = page.scoreBoard.grid.GetComponentsInChildren<MainMenuScoreBoardItem>();
+		int participants = game.Director.TournamentManager.ActiveTournament.Scores.Count;
+		CompetitionPlacementPrize prize = game.Director.ConfigurationManager.Config.TournamentPrizes.GetPrizeTier(participants).GetPlacementPrize(0);
+		Assert.True(rows[0].prizePivot.activeSelf);
+		Assert.Equal(Language.FormatNumber(prize.Bucks > 0 ? prize.Bucks : prize.Coins), rows[0].prizeLabel.text);
+	}
+
+	// J18: the Special category lists the Social Blast and UFO boards; the second item is tapped
+	// by its place among the clones, and an owned special board is equipped.
+	[Fact]
+	public void TheSpecialBoardsAreListedAndEquipped()
+	{
+		Game game = BootToMainMenu();
+		BoardManager boards = game.Director.UserSettings.Boards;
+		Board social = boards.Create(game.Director.boardDatabase.GetBoardFromName("Social Blast"));
+		MainMenuBoardsTab page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuBoardsTab>();
+		Tap("BoardsTab");
+		Player.Run(1f);
+		Tap("SpecialCategory");
+		Player.Run(0.5f);
+		Tap("BoardItem(Clone) 2");
+		Player.Run(0.5f);
+		Assert.Equal("UFO", page.boardsList.SelectedItem.BoardDefinition.Name);
+
+		Tap("BoardItem(Clone) 1");
+		Player.Run(0.5f);
+		Tap("EquipButton");
+		Player.Run(0.5f);
+		Assert.Same(social, boards.Current);
+	}
+
+	// J31: a pet is bought on the pets page for its coins (refused with too few), stands beside the
+	// character, is left at home and chosen again, and runs with the player.
+	[Fact]
+	public void APetIsBoughtDroppedAndChosenOnThePetsPage()
+	{
+		Game game = BootToMainMenu();
+		PetManager pets = game.Director.UserSettings.Pets;
+		CurrencyManager currency = game.Director.UserSettings.Currency;
+		MainMenuView menu = game.GameMenu.GetView<MainMenuView>();
+		Tap("PetsTab");
+		Player.Run(1f);
+		Tap("PetItem(Clone) 2");
+		Assert.Equal("Parrot", menu.pets.nameLabel.text);
+		Tap("PetItem(Clone) 1");
+		PetDefinition dog = game.Director.petDatabase.Get("Dog");
+		currency.Coins = dog.CoinPrice - 1;
+		Tap("PetBuy");
+		Player.Run(0.5f);
+		Assert.Null(pets.Current);
+		Assert.Equal("Shop", menu.tabs.SelectedTabName);
+
+		currency.Coins = dog.CoinPrice;
+		Tap("PetsTab");
+		Player.Run(1f);
+		Tap("PetBuy");
+		Assert.Same(dog, pets.Current.Definition);
+		Assert.Equal(0, currency.Coins);
+		Assert.Equal(game.StartEnvironment.petLocation.position, pets.CurrentPet.transform.position);
+		Tap("PetDeselect");
+		Assert.Null(pets.CurrentPet);
+		Tap("PetSelect");
+		Assert.Same(dog, pets.Current.Definition);
+
+		Tap("CharactersTab");
+		Player.Run(1f);
+		Tap("Play");
+		Player.Run(2f);
+		Assert.InRange(game.Player.transform.position.x - pets.CurrentPet.transform.position.x, 0f, 1.5f);
 	}
 }
