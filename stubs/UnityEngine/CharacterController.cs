@@ -1,6 +1,8 @@
 // Stand-in for Unity's CharacterController: a capsule moved by Move. It is handled as its world
-// box: after the move it is pushed out of each solid collider it overlaps, along the axis that
-// needs the smallest push (or up onto a ledge no higher than stepOffset), hits are sent to its
+// box: Move sweeps the motion in steps no longer than half its height, and after each step it is
+// pushed out of each solid collider it overlaps, along the axis that needs the smallest push (or
+// up onto a ledge no higher than stepOffset), so a fast move does not pass through a thin box;
+// hits are sent to its
 // object in OnControllerColliderHit, and the triggers it enters, stays in and leaves get
 // OnTriggerEnter/Stay/Exit on both sides. Colliders of its own hierarchy are passed through.
 using System.Collections.Generic;
@@ -47,8 +49,6 @@ namespace UnityEngine
 
 		public CollisionFlags Move(Vector3 motion)
 		{
-			Vector3 start = transform.position;
-			transform.position = start + motion;
 			CollisionFlags flags = CollisionFlags.None;
 			List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
 			List<Collider> solids = new List<Collider>();
@@ -68,26 +68,34 @@ namespace UnityEngine
 					solids.Add(c);
 				}
 			}
-			foreach (Collider c in solids)
+			int steps = Mathf.Max(1, Mathf.CeilToInt(motion.magnitude / (m_Height * 0.5f)));
+			for (int step = 0; step < steps; step++)
 			{
-				Bounds a = bounds;
-				Bounds b = c.bounds;
-				Vector3 push;
-				if (!Overlap(a, b, out push))
+				transform.position += motion / steps;
+				foreach (Collider c in solids)
 				{
-					continue;
+					Bounds a = bounds;
+					Bounds b = c.bounds;
+					Vector3 push;
+					if (!Overlap(a, b, out push))
+					{
+						continue;
+					}
+					float stepUp = b.max.y - a.min.y;
+					if (push.y <= 0f && stepUp <= m_StepOffset)
+					{
+						push = new Vector3(0f, stepUp, 0f);
+					}
+					transform.position += push;
+					Vector3 normal = push.normalized;
+					flags |= normal.y > 0.5f ? CollisionFlags.Below : normal.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
+					if (!hits.Exists(h => h.m_Collider == c))
+					{
+						ControllerColliderHit hit = new ControllerColliderHit();
+						hit.m_Collider = c;
+						hits.Add(hit);
+					}
 				}
-				float stepUp = b.max.y - a.min.y;
-				if (push.y <= 0f && stepUp <= m_StepOffset)
-				{
-					push = new Vector3(0f, stepUp, 0f);
-				}
-				transform.position += push;
-				Vector3 normal = push.normalized;
-				flags |= normal.y > 0.5f ? CollisionFlags.Below : normal.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
-				ControllerColliderHit hit = new ControllerColliderHit();
-				hit.m_Collider = c;
-				hits.Add(hit);
 			}
 			m_IsGrounded = (flags & CollisionFlags.Below) != 0;
 			foreach (ControllerColliderHit hit in hits)
