@@ -23,6 +23,12 @@ public class GameStatePlaying : GameState
     private bool continueRun;
 
     /// <summary>
+    /// Set when a boost cancelled the fall: it is not tested again until the player is back above
+    /// the fall limit.
+    /// </summary>
+    private bool fallCancelled;
+
+    /// <summary>
     /// The logic of the run's special modules, run beside the state's logic: the boost selection
     /// at the start of a run.
     /// </summary>
@@ -49,7 +55,10 @@ public class GameStatePlaying : GameState
                 game.Session.Update(game.Player);
                 game.UpdateModulesFromCamera(game.gameCamera.camera, game.gameCamera.transform.position.x, true);
 
-                if (game.Player.transform.position.y < game.LevelSpawner.GameElementSpawner.SpawnedPosition.y - FallDepth)
+                var fallen = game.Player.transform.position.y < game.LevelSpawner.GameElementSpawner.SpawnedPosition.y - FallDepth;
+                fallCancelled &= fallen;
+
+                if (fallen && !fallCancelled)
                 {
                     game.Session.TrySetDeathType(GameSession.GameDeathType.Falling, game.Player.transform.position);
 
@@ -58,6 +67,7 @@ public class GameStatePlaying : GameState
                         game.CurrentState = Game.State.FallingDown;
                         yield break;
                     }
+                    fallCancelled = true;
                 }
                 else if (game.Player.IsDead && !CancelGameOver())
                 {

@@ -84,14 +84,19 @@ public class LevelTests
 		return ModuleDatabase.LoadModuleDatabase("ModuleDatabaseBinary", GameElementDatabase.GetDatabase());
 	}
 
-	static Level Level(string module)
+	// A level of the given modules, one pool each.
+	static Level Level(params string[] modules)
 	{
-		var item = new ModulePoolItem();
-		item.module = module;
-		var pool = new ModulePool();
-		pool.modules = new List<ModulePoolItem> { item };
 		var level = new Level();
-		level.pools = new List<ModulePool> { pool };
+		level.pools = new List<ModulePool>();
+		foreach (string module in modules)
+		{
+			var item = new ModulePoolItem();
+			item.module = module;
+			var pool = new ModulePool();
+			pool.modules = new List<ModulePoolItem> { item };
+			level.pools.Add(pool);
+		}
 		return level;
 	}
 
@@ -111,10 +116,10 @@ public class LevelTests
 		Assert.True(Vector2.Distance(line.GetPosition(line.GetLength()), new Vector2(2, 0)) < 0.001f);
 	}
 
-	// Runs a level of one module for the given seconds and returns the game.
-	static Game RunModule(string module, float seconds)
+	// Runs a level of the modules (names split by spaces) for the given seconds and returns the game.
+	static Game RunModule(string modules, float seconds)
 	{
-		Game.PlayThisLevel = Level(module);
+		Game.PlayThisLevel = Level(modules.Split(' '));
 		try
 		{
 			Game game = StartRun();
@@ -213,5 +218,26 @@ public class LevelTests
 		for (int i = 0; i < 60 && !game.Player.IsPowerUpActive(PowerupType.Magnet); i++)
 			Player.Frame();
 		Assert.True(game.Player.IsPowerUpActive(PowerupType.Magnet));
+	}
+
+	// J2, J11, J14: a missed jump over a gap falls to FallingDown; with Rebound the player is
+	// thrown back up and runs on.
+	[Fact]
+	public void AMissedJumpFallsAndReboundThrowsThePlayerBackUp()
+	{
+		Assert.Equal(Game.State.FallingDown, RunModule("Gap", 2f).CurrentState);
+
+		Game game = RunModule("Gap Coins Coins", 0f);
+		game.Player.ActivateBoost(game, new Rebound());
+		float lowest = 0f;
+		for (int i = 0; i < 120; i++)
+		{
+			Player.Frame();
+			lowest = Mathf.Min(lowest, game.Player.transform.position.y);
+		}
+		Assert.True(lowest < game.LevelSpawner.GameElementSpawner.SpawnedPosition.y - 10f);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		Assert.True(game.Player.IsGrounded());
+		Assert.InRange(game.Player.transform.position.y, -0.1f, 0.1f);
 	}
 }
