@@ -284,11 +284,12 @@ public class GameElementSpawner
 	}
 
 	/// <summary>
-	/// The element's box as its colliders now stand (a rail's length is only known once loaded).
+	/// The element's box as its colliders now stand (a rail's length is only known once loaded),
+	/// hidden ones too (a cloud bridge is hidden while no cloud is active).
 	/// </summary>
 	private static void MeasureColliders(SerializedGameElement element, GameElementTraits traits)
 	{
-		Collider[] colliders = traits.GetComponentsInChildren<Collider>();
+		Collider[] colliders = traits.GetComponentsInChildren<Collider>(true);
 		if (colliders.Length == 0)
 			return;
 

@@ -240,4 +240,32 @@ public class LevelTests
 		Assert.True(game.Player.IsGrounded());
 		Assert.InRange(game.Player.transform.position.y, -0.1f, 0.1f);
 	}
+
+	// J10: the cloud's bridge shows once the cloud is picked up and carries the player over the
+	// gap after it, even after a fast fall onto it (the engine sweeps the move); it blinks in the
+	// cloud's last seconds and goes with it.
+	[Fact]
+	public void TheCloudsBridgeCarriesThePlayerWhileTheCloudLasts()
+	{
+		Game game = RunModule("PowerupCloud Coins Coins Coins", 0f);
+		CloudBridge bridge = Find<CloudBridge>(game);
+		Assert.True(game.Player.IsPowerUpActive(PowerupType.Cloud));
+		Assert.True(bridge.pivot.activeSelf);
+		Assert.InRange(game.Player.transform.position.x, 8f, 12f);
+		game.Player.Move(Vector3.up * 0.6f);
+		game.Player.Move(Vector3.down * 2.4f);
+		Assert.InRange(game.Player.transform.position.y, -0.01f, 0.01f);
+		Player.Run(1f);
+		Assert.InRange(game.Player.transform.position.y, -0.1f, 0.1f);
+
+		bool blinked = false;
+		for (int i = 0; i < 300 && game.Player.IsPowerUpActive(PowerupType.Cloud); i++)
+		{
+			blinked |= !bridge.blinkableMesh.enabled;
+			Player.Frame();
+		}
+		Assert.True(blinked);
+		Player.Frame();
+		Assert.False(bridge.pivot.activeSelf);
+	}
 }
