@@ -268,4 +268,25 @@ public class LevelTests
 		Player.Frame();
 		Assert.False(bridge.pivot.activeSelf);
 	}
+
+	// J9, J10: a row of coins pays a coin streak; two powerups in a row pay a powerup streak and
+	// fire MultiplePowerupsActivated.
+	[Fact]
+	public void ACoinRowAndAPowerupPairMakeStreaks()
+	{
+		Game game = RunModule("Coins", 0f);
+		var coinStreaks = 0;
+		game.Session.StreakCompleted += (session, bonus, isCoinStreak) => coinStreaks += isCoinStreak ? 1 : 0;
+		Player.Run(3f);
+		Assert.True(coinStreaks > 0);
+
+		game = RunModule("PowerupPair", 0f);
+		var powerupStreaks = 0;
+		var multiple = 0;
+		game.Session.StreakCompleted += (session, bonus, isCoinStreak) => powerupStreaks += isCoinStreak ? 0 : 1;
+		game.Director.GameEventManager.OnEvent += (m, e, amount, absolute, data) => multiple += e == GameEventType.MultiplePowerupsActivated ? 1 : 0;
+		Player.Run(1f);
+		Assert.Equal(1, powerupStreaks);
+		Assert.Equal(1, multiple);
+	}
 }
