@@ -156,6 +156,7 @@ public class InGameTests
 		Game game = BootTo(Game.State.MainMenu);
 		Assert.True(game.Director.UserSettings.TutorialActive);
 		Assert.True(game.GameMenu.GetView<StartTutorialView>().gameObject.activeInHierarchy);
+		Assert.Equal("Tap to start", game.GameMenu.GetView<StartTutorialView>().GetComponentInChildren<UILabel>().text);
 
 		Tap("Start");
 		Assert.Equal(Game.State.Playing, game.CurrentState);
