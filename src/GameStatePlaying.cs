@@ -153,7 +153,8 @@ public class GameStatePlaying : GameState
 
     /// <summary>
     /// The boost selection: the game is in boost selection mode until the player has chosen (or
-    /// skipped), and never longer than the state runs.
+    /// skipped), and never longer than he takes to cross the module he starts on (the boost
+    /// level's) or the state runs.
     /// </summary>
     private IEnumerator BoostSelection()
     {
@@ -163,8 +164,9 @@ public class GameStatePlaying : GameState
         });
 
         game.InBoostSelectionMode = true;
+        var end = game.Player.transform.position.x + game.LevelSpawner.GameElementSpawner.CurrentModule.End.x;
 
-        while (game.InBoostSelectionMode)
+        while (game.InBoostSelectionMode && game.Player.transform.position.x < end)
             yield return null;
     }
 

@@ -182,4 +182,22 @@ public class InGameTests
 		Boot.Command("press", new StringWriter());
 		Boot.Command("release", new StringWriter());
 	}
+
+	// J11: a returning player's run offers the boosts, and the offer goes once he has run past
+	// the start, chosen or not.
+	[Fact]
+	public void TheBoostOfferGoesOnceTheRunIsUnderWay()
+	{
+		Game game = BootToMainMenu();
+		Tap("Play");
+		Player.Run(0.5f);
+		BoostView boosts = game.GameMenu.GetView<BoostView>();
+		Assert.True(boosts.gameObject.activeInHierarchy);
+		Assert.Equal("Rebound", boosts.reboundButton.GetComponentInChildren<UILabel>().text);
+
+		Player.Run(3f);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		Assert.False(game.InBoostSelectionMode);
+		Assert.False(boosts.gameObject.activeInHierarchy);
+	}
 }
