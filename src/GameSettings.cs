@@ -17,6 +17,10 @@ public class GameSettings : MonoBehaviour
     public List<Level> TutorialLevels;
     public Level BoostLevel;
     public Level PlayingLevel;
+    /// <summary>
+    /// Pushed ahead of the player when the run's token is to spawn.
+    /// </summary>
+    public Level TokenLevel;
     public Level MiddleGroundLevel;
     public Level BackgroundLevel;
     public Level CloudLayerLevel;

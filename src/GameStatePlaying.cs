@@ -7,8 +7,9 @@ using Fibers;
 /// A run. Entering it starts a new run (a new <see cref="GameSession"/>, the player at the start
 /// location, the game camera following) unless it comes back from a continue, which goes on with
 /// the same run. Each frame a tap jumps, the player and the session step and the modules follow
-/// the camera. Falling below the level goes to <see cref="GameStateFallingDown"/>; any other death
-/// ends the run here through <see cref="EndGame"/>, unless an active boost cancels it.
+/// the camera; once the run's token may spawn, a token module is laid ahead. Falling below the
+/// level goes to <see cref="GameStateFallingDown"/>; any other death ends the run here through
+/// <see cref="EndGame"/>, unless an active boost cancels it.
 /// </summary>
 public class GameStatePlaying : GameState
 {
@@ -54,6 +55,12 @@ public class GameStatePlaying : GameState
                 game.Player.UpdatePlayer();
                 game.Session.Update(game.Player);
                 game.UpdateModulesFromCamera(game.gameCamera.camera, game.gameCamera.transform.position.x, true);
+
+                if (game.Director.UserSettings.Tokens.ShouldTokenSpawn(game.Session.SkateDistanceDisplayValue))
+                {
+                    game.LevelSpawner.PushLevel(game.Settings.TokenLevel, 1);
+                    game.Director.UserSettings.Tokens.MarkTokenAsSpawned();
+                }
 
                 var fallen = game.Player.transform.position.y < game.LevelSpawner.GameElementSpawner.SpawnedPosition.y - FallDepth;
                 fallCancelled &= fallen;

@@ -289,4 +289,34 @@ public class LevelTests
 		Assert.Equal(1, powerupStreaks);
 		Assert.Equal(1, multiple);
 	}
+
+	// J28: once the run has gone the distance of its token, the token is laid ahead of the player;
+	// running through it counts for its item, and with enough tokens the menu unlocks the item.
+	[Fact]
+	public void TheRunsTokenIsLaidAheadAndUnlocksItsItem()
+	{
+		Game game = RunModule("Coins", 0f);
+		TokenManager tokens = game.Director.UserSettings.Tokens;
+		for (int i = 0; i < 20 && tokens.TokenThisRun == null; i++)
+			tokens.BeginRun(game);
+		TokenDefinition token = tokens.TokenThisRun;
+		TokenPickup pickup = null;
+		for (int i = 0; i < 30 * 120 && tokens.TokenPickedUp == null; i++)
+		{
+			Player.Frame();
+			if (pickup == null && (pickup = Find<TokenPickup>(game)) != null)
+				Assert.True(pickup.transform.position.x > game.Player.transform.position.x + 10f);
+		}
+		Assert.Same(token, tokens.TokenPickedUp);
+		Assert.Equal(1, tokens.GetTokenLevel(token.ID));
+
+		tokens.IncrementToken(token.ID, token.Amount - 1);
+		game.Player.Hit(GameSession.GameDeathType.Collision);
+		for (int i = 0; i < 30 * 10 && game.CurrentState != Game.State.GameOver; i++)
+			Player.Frame();
+		TestSetup.Tap("Next");
+		Player.Run(1f);
+		Assert.Equal(tokens.GetTokenEntityName(token), game.Director.UserSettings.Characters.Current.Definition.Name);
+		Assert.True(game.GameMenu.GetView<CharacterBoughtView>().gameObject.activeInHierarchy);
+	}
 }
