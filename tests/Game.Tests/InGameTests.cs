@@ -200,4 +200,14 @@ public class InGameTests
 		Assert.False(game.InBoostSelectionMode);
 		Assert.False(boosts.gameObject.activeInHierarchy);
 	}
+
+	// J7: the board under the menu's character is a skateboard with its front and back wheels.
+	[Fact]
+	public void TheMenusBoardHasItsWheels()
+	{
+		BootToMainMenu();
+		Skateboard board = UnityEngine.Object.FindObjectOfType<Skateboard>();
+		Assert.NotNull(board.frontWheels);
+		Assert.NotNull(board.backWheels);
+	}
 }
