@@ -25,6 +25,18 @@ public class MusicPlayer : MonoBehaviour
 		source.loop = true;
 	}
 
+	/// <summary>
+	/// As a source that plays on awake, the music starts again when its object comes back (the
+	/// loader hides the game for a moment after the intro has started it).
+	/// </summary>
+	void OnEnable()
+	{
+		if (source != null && source.clip != null && !paused)
+		{
+			source.Play();
+		}
+	}
+
 	public void StartMenu(MusicDatabase music, string characterName)
 	{
 		Play(music.GetMenuMusic(characterName));

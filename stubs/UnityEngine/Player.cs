@@ -243,6 +243,11 @@ namespace UnityEngine
 				return;
 			}
 			b.m_EnabledActive = should;
+			if (!should && b is AudioSource)
+			{
+				// A source stops as its object goes inactive, not only when next asked.
+				((AudioSource)b).Stop();
+			}
 			if (mb != null)
 			{
 				if (should && !mb.m_Started)

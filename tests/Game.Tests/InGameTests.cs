@@ -61,14 +61,17 @@ public class InGameTests
 		Assert.NotNull(sound.Play());
 	}
 
-	// J6: any key skips the intro logo, and the camera goes on to the menu.
+	// J4, J6: the menu music plays through the intro (past the loader's moment of hiding the
+	// game); any key skips the intro logo, and the camera goes on to the menu.
 	[Fact]
 	public void AnyKeySkipsTheIntro()
 	{
 		Game game = BootTo(Game.State.Intro);
 		IntroUI intro = game.GameMenu.GetView<IntroUI>();
 		RunUntil(delegate { return intro.gameObject.activeInHierarchy; }, 2f);
+		Player.Run(0.5f);
 		Assert.False(intro.Finished);
+		Assert.True(game.MusicPlayer.IsPlaying);
 
 		Player.Key(KeyCode.Escape);
 		Player.Run(0.5f);
