@@ -7,8 +7,9 @@ using Fibers;
 /// A run. Entering it starts a new run (a new <see cref="GameSession"/>, the player at the start
 /// location, the game camera following) unless it comes back from a continue, which goes on with
 /// the same run. Each frame a tap jumps, the player and the session step and the modules follow
-/// the camera. Falling below the level goes to <see cref="GameStateFallingDown"/>; any other death
-/// ends the run here through <see cref="EndGame"/>, unless an active boost cancels it.
+/// the camera; once the run's token may spawn, a token module is laid ahead. Falling below the
+/// level goes to <see cref="GameStateFallingDown"/>; any other death ends the run here through
+/// <see cref="EndGame"/>, unless an active boost cancels it.
 /// </summary>
 public class GameStatePlaying : GameState
 {
@@ -21,6 +22,12 @@ public class GameStatePlaying : GameState
     /// Set by EndGame when the player continued: the next entry goes on with the same run.
     /// </summary>
     private bool continueRun;
+
+    /// <summary>
+    /// Set when a boost cancelled the fall: it is not tested again until the player is back above
+    /// the fall limit.
+    /// </summary>
+    private bool fallCancelled;
 
     /// <summary>
     /// The logic of the run's special modules, run beside the state's logic: the boost selection
@@ -49,7 +56,16 @@ public class GameStatePlaying : GameState
                 game.Session.Update(game.Player);
                 game.UpdateModulesFromCamera(game.gameCamera.camera, game.gameCamera.transform.position.x, true);
 
-                if (game.Player.transform.position.y < game.LevelSpawner.GameElementSpawner.SpawnedPosition.y - FallDepth)
+                if (game.Director.UserSettings.Tokens.ShouldTokenSpawn(game.Session.SkateDistanceDisplayValue))
+                {
+                    game.LevelSpawner.PushLevel(game.Settings.TokenLevel, 1);
+                    game.Director.UserSettings.Tokens.MarkTokenAsSpawned();
+                }
+
+                var fallen = game.Player.transform.position.y < game.LevelSpawner.GameElementSpawner.SpawnedPosition.y - FallDepth;
+                fallCancelled &= fallen;
+
+                if (fallen && !fallCancelled)
                 {
                     game.Session.TrySetDeathType(GameSession.GameDeathType.Falling, game.Player.transform.position);
 
@@ -58,6 +74,7 @@ public class GameStatePlaying : GameState
                         game.CurrentState = Game.State.FallingDown;
                         yield break;
                     }
+                    fallCancelled = true;
                 }
                 else if (game.Player.IsDead && !CancelGameOver())
                 {
@@ -143,7 +160,8 @@ public class GameStatePlaying : GameState
 
     /// <summary>
     /// The boost selection: the game is in boost selection mode until the player has chosen (or
-    /// skipped), and never longer than the state runs.
+    /// skipped), and never longer than he takes to cross the module he starts on (the boost
+    /// level's) or the state runs.
     /// </summary>
     private IEnumerator BoostSelection()
     {
@@ -153,8 +171,9 @@ public class GameStatePlaying : GameState
         });
 
         game.InBoostSelectionMode = true;
+        var end = game.Player.transform.position.x + game.LevelSpawner.GameElementSpawner.CurrentModule.End.x;
 
-        while (game.InBoostSelectionMode)
+        while (game.InBoostSelectionMode && game.Player.transform.position.x < end)
             yield return null;
     }
 

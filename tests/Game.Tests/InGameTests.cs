@@ -61,14 +61,17 @@ public class InGameTests
 		Assert.NotNull(sound.Play());
 	}
 
-	// J6: any key skips the intro logo, and the camera goes on to the menu.
+	// J4, J6: the menu music plays through the intro (past the loader's moment of hiding the
+	// game); any key skips the intro logo, and the camera goes on to the menu.
 	[Fact]
 	public void AnyKeySkipsTheIntro()
 	{
 		Game game = BootTo(Game.State.Intro);
 		IntroUI intro = game.GameMenu.GetView<IntroUI>();
 		RunUntil(delegate { return intro.gameObject.activeInHierarchy; }, 2f);
+		Player.Run(0.5f);
 		Assert.False(intro.Finished);
+		Assert.True(game.MusicPlayer.IsPlaying);
 
 		Player.Key(KeyCode.Escape);
 		Player.Run(0.5f);
@@ -156,6 +159,7 @@ public class InGameTests
 		Game game = BootTo(Game.State.MainMenu);
 		Assert.True(game.Director.UserSettings.TutorialActive);
 		Assert.True(game.GameMenu.GetView<StartTutorialView>().gameObject.activeInHierarchy);
+		Assert.Equal("Tap to start", game.GameMenu.GetView<StartTutorialView>().GetComponentInChildren<UILabel>().text);
 
 		Tap("Start");
 		Assert.Equal(Game.State.Playing, game.CurrentState);
@@ -180,5 +184,33 @@ public class InGameTests
 	{
 		Boot.Command("press", new StringWriter());
 		Boot.Command("release", new StringWriter());
+	}
+
+	// J11: a returning player's run offers the boosts, and the offer goes once he has run past
+	// the start, chosen or not.
+	[Fact]
+	public void TheBoostOfferGoesOnceTheRunIsUnderWay()
+	{
+		Game game = BootToMainMenu();
+		Tap("Play");
+		Player.Run(0.5f);
+		BoostView boosts = game.GameMenu.GetView<BoostView>();
+		Assert.True(boosts.gameObject.activeInHierarchy);
+		Assert.Equal("Rebound", boosts.reboundButton.GetComponentInChildren<UILabel>().text);
+
+		Player.Run(3f);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		Assert.False(game.InBoostSelectionMode);
+		Assert.False(boosts.gameObject.activeInHierarchy);
+	}
+
+	// J7: the board under the menu's character is a skateboard with its front and back wheels.
+	[Fact]
+	public void TheMenusBoardHasItsWheels()
+	{
+		BootToMainMenu();
+		Skateboard board = UnityEngine.Object.FindObjectOfType<Skateboard>();
+		Assert.NotNull(board.frontWheels);
+		Assert.NotNull(board.backWheels);
 	}
 }

@@ -84,14 +84,19 @@ public class LevelTests
 		return ModuleDatabase.LoadModuleDatabase("ModuleDatabaseBinary", GameElementDatabase.GetDatabase());
 	}
 
-	static Level Level(string module)
+	// A level of the given modules, one pool each.
+	static Level Level(params string[] modules)
 	{
-		var item = new ModulePoolItem();
-		item.module = module;
-		var pool = new ModulePool();
-		pool.modules = new List<ModulePoolItem> { item };
 		var level = new Level();
-		level.pools = new List<ModulePool> { pool };
+		level.pools = new List<ModulePool>();
+		foreach (string module in modules)
+		{
+			var item = new ModulePoolItem();
+			item.module = module;
+			var pool = new ModulePool();
+			pool.modules = new List<ModulePoolItem> { item };
+			level.pools.Add(pool);
+		}
 		return level;
 	}
 
@@ -111,10 +116,10 @@ public class LevelTests
 		Assert.True(Vector2.Distance(line.GetPosition(line.GetLength()), new Vector2(2, 0)) < 0.001f);
 	}
 
-	// Runs a level of one module for the given seconds and returns the game.
-	static Game RunModule(string module, float seconds)
+	// Runs a level of the modules (names split by spaces) for the given seconds and returns the game.
+	static Game RunModule(string modules, float seconds)
 	{
-		Game.PlayThisLevel = Level(module);
+		Game.PlayThisLevel = Level(modules.Split(' '));
 		try
 		{
 			Game game = StartRun();
@@ -213,5 +218,105 @@ public class LevelTests
 		for (int i = 0; i < 60 && !game.Player.IsPowerUpActive(PowerupType.Magnet); i++)
 			Player.Frame();
 		Assert.True(game.Player.IsPowerUpActive(PowerupType.Magnet));
+	}
+
+	// J2, J11, J14: a missed jump over a gap falls to FallingDown; with Rebound the player is
+	// thrown back up and runs on.
+	[Fact]
+	public void AMissedJumpFallsAndReboundThrowsThePlayerBackUp()
+	{
+		Assert.Equal(Game.State.FallingDown, RunModule("Gap", 2f).CurrentState);
+
+		Game game = RunModule("Gap Coins Coins", 0f);
+		game.Player.ActivateBoost(game, new Rebound());
+		float lowest = 0f;
+		for (int i = 0; i < 120; i++)
+		{
+			Player.Frame();
+			lowest = Mathf.Min(lowest, game.Player.transform.position.y);
+		}
+		Assert.True(lowest < game.LevelSpawner.GameElementSpawner.SpawnedPosition.y - 10f);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		Assert.True(game.Player.IsGrounded());
+		Assert.InRange(game.Player.transform.position.y, -0.1f, 0.1f);
+	}
+
+	// J10: the cloud's bridge shows once the cloud is picked up and carries the player over the
+	// gap after it, even after a fast fall onto it (the engine sweeps the move); it blinks in the
+	// cloud's last seconds and goes with it.
+	[Fact]
+	public void TheCloudsBridgeCarriesThePlayerWhileTheCloudLasts()
+	{
+		Game game = RunModule("PowerupCloud Coins Coins Coins", 0f);
+		CloudBridge bridge = Find<CloudBridge>(game);
+		Assert.True(game.Player.IsPowerUpActive(PowerupType.Cloud));
+		Assert.True(bridge.pivot.activeSelf);
+		Assert.InRange(game.Player.transform.position.x, 8f, 12f);
+		game.Player.Move(Vector3.up * 0.6f);
+		game.Player.Move(Vector3.down * 2.4f);
+		Assert.InRange(game.Player.transform.position.y, -0.01f, 0.01f);
+		Player.Run(1f);
+		Assert.InRange(game.Player.transform.position.y, -0.1f, 0.1f);
+
+		bool blinked = false;
+		for (int i = 0; i < 300 && game.Player.IsPowerUpActive(PowerupType.Cloud); i++)
+		{
+			blinked |= !bridge.blinkableMesh.enabled;
+			Player.Frame();
+		}
+		Assert.True(blinked);
+		Player.Frame();
+		Assert.False(bridge.pivot.activeSelf);
+	}
+
+	// J9, J10: a row of coins pays a coin streak; two powerups in a row pay a powerup streak and
+	// fire MultiplePowerupsActivated.
+	[Fact]
+	public void ACoinRowAndAPowerupPairMakeStreaks()
+	{
+		Game game = RunModule("Coins", 0f);
+		var coinStreaks = 0;
+		game.Session.StreakCompleted += (session, bonus, isCoinStreak) => coinStreaks += isCoinStreak ? 1 : 0;
+		Player.Run(3f);
+		Assert.True(coinStreaks > 0);
+
+		game = RunModule("PowerupPair", 0f);
+		var powerupStreaks = 0;
+		var multiple = 0;
+		game.Session.StreakCompleted += (session, bonus, isCoinStreak) => powerupStreaks += isCoinStreak ? 0 : 1;
+		game.Director.GameEventManager.OnEvent += (m, e, amount, absolute, data) => multiple += e == GameEventType.MultiplePowerupsActivated ? 1 : 0;
+		Player.Run(1f);
+		Assert.Equal(1, powerupStreaks);
+		Assert.Equal(1, multiple);
+	}
+
+	// J28: once the run has gone the distance of its token, the token is laid ahead of the player;
+	// running through it counts for its item, and with enough tokens the menu unlocks the item.
+	[Fact]
+	public void TheRunsTokenIsLaidAheadAndUnlocksItsItem()
+	{
+		Game game = RunModule("Coins", 0f);
+		TokenManager tokens = game.Director.UserSettings.Tokens;
+		for (int i = 0; i < 20 && tokens.TokenThisRun == null; i++)
+			tokens.BeginRun(game);
+		TokenDefinition token = tokens.TokenThisRun;
+		TokenPickup pickup = null;
+		for (int i = 0; i < 30 * 120 && tokens.TokenPickedUp == null; i++)
+		{
+			Player.Frame();
+			if (pickup == null && (pickup = Find<TokenPickup>(game)) != null)
+				Assert.True(pickup.transform.position.x > game.Player.transform.position.x + 10f);
+		}
+		Assert.Same(token, tokens.TokenPickedUp);
+		Assert.Equal(1, tokens.GetTokenLevel(token.ID));
+
+		tokens.IncrementToken(token.ID, token.Amount - 1);
+		game.Player.Hit(GameSession.GameDeathType.Collision);
+		for (int i = 0; i < 30 * 10 && game.CurrentState != Game.State.GameOver; i++)
+			Player.Frame();
+		TestSetup.Tap("Next");
+		Player.Run(1f);
+		Assert.Equal(tokens.GetTokenEntityName(token), game.Director.UserSettings.Characters.Current.Definition.Name);
+		Assert.True(game.GameMenu.GetView<CharacterBoughtView>().gameObject.activeInHierarchy);
 	}
 }
