@@ -2,12 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// The camera of a run. While enabled it follows the player from the side: at the player's x
-/// plus offset, and easing toward the player's height. It works between Initialize (when a theme
-/// is loaded) and Deinitialize (when it is unloaded).
+/// plus offset, and easing toward the player's height while he is not in the air. It works
+/// between Initialize (when a theme is loaded) and Deinitialize (when it is unloaded).
 /// </summary>
 public class GameCamera : MonoBehaviour
 {
-    public Vector3 offset = new Vector3(2f, 2f, -12f);
+    public Vector3 offset = new Vector3(2f, 1f, -12f);
 
     /// <summary>
     /// How fast the camera's height catches up with the player's, per second.
@@ -50,7 +50,9 @@ public class GameCamera : MonoBehaviour
         var position = transform.position;
 
         position.x = target.x;
-        position.y = Mathf.Lerp(position.y, target.y, Mathf.Clamp01(heightFollowSpeed * Time.deltaTime));
+        // The height holds while he is in the air: a flight steers him by the camera's height.
+        if (game.Player.CurrentState != GamePlayer.State.InAir)
+            position.y = Mathf.Lerp(position.y, target.y, Mathf.Clamp01(heightFollowSpeed * Time.deltaTime));
         position.z = target.z;
 
         transform.position = position;

@@ -18,6 +18,12 @@ public class MainMenuBoardsInfoBox : MonoBehaviour
 			// Runs after the save and events, so the shown view gets the board already marked as
 			// current.
 			FiberCtrl.Pool.Run(AdProviderKiip.ShowBoardBoughtView(this.game, this.game.Director.UserSettings.Boards.Current), false);
+			// The bought board is owned and equipped, as after EquipButtonClicked.
+			this.UpdateUI();
+			if (this.BoardEquipped != null)
+			{
+				this.BoardEquipped();
+			}
 		}
 	}
 

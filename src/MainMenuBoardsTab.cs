@@ -21,6 +21,7 @@ public class MainMenuBoardsTab : MainMenuTab
 	private void HandleBoardEquipped()
 	{
 		boardsList.UpdateUI();
+		categoryList.UpdateUI();
 		game.GetGameState<GameStateMainMenu>(Game.State.MainMenu).UpdateCharacterBoards();
 	}
 

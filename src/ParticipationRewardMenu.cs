@@ -45,8 +45,14 @@ public class ParticipationRewardMenu : MonoBehaviour
 	private void HandleClaimed(ParticipationRewardItem item)
 	{
 		CurrencyManager currency = game.Director.UserSettings.Currency;
-		currency.Coins += item.Reward.CoinPrize;
-		currency.Diamonds += item.Reward.BucksPrize;
+		if (item.Reward.CoinPrize > 0)
+		{
+			currency.Coins += item.Reward.CoinPrize;
+		}
+		if (item.Reward.BucksPrize > 0)
+		{
+			currency.Diamonds += item.Reward.BucksPrize;
+		}
 		manager.SetClaimedRun(item.Reward.RunCount);
 		game.SaveUserSettings();
 		UpdateUI(true);

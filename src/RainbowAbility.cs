@@ -27,6 +27,12 @@ public class RainbowAbility : BoostBehaviour
 		powerUp.OnEnded -= HandleEnded;
 
 		game.Player.trailEffect.TurnOff();
+		// The bridge goes with the Cloud, and no exit comes from a hidden trigger: its grinds end here.
+		foreach (int id in rainbowCollisions)
+		{
+			player.SetGrinding(id, false);
+		}
+		rainbowCollisions.Clear();
 		// Halving undoes the doubling applied when this Cloud power-up was used.
 		game.Session.ScoreMultiplier = game.Session.ScoreMultiplier/2;
 	}

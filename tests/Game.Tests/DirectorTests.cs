@@ -312,5 +312,16 @@ public class DirectorTests
 		Assert.Equal(3, rewards.Runs);
 		Assert.True(rewards.IsThereAnythingThatNeedsClaiming());
 		Assert.Equal(3, game.Director.UserSettings.TournamentParticipationRewards.Runs);
+
+		// A reward of coins alone pays no bucks, so no "+0" bucks toast follows.
+		int coins = game.Director.UserSettings.Currency.Coins;
+		bool bucksChanged = false;
+		game.Director.UserSettings.Currency.DiamondsChanged += (c, previous, current) => bucksChanged = true;
+		Tap("TournamentTab");
+		Player.Run(2f);
+		Tap("Button0");
+		Tap("ParticipationClaim");
+		Assert.True(game.Director.UserSettings.Currency.Coins > coins);
+		Assert.False(bucksChanged);
 	}
 }

@@ -167,7 +167,9 @@ public class InGameTests
 		Assert.Equal(0, hud.tutorial.CurrentStep);
 		Assert.False(hud.distancePivot.activeInHierarchy);
 
-		Player.Run(1f);
+		// Only the player's own tap completes the first step.
+		Player.Run(5f);
+		Assert.Equal(0, hud.tutorial.CurrentStep);
 		Jump();
 		Assert.Equal(1, hud.tutorial.CurrentStep);
 		Assert.True(game.Director.UserSettings.TutorialActive);

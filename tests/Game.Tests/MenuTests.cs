@@ -317,6 +317,26 @@ public class MenuTests
 		Assert.Equal(Language.FormatNumber(prize.Bucks > 0 ? prize.Bucks : prize.Coins), rows[0].prizeLabel.text);
 	}
 
+	// J18: a board is bought for its price and worn; the page then shows it owned, with no
+	// second purchase offered.
+	[Fact]
+	public void ABoardIsBoughtOnce()
+	{
+		Game game = BootToMainMenu();
+		CurrencyManager currency = game.Director.UserSettings.Currency;
+		currency.Coins = 10000;
+		MainMenuBoardsTab page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuBoardsTab>();
+		Tap("BoardsTab");
+		Player.Run(1f);
+		Tap("BoardItem(Clone) 2");
+		Player.Run(0.5f);
+		Tap("BoardBuy");
+		Player.Run(1f);
+		Assert.Same(page.boardsList.SelectedItem.BoardDefinition, game.Director.UserSettings.Boards.Current.Definition);
+		Assert.Equal(5000, currency.Coins);
+		Assert.False(page.infoBox.buyButtonPivot.activeInHierarchy);
+	}
+
 	// J18: the Special category lists the Social Blast and UFO boards; the second item is tapped
 	// by its place among the clones, and an owned special board is equipped.
 	[Fact]

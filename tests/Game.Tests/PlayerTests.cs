@@ -96,6 +96,17 @@ public class PlayerTests
 		Assert.Equal(multiplier, game.Session.ScoreMultiplier);
 	}
 
+	// J10: the rocket carries the player at a steady height above the run, not up into the sky.
+	[Fact]
+	public void RocketFliesAtASteadyHeight()
+	{
+		Game game = StartRun();
+		game.UsePowerup("rocket", game.Player);
+		Player.Run(4f);
+		Assert.True(game.Player.IsFlying);
+		Assert.InRange(game.Player.transform.position.y, 1f, 4f);
+	}
+
 	// J11: Rebound cancels the first falling death, and only that one.
 	[Fact]
 	public void ReboundCancelsTheFirstFallOnly()
@@ -111,6 +122,21 @@ public class PlayerTests
 		cancel = false;
 		rebound.OnGameOver(ref cancel);
 		Assert.False(cancel);
+	}
+
+	// J11: with Rainbow, the Cloud's bridge is ground to grind on; when the Cloud ends, so does the
+	// grind.
+	[Fact]
+	public void RainbowGrindsEndWithTheCloud()
+	{
+		Game game = StartRun();
+		game.Player.ActivateBoost(game, new RainbowAbility());
+		Powerup cloud = game.UsePowerup("cloud", game.Player);
+		game.Player.EnterRainbow(1);
+		Assert.True(game.Player.IsGrinding);
+		game.Player.ClearPowerups();
+		Assert.True(cloud.IsFinished);
+		Assert.False(game.Player.IsGrinding);
 	}
 
 	// J12: when the player dies the helicopter lowers its claw on a rope down to him.
@@ -147,6 +173,9 @@ public class PlayerTests
 		Game game = StartRun();
 		game.Director.UserSettings.Pets.Current = game.Director.UserSettings.Pets.Create(game.Director.petDatabase.Get("Parrot"));
 		Assert.NotNull(game.Director.UserSettings.Pets.CurrentPet);
+		// A jump carries the player over the coins ahead.
+		Boot.Command("press", new StringWriter());
+		Boot.Command("release", new StringWriter());
 		for (int frame = 0; frame < 150; frame++)
 		{
 			List<Coin> missed = new List<Coin>();
