@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The saved attention badges: a group (a menu such as "WorldTournament") wants the player's
-/// attention until it has been marked.
+/// attention until it has been marked; the mark is saved at once.
 /// </summary>
 public class AttentionManager
 {
@@ -27,6 +27,7 @@ public class AttentionManager
 			group.ID = id;
 			group.Runs = new List<int>();
 			Groups.Add(group);
+			game.SaveUserSettings();
 		}
 	}
 }

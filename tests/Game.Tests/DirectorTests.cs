@@ -217,12 +217,11 @@ public class DirectorTests
 	{
 		GameDirector director = LoadDirector();
 		Assert.True(director.UserSettings.Attention.GroupNeedsAttention(null, "WorldTournament"));
-		director.UserSettings.Attention.MarkAttention(null, "WorldTournament");
+		director.UserSettings.Attention.MarkAttention(director.Game, "WorldTournament");
 
-		director = Relaunch(director);
-
-		Assert.False(director.UserSettings.Attention.GroupNeedsAttention(null, "WorldTournament"));
-		Assert.True(director.UserSettings.Attention.GroupNeedsAttention(null, "FriendTournament"));
+		UserSettingsManager saved = UserSettingsManager.Load();
+		Assert.False(saved.Attention.GroupNeedsAttention(null, "WorldTournament"));
+		Assert.True(saved.Attention.GroupNeedsAttention(null, "FriendTournament"));
 	}
 
 	// J37: the fifth return to the menu asks for a review; five stars opens the store's page.
