@@ -91,8 +91,8 @@ public class BuyButton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the price: bucks when it has a bucks price, else coins; an in-app price shows the
-	/// store's price without an icon.
+	/// Shows the price: bucks when it has a bucks price, else coins (whole thousands as "5K"); an
+	/// in-app price shows the store's price without an icon.
 	/// </summary>
 	public void UpdateUI(Game game, PriceDefinition price)
 	{
@@ -108,7 +108,7 @@ public class BuyButton : MonoBehaviour
 		}
 		else
 		{
-			priceLabel.text = bucks ? price.BucksPrice.ToString() : price.CoinPrice.FormatNumber(true);
+			priceLabel.text = bucks ? price.BucksPrice.ToString() : price.CoinPrice.FormatNumber(price.CoinPrice % 1000 == 0);
 		}
 	}
 }

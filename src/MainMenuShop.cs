@@ -47,6 +47,11 @@ public class MainMenuShop : MainMenuTab
 			{
 				Purchased(item);
 			}
+			else if (string.IsNullOrEmpty(item.Price.IAP))
+			{
+				// Too few coins or bucks: their kind is expanded, as a BuyButton does.
+				ExpandShopItemType(game.Director.UserSettings.Currency.Coins < item.GetActualCoinPrice(game) ? ShopItemType.Coins : ShopItemType.Bucks);
+			}
 		}));
 	}
 

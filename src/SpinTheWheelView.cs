@@ -138,7 +138,7 @@ public class SpinTheWheelView : View, IGameView
 		}
 		wheel.localRotation = Quaternion.Euler(0f, 0f, -endAngle);
 		prizeLabel.text = GivePrize(slot);
-		game.Director.GameEventManager.FireEvent(GameEventType.SpinTheWheel);
+		game.Director.GameEventManager.FireEvent(GameEventType.SpinTheWheel, 1, false, definition.Category);
 		game.SaveUserSettings();
 		game.Director.Sounds.levelUp.Play();
 		spinning = false;

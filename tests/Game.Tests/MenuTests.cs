@@ -166,6 +166,31 @@ public class MenuTests
 		Assert.Equal(2, completeMissions.Progress);
 	}
 
+	// J18, J26: the wheel of a city not yet owned is not sold, and a spin counts for its own city.
+	[Fact]
+	public void ALockedCitysWheelIsNotSoldAndASpinCountsForItsCity()
+	{
+		Game game = BootToMainMenu();
+		MainMenuBoardsTab page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuBoardsTab>();
+		Tap("BoardsTab");
+		Player.Run(1f);
+		Tap("RioCategory");
+		Player.Run(0.5f);
+		Assert.False(page.infoBox.spinButton.buyButton.gameObject.activeInHierarchy);
+
+		string city = null;
+		game.Director.GameEventManager.OnEvent += (m, e, amount, absolute, data) =>
+		{
+			if (e == GameEventType.SpinTheWheel)
+				city = data;
+		};
+		SpinTheWheelView wheel = game.GameMenu.OverlayViews.PushView<SpinTheWheelView>();
+		wheel.Show(game.Director.UserSettings.Characters.Current, game.Director.ConfigurationManager.Config.SpinWheels.GetWheelFromCategory("Rio"), view => { });
+		Tap("WheelSpin");
+		Player.Run(wheel.spinDuration + 0.5f);
+		Assert.Equal("Rio", city);
+	}
+
 	// J25: a celebration view closes with a tap.
 	[Fact]
 	public void TheBoardBoughtCelebrationClosesWithATap()
