@@ -245,7 +245,8 @@ public class WidgetTests
 	}
 
 	// J51: the arrow keys move the selection through the shown view's buttons and Return clicks
-	// the selected one, as a game pad does: the quit question is answered "Cancel".
+	// the selected one, as a game pad does: the quit question is answered "Cancel", and Play is
+	// chosen.
 	[Fact]
 	public void ArrowKeysSelectAButtonOfTheShownViewAndReturnClicksIt()
 	{
@@ -263,5 +264,11 @@ public class WidgetTests
 
 		Assert.False(box.gameObject.activeSelf);
 		Assert.False(Boot.QuitRequested);
+
+		// Back in the menu, the keys alone start a run.
+		Boot.Command("key DownArrow", new StringWriter());
+		Boot.Command("key Return", new StringWriter());
+		Player.Run(1f);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
 	}
 }
