@@ -95,13 +95,15 @@ public class SpinTheWheelView : View, IGameView
 		{
 		case DailyEventPrize.Coins:
 			currency.Coins += amount;
-			return amount.FormatNumber(true);
+			return amount.FormatNumber() + " " + Language.Get("COIN_PLURAL");
 		case DailyEventPrize.Bucks:
 			currency.Diamonds += amount;
-			return amount.ToString();
+			return amount + " " + Language.Get("BUCK_PLURAL");
 		default:
-			game.Director.UserSettings.Tokens.IncrementToken(blank.PrizeData, amount);
-			return string.Format("{0} x{1}", blank.PrizeData, amount);
+			TokenManager tokens = game.Director.UserSettings.Tokens;
+			tokens.IncrementToken(blank.PrizeData, amount);
+			// A token reads as the character or board it unlocks.
+			return string.Format("{0} x{1}", tokens.GetTokenEntityName(tokens.GetTokenDefinition(blank.PrizeData)), amount);
 		}
 	}
 

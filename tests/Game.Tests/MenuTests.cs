@@ -88,12 +88,13 @@ public class MenuTests
 		Assert.True(wheel.gameObject.activeSelf);
 		int coins = currency.Coins;
 		int bucks = currency.Diamonds;
+		TokenManager tokens = game.Director.UserSettings.Tokens;
 
 		Tap("WheelSpin");
 		Player.Run(wheel.spinDuration + 0.5f);
-		// A board, coins, bucks or a token: the first three show in the player's settings.
+		// A board, coins, bucks or a token, which reads as the character it unlocks.
 		Assert.NotEqual(string.Empty, wheel.prizeLabel.text);
-		Assert.True(wheel.BoardsWereChanged || currency.Coins > coins || currency.Diamonds > bucks || wheel.prizeLabel.text.StartsWith("MiaToken"));
+		Assert.True(wheel.BoardsWereChanged || currency.Coins > coins || currency.Diamonds > bucks || (tokens.GetTokenLevel("MiaToken") > 0 && wheel.prizeLabel.text.StartsWith("Christy")));
 		Tap("WheelClose");
 		Player.Run(1f);
 		Assert.False(wheel.gameObject.activeSelf);
