@@ -16,10 +16,19 @@ public class RainbowAbility : BoostBehaviour
 		player.PowerupUsed -= HandlePowerupUsed;
 
 		player.RainbowHit -= HandleRainbowHit;
+		EndRainbowGrinds();
+	}
+
+	/// <summary>
+	/// Switches off every grind the rainbow started and forgets them.
+	/// </summary>
+	void EndRainbowGrinds()
+	{
 		foreach (int id in rainbowCollisions)
 		{
 			player.SetGrinding(id, false);
 		}
+		rainbowCollisions.Clear();
 	}
 
 	void HandleEnded(Powerup powerUp)
@@ -28,11 +37,7 @@ public class RainbowAbility : BoostBehaviour
 
 		game.Player.trailEffect.TurnOff();
 		// The bridge goes with the Cloud, and no exit comes from a hidden trigger: its grinds end here.
-		foreach (int id in rainbowCollisions)
-		{
-			player.SetGrinding(id, false);
-		}
-		rainbowCollisions.Clear();
+		EndRainbowGrinds();
 		// Halving undoes the doubling applied when this Cloud power-up was used.
 		game.Session.ScoreMultiplier = game.Session.ScoreMultiplier/2;
 	}
