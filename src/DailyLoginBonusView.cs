@@ -45,6 +45,6 @@ public class DailyLoginBonusView : View, IGameView
 		finished = false;
 		coins = coinsPerDay * day;
 		dayLabel.text = day.ToString();
-		coinsLabel.text = coins.FormatNumber(true);
+		coinsLabel.text = coins.FormatNumber();
 	}
 }

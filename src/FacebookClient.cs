@@ -44,13 +44,21 @@ public class FacebookClient
 
 	public bool LoginInProgress { get; private set; }
 
-	public FacebookClient()
+	public FacebookClient(CloudClient cloudClient)
 	{
 		CachedFriends = new List<FacebookUser>();
 		accessToken = SynetroPlayerPrefs.GetSecuredString(PREFS_ACCESS_TOKEN, string.Empty);
 		if (accessToken.Length > 0)
 		{
-			FiberCtrl.Pool.Run(LoadMeAndFriendsCr(delegate(object error) { }), false);
+			// A stored session asks the game's server for the player's friends again, as some may
+			// have started playing since the last start.
+			FiberCtrl.Pool.Run(LoadMeAndFriendsCr(delegate(object error)
+			{
+				if (error == null && cloudClient.HasValidUser)
+				{
+					FiberCtrl.Pool.Run(cloudClient.RegisterUserCr(CachedMe.Id, CachedMe.Name, CachedFriends.ConvertAll(f => f.Id), delegate(object err) { }), false);
+				}
+			}), false);
 		}
 	}
 

@@ -145,7 +145,7 @@ public class GameDirector : MonoBehaviour
 		gameObject.AddComponent<ActivityManager>();
 		Analytics = new Analytics();
 		CloudClient = new CloudClient();
-		FacebookClient = new FacebookClient();
+		FacebookClient = new FacebookClient(CloudClient);
 		FacebookOpenGraphManager = new FacebookOpenGraphManager(this);
 		GameServiceClient = new GameServiceClient();
 		InAppPurchaseManager = new InAppPurchaseManager(this);

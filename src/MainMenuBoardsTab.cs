@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The boards page: a category list, the boards of the selected category, and the info box of the
 /// selected board with its buy, equip, upgrade and spin buttons. A category asked for by
-/// SetFocusCategory is selected the next time the page is shown. The first visit shows the boards'
+/// SetFocusCategory is selected the next time the page is shown; else the lists and the info box
+/// are refreshed, as another page may have changed the current board. The first visit shows the boards'
 /// welcome.
 /// </summary>
 public class MainMenuBoardsTab : MainMenuTab
@@ -82,6 +83,7 @@ public class MainMenuBoardsTab : MainMenuTab
 		{
 			categoryList.UpdateUI();
 			boardsList.UpdateUI();
+			HandleSelectedItemChanged(boardsList);
 		}
 	}
 }

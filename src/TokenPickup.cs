@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The run's token, placed ahead of the player when the TokenManager lets it spawn. Running
-/// through it picks it up for the TokenManager.
+/// through it, or the rocket's vacuum flying over it, picks it up for the TokenManager.
 /// </summary>
 public class TokenPickup : GameElementTraits
 {
@@ -18,7 +18,13 @@ public class TokenPickup : GameElementTraits
 
 	private void OnTriggerEnter(Collider collider)
 	{
-		if (game != null && pivot.activeSelf && collider.gameObject == game.Player.gameObject)
+		if (game != null && collider.gameObject == game.Player.gameObject)
+			PickUp();
+	}
+
+	public void PickUp()
+	{
+		if (game != null && pivot.activeSelf)
 		{
 			pivot.SetActive(false);
 			game.Director.UserSettings.Tokens.PickupToken();

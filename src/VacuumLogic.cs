@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Sucks the powerups lying near the player towards him and picks them up when they reach him.
+/// Sucks the powerups lying near the player towards him and picks them up when they reach him;
+/// the run's token, which the rocket flies over, is picked up as soon as it is near.
 /// </summary>
 public class VacuumLogic
 {
@@ -27,6 +28,10 @@ public class VacuumLogic
 		for (int i = 0; i < elements.size; i++)
 		{
 			PowerupItem item = elements[i] as PowerupItem;
+			TokenPickup token = elements[i] as TokenPickup;
+
+			if (token != null && (token.transform.position - attractPoint).sqrMagnitude < rangeSquared)
+				token.PickUp();
 
 			if (item == null || item.IsPickedUp || sucked.ContainsKey(item))
 				continue;

@@ -1,9 +1,10 @@
 // Stand-in for the store's billing service: the product catalogue with prices (the game's
 // products, read from BillingProducts.txt beside this file), purchases and the purchases a player
 // owns (for restore). A purchase answers unpaid unless a test's own call has set PayForPurchases;
-// the data is kept in memory for the run.
+// the data is kept in memory for the run. Each purchase request is logged with its answer.
 using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 
 namespace Servers
 {
@@ -61,12 +62,13 @@ namespace Servers
 		/// </summary>
 		public static bool Purchase(string productId)
 		{
-			if (!prices.ContainsKey(productId) || !PayForPurchases)
+			bool paid = prices.ContainsKey(productId) && PayForPurchases;
+			Debug.Log("[Billing] purchase " + productId + ": " + (paid ? "paid" : "unpaid"));
+			if (paid)
 			{
-				return false;
+				owned.Add(productId);
 			}
-			owned.Add(productId);
-			return true;
+			return paid;
 		}
 
 		/// <summary>

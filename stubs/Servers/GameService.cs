@@ -1,6 +1,6 @@
 // Stand-in for the platform's game service (achievements and leaderboards): it keeps each
 // achievement's progress and which of its screens was opened last, in memory for the run, and logs
-// each progress it is sent.
+// each progress it is sent and each screen it shows.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,6 +41,7 @@ namespace Servers
 		public static void Show(string screen)
 		{
 			ShownScreen = screen;
+			Debug.Log("[GameService] show: " + screen);
 		}
 	}
 }

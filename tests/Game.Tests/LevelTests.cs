@@ -319,4 +319,30 @@ public class LevelTests
 		Assert.Equal(tokens.GetTokenEntityName(token), game.Director.UserSettings.Characters.Current.Definition.Name);
 		Assert.True(game.GameMenu.GetView<CharacterBoughtView>().gameObject.activeInHierarchy);
 	}
+
+	// J28: each run of a session lays its token and counts it, the second one here under the
+	// rocket's flight, whose vacuum takes it.
+	[Fact]
+	public void EachRunOfASessionCountsItsToken()
+	{
+		Game game = RunModule("Coins", 0f);
+		TokenManager tokens = game.Director.UserSettings.Tokens;
+		TokenProbabilityTier tier = tokens.GetTokenDefinition("MiaToken").ProbabilityTiers[0];
+		tier.ChanceTokenWillSpawnNextRun = 1;
+		tier.MinDistance = tier.MaxDistance = 20;
+		tokens.BeginRun(game);
+		Player.Run(10f);
+		Assert.Equal(1, tokens.GetTokenLevel("MiaToken"));
+
+		TestSetup.Tap("Pause");
+		TestSetup.Tap("Home");
+		Player.Run(1f);
+		TestSetup.Tap("Next");
+		Player.Run(2f);
+		TestSetup.Tap("Play");
+		Player.Run(1f);
+		game.UsePowerup("rocket", game.Player);
+		Player.Run(5f);
+		Assert.Equal(2, tokens.GetTokenLevel("MiaToken"));
+	}
 }

@@ -364,16 +364,24 @@ public class MenuTests
 	}
 
 	// J18: the Special category lists the Social Blast and UFO boards; the second item is tapped
-	// by its place among the clones, and an owned special board is equipped.
+	// by its place among the clones, and an owned special board is equipped. A board made current
+	// elsewhere (the login prize's) shows on the page's next visit, with Equip for the one before.
 	[Fact]
 	public void TheSpecialBoardsAreListedAndEquipped()
 	{
 		Game game = BootToMainMenu();
 		BoardManager boards = game.Director.UserSettings.Boards;
-		Board social = boards.Create(game.Director.boardDatabase.GetBoardFromName("Social Blast"));
 		MainMenuBoardsTab page = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuBoardsTab>();
 		Tap("BoardsTab");
 		Player.Run(1f);
+		Assert.False(page.infoBox.equipButton.activeSelf);
+		Tap("PetsTab");
+		Board social = boards.Create(game.Director.boardDatabase.GetBoardFromName("Social Blast"));
+		boards.Current = social;
+		Tap("BoardsTab");
+		Player.Run(1f);
+		Assert.True(page.infoBox.equipButton.activeSelf);
+		Tap("EquipButton");
 		Tap("SpecialCategory");
 		Player.Run(0.5f);
 		Tap("BoardItem(Clone) 2");

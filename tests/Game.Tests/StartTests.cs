@@ -1,9 +1,12 @@
 using System;
+using System.Collections;
 using System.IO;
+using Servers;
 using UnityEngine;
 using Xunit;
 
-// The game's state machine, theme downloads and the live version check (the boot: BootTests).
+// The game's state machine, theme downloads, the live version check and a stored login's friends
+// (the boot: BootTests).
 public class StartTests
 {
 	static string ServerDir()
@@ -82,5 +85,32 @@ public class StartTests
 		Game game = Boot(6f);
 
 		Assert.Equal(7, game.Director.LatestVersionNumber);
+	}
+
+	// J33: a friend who starts playing after the player's Facebook login is among the player's
+	// friends on the next start with the stored session.
+	[Fact]
+	public void AFriendWhoJoinsLaterIsSeenOnTheNextStartWithTheStoredSession()
+	{
+		ServicesTests.ResetServices();
+		GameDirector anna = TestSetup.LoadDirector();
+		string annaId = FacebookService.AddPerson("Anna Lee", "female");
+		string bobId = FacebookService.AddPerson("Bob Stone", "male");
+		FacebookService.MakeFriends(annaId, bobId);
+		FacebookService.SignInAs(annaId);
+		FiberCtrl.Pool.Run(FacebookUtils.EnsureLoggedInAndUserRegistered(anna.Game, anna.FacebookClient, anna.CloudClient));
+		Player.Run(0.5f);
+		Assert.Empty(anna.CloudClient.CachedFriends);
+		FacebookService.SetInstalled(bobId);
+		Hashtable bob = new Hashtable();
+		bob["facebookId"] = bobId;
+		bob["displayName"] = "Bob Stone";
+		bob["friendIds"] = new ArrayList { annaId };
+		GameServer.Call("http://127.0.0.1:8080/users/register", bob);
+
+		anna = TestSetup.Relaunch(anna);
+		Player.Run(0.5f);
+
+		Assert.Equal("Bob Stone", anna.CloudClient.CachedFriends[0].DisplayName);
 	}
 }
