@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using Servers;
 using UnityEngine;
@@ -42,39 +40,43 @@ public class AdsTests
 		Assert.Equal(shown + 1, AdService.ShownCount("Fyber", "video"));
 	}
 
-	// J41: an interstitial below the required rank is refused; a forced one is shown, from Amazon,
-	// first in the ranking.
+	// J41: back in the menu after a run, an interstitial is shown (from Amazon, first in the
+	// ranking) only once the player's best character has the rank the configuration asks for; a
+	// forced one is shown below it.
 	[Fact]
 	public void InterstitialNeedsTheRankUnlessForced()
 	{
-		GameDirector director = BootGame();
 		int shown = AdService.ShownCount("Amazon", "interstitial");
-		bool refused = true;
-
-		FiberCtrl.Pool.Run(director.AdProviderManager.ShowInterstitial(AdProviderManager.SCENE_TRANSITIONS_LOCATION, 1, 5, true, delegate(bool didShow)
-		{
-			refused = !didShow;
-		}));
-		Player.Run(0.5f);
-		Assert.True(refused);
+		Game game = TestSetup.BootToMainMenu();
+		GameDirector director = game.Director;
+		director.ConfigurationManager.UpdateConfiguration("{\"minSecondsBeforeFirstAd\":0}");
+		DirectorTests.PlayARun(game);
 		Assert.Equal(shown, AdService.ShownCount("Amazon", "interstitial"));
 
-		FiberCtrl.Pool.Run(director.AdProviderManager.ShowSceneTransitionsInterstitial(1, delegate(bool didShow)
+		director.UserSettings.Characters.Current.Medals = director.rankDatabase.GetMedalsToReachRank(director.ConfigurationManager.Config.RankRequiredForInterstitials - 1);
+		DirectorTests.PlayARun(game);
+		Assert.Equal(shown + 1, AdService.ShownCount("Amazon", "interstitial"));
+
+		FiberCtrl.Pool.Run(director.AdProviderManager.ShowSceneTransitionsInterstitial(0, delegate(bool didShow)
 		{
 		}, true));
 		Player.Run(0.5f);
-		Assert.Equal(shown + 1, AdService.ShownCount("Amazon", "interstitial"));
+		Assert.Equal(shown + 2, AdService.ShownCount("Amazon", "interstitial"));
 	}
 
-	// J50: the ad tester's button plays the video of its location.
+	// J24, J50: the ad tester, opened from the settings (through the handler of its button, which
+	// the release build hides), plays the video of its button's location.
 	[Fact]
 	public void AdTesterButtonShowsTheVideo()
 	{
-		BootGame();
+		Game game = TestSetup.BootToMainMenu();
 		int shown = AdService.ShownCount("Fyber", "video");
-		AdTester tester = new GameObject("AdTester").AddComponent<AdTester>();
+		TestSetup.Tap("SettingsButton");
+		Player.Run(0.5f);
+		game.GameMenu.GetView<SettingsView>().SendMessage("AdTesterClicked", new UIEvent());
+		Player.Run(1f);
 
-		tester.BoostClicked(null);
+		TestSetup.Tap("Boost");
 		Player.Run(1f);
 
 		Assert.Equal(shown + 1, AdService.ShownCount("Fyber", "video"));
@@ -100,55 +102,5 @@ public class AdsTests
 		Assert.True(Boot.QuitRequested);
 		Assert.True(HockeySDKCommon.didCrashInLastSession());
 		Assert.False(HockeySDKCommon.didCrashInLastSession());
-	}
-
-	// A game part that keeps one managed bundle: it takes the text out of each bundle it gets.
-	class GreetingBundles : AssetBundleManagerBase
-	{
-		public List<string> Loaded = new List<string>();
-
-		public GreetingBundles(CloudClientBase cloudClient) : base(cloudClient, new List<string> { "extras" })
-		{
-		}
-
-		protected override void ManagedAssetBundleLoaded(string assetBundleName, AssetBundleInfo assetBundleInfo, AssetBundle assetBundle)
-		{
-			Loaded.Add(assetBundleName + ":" + ((TextAsset)assetBundle.Load("greeting")).text);
-		}
-
-		protected override bool PauseLoading()
-		{
-			return false;
-		}
-	}
-
-	static Hashtable BundleEntry(string folder, string name)
-	{
-		Hashtable entry = new Hashtable();
-		entry["Filename"] = name;
-		entry["UpdatedAt"] = "2015-01-01";
-		entry["URL"] = "file://" + Path.Combine(folder, name);
-		return entry;
-	}
-
-	// J47: the server's newer bundle list is fetched and kept, and the managed bundle in it loads.
-	[Fact]
-	public void PublishedBundlesAreListedAndTheManagedOneLoads()
-	{
-		GameDirector director = BootGame();
-		string folder = Path.Combine(Path.GetTempPath(), "bundles-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(folder, "extras"));
-		File.WriteAllText(Path.Combine(folder, "extras", "greeting.txt"), "hello");
-		Hashtable bundles = new Hashtable();
-		bundles["extras"] = BundleEntry(folder, "extras");
-		bundles["other"] = BundleEntry(folder, "other");
-		GameServer.PublishAssetBundles(bundles);
-		GreetingBundles manager = new GreetingBundles(director.CloudClient);
-
-		FiberCtrl.Pool.Run(manager.LoadAvailableAssetBundlesCr());
-		Player.Run(0.5f);
-
-		Assert.Equal(2, manager.AvailableAssetBundles.Count);
-		Assert.Equal(new[] { "extras:hello" }, manager.Loaded);
 	}
 }

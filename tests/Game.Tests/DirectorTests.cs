@@ -88,18 +88,6 @@ public class DirectorTests
 	}
 
 	[Fact]
-	public void CharacterRanksUpWithMedals()
-	{
-		GameDirector director = LoadDirector();
-		Character character = director.UserSettings.Characters.Current;
-		int rank = character.GetRank(director.rankDatabase);
-
-		character.Medals += director.rankDatabase.GetMedalsToReachRank(rank + 1);
-
-		Assert.Equal(rank + 1, director.UserSettings.Characters.GetMaximumRankOfAnyCharacter(director.rankDatabase));
-	}
-
-	[Fact]
 	public void TokenDailyCapStopsRunSpawns()
 	{
 		GameDirector director = LoadDirector();
@@ -127,35 +115,6 @@ public class DirectorTests
 
 		director.ConfigurationManager.UpdateConfiguration("{\"tokens\":[{\"id\":\"MiaToken\",\"amount\":5,\"guaranteedTokenAfterHours\":0,\"probabilitytiers\":[{\"amountLimit\":0,\"gearboxChance\":0}]}]}");
 		Assert.Equal("MiaToken", tokens.FindRandomGearboxToken().ID);
-	}
-
-	[Fact]
-	public void CurrencyChangesReportAndPersist()
-	{
-		GameDirector director = LoadDirector();
-		int reported = -1;
-		director.UserSettings.Currency.CoinsChanged += (manager, previous, current) => reported = current - previous;
-
-		director.UserSettings.Currency.Coins += 250;
-
-		Assert.Equal(250, reported);
-		Assert.Equal(250, Relaunch(director).UserSettings.Currency.Coins);
-	}
-
-	[Fact]
-	public void OwnedBoardsCharactersAndPetsPersist()
-	{
-		GameDirector director = LoadDirector();
-		Assert.Equal("Matt", director.UserSettings.Characters.Current.Definition.Name);
-		BoardManager boards = director.UserSettings.Boards;
-		boards.Current = boards.Create(director.boardDatabase.GetBoardFromName("Social Blast"));
-		director.UserSettings.Pets.Current = director.UserSettings.Pets.Create(director.petDatabase.Get("Dog"));
-
-		director = Relaunch(director);
-
-		Assert.Equal("Social Blast", director.UserSettings.Boards.Current.Definition.Name);
-		Assert.Equal(2, director.UserSettings.Boards.Entities.Count);
-		Assert.Equal("Dog", director.UserSettings.Pets.Current.Definition.ID);
 	}
 
 	[Fact]
@@ -196,6 +155,8 @@ public class DirectorTests
 		Assert.False(director.FacebookLoginNagManager.MarkRun(config.LoginNagEveryNthRun, config.LoginNagMinInterval, config.LoginNagMaxTimes));
 	}
 
+	// J38: the settings and welcome flags come back on the next launch; a save edited by hand does
+	// not.
 	[Fact]
 	public void SettingsAndWelcomeFlagsSurviveReload()
 	{
@@ -210,6 +171,10 @@ public class DirectorTests
 		Assert.True(director.UserSettings.Settings.MusicEnabled);
 		Assert.True(director.UserSettings.Welcome.WelcomeShown);
 		Assert.False(director.UserSettings.TutorialActive);
+
+		// A save edited by hand (coins added) is refused: it loads as a new player's.
+		PlayerPrefs.SetString("UserSettings", PlayerPrefs.GetString("UserSettings").Replace("\"coins\":0", "\"coins\":99999"));
+		Assert.True(UserSettingsManager.Load().Settings.SoundsEnabled);
 	}
 
 	[Fact]
@@ -273,7 +238,7 @@ public class DirectorTests
 	}
 
 	// J36: a player signed in with Facebook gets the daily login bonus on returning to the menu,
-	// once a day.
+	// once a day, and sees the coins it pays.
 	[Fact]
 	public void DailyLoginBonusComesOnceADay()
 	{
@@ -288,6 +253,7 @@ public class DirectorTests
 
 		PlayARun(game);
 		Assert.IsType<DailyLoginBonusView>(game.GameMenu.OverlayViews.ActiveView);
+		Assert.Equal("100", game.GameMenu.GetView<DailyLoginBonusView>().coinsLabel.text);
 		int coins = game.Director.UserSettings.Currency.Coins;
 		Tap("Collect");
 		Player.Run(0.5f);

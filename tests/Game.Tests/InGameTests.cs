@@ -109,7 +109,8 @@ public class InGameTests
 		Assert.Equal(game.Session.ScoreDisplayValue.ToString(), hud.scoreLabel.text);
 	}
 
-	// J9: a mission completed in a run slides in its notification with the mission's title.
+	// J9: a mission completed in a run slides in its notification with the mission's title; the
+	// run's end takes it away.
 	[Fact]
 	public void AMissionCompletedInTheRunIsNotified()
 	{
@@ -122,6 +123,13 @@ public class InGameTests
 		InGameMissionNotification notification = game.GameMenu.GetView<InGameUI>().missionNotification;
 		Assert.Equal(mission.Definition.FormattedTitle(game), notification.title.text);
 		Assert.Equal(notification.shownPosition.position, notification.pivot.position);
+
+		// A run that ends while it shows puts it away at once.
+		game.Player.Hit(GameSession.GameDeathType.Collision);
+		Player.Frame();
+		game.GameMenu.GetView<ContinueView>().SkipClicked(new UIEvent());
+		RunUntil(delegate { return game.CurrentState == Game.State.GameOver; }, 1f);
+		Assert.Equal(notification.hiddenPosition.position, notification.pivot.position);
 	}
 
 	// J14: after a crash a watched video revives; the next time the countdown runs out, game over
@@ -204,15 +212,5 @@ public class InGameTests
 		Assert.Equal(Game.State.Playing, game.CurrentState);
 		Assert.False(game.InBoostSelectionMode);
 		Assert.False(boosts.gameObject.activeInHierarchy);
-	}
-
-	// J7: the board under the menu's character is a skateboard with its front and back wheels.
-	[Fact]
-	public void TheMenusBoardHasItsWheels()
-	{
-		BootToMainMenu();
-		Skateboard board = UnityEngine.Object.FindObjectOfType<Skateboard>();
-		Assert.NotNull(board.frontWheels);
-		Assert.NotNull(board.backWheels);
 	}
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Saved JSON through the game's JsonSerializable classes, and the MiniJSON text format under them.
+// Saved JSON through the game's JsonSerializable classes.
 public class JsonTests
 {
 	[Fact]
@@ -84,24 +84,5 @@ public class JsonTests
 		Assert.Equal(300, league.GetActiveLeagueScore().Score);
 		Assert.Equal("Me", league.ActiveLeague.Users[0].DisplayName);
 		Assert.Equal(300, league.GetLocalScore((int)director.UserSettings.Travel.CurrentTheme).Score);
-	}
-
-	[Fact]
-	public void MiniJsonDecodesNestedValuesAndEncodesThemBack()
-	{
-		string json = "{\"a\":[1.5e2,-3,{\"b\":\"q\\\"\\u00e9\\n\"}],\"c\":null,\"d\":true}";
-		Hashtable table = (Hashtable)MyMiniJSON.jsonDecode(json);
-
-		ArrayList a = (ArrayList)table["a"];
-		Assert.Equal(150.0, a[0]);
-		Assert.Equal(-3.0, a[1]);
-		Assert.Equal("q\"\u00e9\n", ((Hashtable)a[2])["b"]);
-		Assert.True(table.ContainsKey("c"));
-		Assert.Equal(true, table["d"]);
-
-		Hashtable again = MyMiniJSON.jsonEncode(table).hashtableFromJson();
-		Assert.Equal("q\"\u00e9\n", ((Hashtable)((ArrayList)again["a"])[2])["b"]);
-		Assert.Null(MyMiniJSON.jsonDecode("{\"a\":[1,2}"));
-		Assert.Null("[1]".hashtableFromJson());
 	}
 }

@@ -195,25 +195,4 @@ public class PlayerTests
 		}
 		Assert.Fail("the parrot collected no missed coin");
 	}
-
-	// J30: buying a character in the store makes it owned and current, once.
-	[Fact]
-	public void CharacterBoughtInTheStoreBecomesCurrent()
-	{
-		TestSetup.ResetPlayer();
-		Boot.Start();
-		Boot.Command("wait 12", new StringWriter());
-		GameDirector director = GameDirector.Instance;
-		CharacterDefinition elvis = director.characterDatabase.Get("Elvis");
-		Assert.Null(director.UserSettings.Characters.GetEntityFromDefinition(elvis));
-
-		InAppProduct product = new InAppProduct();
-		product.SynetroInfo = new InAppProduct.ProductInfo();
-		product.SynetroInfo.PartialIdentifier = "elvis";
-		Assert.True(director.UserSettings.Characters.TryHandleIAPPurchase(director, product));
-		Assert.Same(elvis, director.UserSettings.Characters.Current.Definition);
-		int count = director.UserSettings.Characters.Entities.Count;
-		Assert.True(director.UserSettings.Characters.TryHandleIAPPurchase(director, product));
-		Assert.Equal(count, director.UserSettings.Characters.Entities.Count);
-	}
 }

@@ -106,13 +106,24 @@ public class ServicesTests
 		Assert.Equal(1, director.LeagueManager.PendingResults.Results[0].Place);
 	}
 
-	// J34: a player who hasn't logged in gets a league once the device is registered.
+	// J34: a player who hasn't logged in gets a league for his device: after a run, the league's
+	// page shows him in it, first and marked as himself, with the run's score.
 	[Fact]
 	public void APlayerNotLoggedInGetsALeague()
 	{
-		GameDirector director = LoadDirector();
-		Player.Run(0.5f);
-		Assert.True(director.LeagueManager.ActiveLeague.IsValid);
+		ResetServices();
+		Game game = TestSetup.BootToMainMenu();
+		DirectorTests.PlayARun(game);
+		TestSetup.Tap("TournamentTab");
+		Player.Run(1f);
+
+		Assert.False(game.Director.FacebookClient.IsSessionValid);
+		MainMenuScoreBoardItem[] rows = game.GameMenu.GetView<MainMenuView>().tabs.GetTab<MainMenuTournamentTab>().league.scoreBoard.grid.GetComponentsInChildren<MainMenuScoreBoardItem>();
+		Assert.Single(rows);
+		Assert.Equal("1", rows[0].rankLabel.text);
+		Assert.Equal("Me", rows[0].nameLabel.text);
+		Assert.Equal(Language.FormatNumber(game.Session.ScoreDisplayValue), rows[0].scoreLabel.text);
+		Assert.True(rows[0].backgroundYou.activeSelf);
 	}
 
 	// J33: the game server keeps its data in its folder, so once it has restarted a player of
@@ -150,6 +161,8 @@ public class ServicesTests
 		}
 	}
 
+	// J30, J48: a character's purchase is given only once the store has been paid, becomes the
+	// current character, once, and is logged.
 	[Fact]
 	public void PurchaseNeedsPaymentThenGivesCharacterAndLogsIt()
 	{
@@ -168,6 +181,11 @@ public class ServicesTests
 		Assert.True(director.UserSettings.PayingUser);
 		Assert.Equal("elvis", director.UserSettings.Characters.Current.Definition.PartialIAPIdentifier);
 		Assert.Equal("characterPurchased", AnalyticsService.Events[AnalyticsService.Events.Count - 1].Name);
+
+		// Restoring the purchases gives no second one.
+		int owned = director.UserSettings.Characters.Entities.Count;
+		Run(director.InAppPurchaseManager.RestoreAppPurchases(ok => { }));
+		Assert.Equal(owned, director.UserSettings.Characters.Entities.Count);
 	}
 
 	[Fact]

@@ -23,6 +23,8 @@ static class TestSetup
 	{
 		ResetPlayer();
 		Boot.Start();
+		// A new start of the app makes the Amazon plugin's manager again, which a reset player lost.
+		Prime31.AbstractManager.initialize(typeof(AmazonAdsManager));
 		Boot.Command("wait 3", new StringWriter());
 		Game game = GameDirector.Instance.Game;
 		game.Director.UserSettings.TutorialActive = false;

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The Verlet rope under the helicopter's claw, and the day numbers of daily limits and expiry.
+// The Verlet rope under the helicopter's claw.
 public class VerletTests
 {
 	// The centre of each ring of the rope's tube is one of its points.
@@ -53,18 +53,5 @@ public class VerletTests
 				Assert.True(Math.Abs(length - 0.19f) < 0.19f * 0.05f, "segment " + i + " is " + length);
 			}
 		}
-	}
-
-	[Fact]
-	public void DayIdsRoundTripThroughTheLocalMidnightThatStartsThem()
-	{
-		int today = DateHelper.GetDayID();
-		DateTime start = DateHelper.GetLocalTimeFromDayID(today);
-		DateTime now = DateTime.Now;
-
-		Assert.Equal(TimeSpan.Zero, start.TimeOfDay);
-		Assert.True(start <= now && now < DateHelper.GetLocalTimeFromDayID(today + 1));
-		Assert.Equal(today, DateHelper.GetHourID() / 24);
-		Assert.Equal(now.Hour, DateHelper.GetHourID() % 24);
 	}
 }

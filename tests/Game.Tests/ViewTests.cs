@@ -1,121 +1,77 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestSetup;
 
-// The view layer: ViewManager's overlay stack and notification layer, and a tap on a button
-// reaching its view's handler.
+// The view stack of the game's menu: its overlays on the ViewManager's layers and cameras, the
+// notification layer above them, Escape and the modal answer of a message box.
 public class ViewTests
 {
-	class OkView : View
+	static void Key(string name)
 	{
-		public UIEvent clicked;
-
-		void OkClicked(UIEvent e)
-		{
-			clicked = e;
-		}
-	}
-
-	static ViewManager NewManager()
-	{
-		return new GameObject("Menu").AddComponent<ViewManager>();
-	}
-
-	static T NewView<T>(string name) where T : View
-	{
-		return new GameObject(name).AddComponent<T>();
-	}
-
-	[Fact]
-	public void AnOverlayGoesOnTopOnItsOwnLayerAndCameraAndGivesItsResultWhenItEnds()
-	{
-		TestSetup.ResetPlayer();
-		ViewManager manager = NewManager();
-		View first = NewView<View>("First");
-		View second = NewView<View>("Second");
-		object firstResult = null, secondResult = null;
-
-		FiberCtrl.Pool.Run(manager.ShowModalOverlayCr(first, delegate(object r) { firstResult = r; }));
-		FiberCtrl.Pool.Run(manager.ShowModalOverlayCr(second, delegate(object r) { secondResult = r; }));
+		Boot.Command("key " + name, new StringWriter());
 		Player.Run(1f);
+	}
+
+	// J3: the settings and the credits over them each take their own layer and a camera above the
+	// one below; Escape takes the credits away and the settings are on top again; a "+N" toast
+	// shows on the notification layer, above the overlays, until it ends and goes back under the
+	// menu; with the settings closed the main camera is on top.
+	[Fact]
+	public void OverlaysStackOnTheirOwnLayersAndEscapeTakesTheTopOneAway()
+	{
+		Game game = BootToMainMenu();
+		ViewManager manager = game.GameMenu.GetComponent<ViewManager>();
+		Tap("SettingsButton");
+		Tap("Credits");
+		Player.Run(1f);
+		SettingsView settings = game.GameMenu.GetView<SettingsView>();
+		CreditsView credits = game.GameMenu.GetView<CreditsView>();
 		Assert.Equal(2, manager.ViewCount);
-		Assert.Same(second, manager.TopView);
-		Assert.Equal(21, first.gameObject.layer);
-		Assert.Equal(22, second.gameObject.layer);
+		Assert.Same(credits, manager.TopView);
+		Assert.Equal(21, settings.gameObject.layer);
+		Assert.Equal(22, credits.gameObject.layer);
 		Assert.Equal(11f, manager.TopCamera.depth);
 		Assert.Equal(1 << 22, manager.TopCamera.cullingMask);
 
-		second.EndModal(2);
-		Player.Run(1f);
-		Assert.Equal(2, secondResult);
-		Assert.Null(firstResult);
-		Assert.True(second == null);
-		Assert.Same(first, manager.TopView);
+		Key("Escape");
+		Assert.Equal(1, manager.ViewCount);
+		Assert.Same(settings, manager.TopView);
+		Assert.False(credits.gameObject.activeSelf);
+		Assert.Same(game.GameMenu.transform, credits.transform.parent);
 
-		first.EndModal(1);
+		game.Director.UserSettings.Currency.Coins += 25;
+		Player.Run(0.5f);
+		NotificationView note = game.GameMenu.GetView<NotificationView>();
+		Assert.True(note.gameObject.activeInHierarchy);
+		Assert.Equal(29, note.gameObject.layer);
+		Assert.Equal(18f, note.transform.parent.GetComponent<Camera>().depth);
+		Assert.Same(settings, manager.TopView);
+		Player.Run(3f);
+		Assert.False(note.gameObject.activeSelf);
+		Assert.Same(game.GameMenu.transform, note.transform.parent);
+
+		Tap("SettingsClose");
 		Player.Run(1f);
-		Assert.Equal(1, firstResult);
 		Assert.False(manager.HasOverlay());
 		Assert.Same(Camera.main, manager.TopCamera);
 	}
 
+	// J3, J16: Escape in the main menu asks before quitting, and the box's answer is read when it
+	// ends: Quit ends the game.
 	[Fact]
-	public void AnOverlayThatBlocksAllViewsKeepsTheNextOneBackUntilItHasGone()
+	public void TheQuitBoxsAnswerQuitEndsTheGame()
 	{
-		TestSetup.ResetPlayer();
-		ViewManager manager = NewManager();
-		View blocking = NewView<View>("Blocking");
-		blocking.BlockAllViews = true;
-		View next = NewView<View>("Next");
+		Game game = BootToMainMenu();
+		Key("Escape");
+		MessageBoxView box = game.GameMenu.GetView<MessageBoxView>();
+		Assert.Same(box, game.GameMenu.OverlayViews.ActiveView);
+		Assert.False(Boot.QuitRequested);
 
-		FiberCtrl.Pool.Run(manager.ShowModalOverlayCr(blocking));
-		FiberCtrl.Pool.Run(manager.ShowModalOverlayCr(next));
+		Tap("Button0");
 		Player.Run(1f);
-		Assert.Equal(1, manager.ViewCount);
-		Assert.False(next.IsModal);
-
-		blocking.EndModal(null);
-		Player.Run(1f);
-		Assert.Same(next, manager.TopView);
-		Assert.True(next.IsModal);
-	}
-
-	[Fact]
-	public void ANotificationShowsAboveTheOverlaysUntilItEndsAndIsThenRemoved()
-	{
-		TestSetup.ResetPlayer();
-		ViewManager manager = NewManager();
-		View note = NewView<View>("Note");
-
-		FiberCtrl.Pool.Run(manager.ShowNotificationCr(note));
-		Player.Run(1f);
-		Assert.True(note.IsModal);
-		Assert.Equal(29, note.gameObject.layer);
-		Camera cam = note.transform.parent.GetComponent<Camera>();
-		Assert.Equal(18f, cam.depth);
-		Assert.Equal(manager.LogicalSize.y * 0.5f, cam.orthographicSize);
-		Assert.False(manager.HasOverlay());
-
-		note.EndModal(null);
-		Player.Run(0.1f);
-		Assert.False(note == null);
-		Player.Run(0.2f);
-		Assert.True(note == null);
-	}
-
-	[Fact]
-	public void ATapOnAButtonCallsItsViewsHandlerNamedAfterIt()
-	{
-		TestSetup.ResetPlayer();
-		ViewManager manager = NewManager();
-		OkView view = NewView<OkView>("Box");
-		GameObject ok = new GameObject("Ok", typeof(BoxCollider));
-		ok.transform.parent = view.transform;
-		ok.AddComponent<UIEventSender>().payload = 3;
-		FiberCtrl.Pool.Run(manager.ShowModalOverlayCr(view));
-		Player.Run(1f);
-
-		UICamera.Tap(ok);
-		Assert.Equal(3, view.clicked.payload);
-		Assert.Same(manager.TopCamera, UICamera.currentCamera);
+		Assert.Equal(0, box.ExitCode);
+		Assert.True(Boot.QuitRequested);
+		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
 	}
 }

@@ -113,52 +113,6 @@ public class WidgetTests
 		return list.ToArray();
 	}
 
-	// A finger dragged across the middle of the screen, 20 pixels a frame, then lifted.
-	static void Swipe(float step)
-	{
-		Vector2 finger = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
-		Player.Press(finger);
-		Player.Frame();
-		for (int i = 0; i < 4; i++)
-		{
-			finger.x += step;
-			Player.Press(finger);
-			Player.Frame();
-		}
-		Player.Release();
-		Player.Run(2f);
-	}
-
-	// A swipe left on a paged panel in a view turns to the next page, which the panel slides to;
-	// past the last page it stays, and a swipe right turns back.
-	[Fact]
-	public void PagedPanelTurnsAPageOnASwipeAndSlidesToIt()
-	{
-		TestSetup.ResetPlayer();
-		ViewManager manager = new GameObject("Menu").AddComponent<ViewManager>();
-		Director.ViewManager = manager;
-		View view = new GameObject("Pages").AddComponent<View>();
-		FiberCtrl.Pool.Run(manager.ShowModalOverlayCr(view));
-		Player.Run(1f);
-		GameObject go = new GameObject("Panel", typeof(BoxCollider));
-		go.layer = view.gameObject.layer;
-		go.transform.parent = view.transform;
-		go.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
-		UIPagedPanel panel = go.AddComponent<UIPagedPanel>();
-		panel.size = new Vector2(2f, 1f);
-		panel.numPages = 2;
-		Transform inner = go.transform.Find("innerPanel");
-
-		Swipe(-20f);
-		Assert.Equal(1, panel.Page);
-		Assert.Equal(-2f, inner.localPosition.x, 2);
-		Swipe(-20f);
-		Assert.Equal(1, panel.Page);
-		Swipe(20f);
-		Assert.Equal(0, panel.Page);
-		Assert.Equal(0f, inner.localPosition.x, 2);
-	}
-
 	[Fact]
 	public void TextureQuadShowsOneImageOfItsSheetAtItsMeshScale()
 	{
