@@ -73,6 +73,20 @@ public class GameElementSpawner
 	}
 
 	/// <summary>
+	/// Where the first laid module that starts after x begins, or where the next one will be laid.
+	/// </summary>
+	public Vector3 GetModuleStartAfter(float x)
+	{
+		for (int m = 0; m < modules.Count; m++)
+		{
+			if (modules[m].origin.x > x)
+				return modules[m].origin;
+		}
+
+		return spawnedPosition;
+	}
+
+	/// <summary>
 	/// Despawns everything and lays the next modules from location.
 	/// </summary>
 	public void Clear(Vector3 location)

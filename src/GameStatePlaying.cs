@@ -196,11 +196,18 @@ public class GameStatePlaying : GameState
 
         if (continueRun)
         {
-            // Back from a continue: the player stands up where he last had ground, and runs on.
+            // Back from a continue: the player stands up where he last had ground, and runs on. After
+            // a fall or a drowning that ground lies just before the gap or the water, so he stands
+            // up at the start of the next module instead.
             continueRun = false;
 
+            var ground = player.LastGroundedPosition;
+            var deathType = game.Session.DeathType;
+            if (deathType == GameSession.GameDeathType.Falling || deathType == GameSession.GameDeathType.Drowning)
+                ground = game.LevelSpawner.GameElementSpawner.GetModuleStartAfter(ground.x);
+
             game.Session.ClearDeathType();
-            player.SetPosition(player.LastGroundedPosition + Vector3.up);
+            player.SetPosition(ground + Vector3.up);
             player.HitPoints = 1;
             player.ResetStumble();
             game.gameCamera.Reset();

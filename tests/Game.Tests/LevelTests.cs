@@ -220,14 +220,19 @@ public class LevelTests
 		Assert.True(game.Player.IsPowerUpActive(PowerupType.Magnet));
 	}
 
-	// J2, J11, J14: a missed jump over a gap falls to FallingDown; with Rebound the player is
-	// thrown back up and runs on.
+	// J2, J11, J14: a missed jump over a gap falls to FallingDown, and a continue stands the player
+	// up after the gap; with Rebound the player is thrown back up and runs on.
 	[Fact]
 	public void AMissedJumpFallsAndReboundThrowsThePlayerBackUp()
 	{
-		Assert.Equal(Game.State.FallingDown, RunModule("Gap", 2f).CurrentState);
+		Game game = RunModule("Gap Coins Coins", 2f);
+		Assert.Equal(Game.State.FallingDown, game.CurrentState);
+		TestSetup.Tap("Video");
+		Player.Run(2f);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		Assert.True(game.Player.IsGrounded());
 
-		Game game = RunModule("Gap Coins Coins", 0f);
+		game = RunModule("Gap Coins Coins", 0f);
 		game.Player.ActivateBoost(game, new Rebound());
 		float lowest = 0f;
 		for (int i = 0; i < 120; i++)
