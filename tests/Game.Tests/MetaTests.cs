@@ -45,25 +45,26 @@ public class MetaTests
 		Assert.Equal(LeagueManager.LeagueType.Bronze, result.LeagueType);
 	}
 
+	// J27: each step of missions (three medals, as the rank bar shows) ranks the character up once,
+	// up to the maximum rank, where the character is maxed out once.
 	[Fact]
-	public void RanksPastTheListTakeEightMedalsUpToTheMaximum()
+	public void EachStepOfMedalsIsOneRankUpToTheMaximum()
 	{
 		GameDirector director = LoadDirector();
 		RankDatabase ranks = director.rankDatabase;
-		int listed = ranks.ranks.Count;
 		Character character = director.UserSettings.Characters.Current;
+		int steps = director.UserSettings.Travel.RankSteps;
 		int maxedOutEvents = 0;
 		character.IsRankMaxedOutChanged += c => maxedOutEvents++;
 
-		Assert.Equal(ranks.GetMedalsToReachRank(listed) + 2 * 8, ranks.GetMedalsToReachRank(listed + 2));
-		character.Medals = ranks.GetMedalsToReachRank(listed + 2);
-		Assert.Equal(listed + 2, character.GetRank(ranks));
-		character.Medals = ranks.GetMedalsToReachRank(listed + 2) - 1;
-		Assert.Equal(listed + 1, character.GetRank(ranks));
-
-		character.Medals = ranks.GetMedalsToReachRank(Character.MaxRank);
+		for (int rank = 1; rank <= Character.MaxRank; rank++)
+		{
+			character.Medals = rank * steps - 1;
+			Assert.Equal(rank - 1, character.GetRank(ranks));
+			character.Medals = rank * steps;
+			Assert.Equal(rank, character.GetRank(ranks));
+		}
 		character.CheckForMaxedOut(ranks);
-		Assert.Equal(Character.MaxRank, character.GetRank(ranks));
 		Assert.True(character.IsCharacterRankMaxedOutOverall(character.GetRank(ranks)));
 		Assert.Equal(1, maxedOutEvents);
 	}
