@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The object the second loader (LoadingUI) loads the game through: LoadSync loads the game's
 /// menu in one go, reporting progress, ContinueLoading hands it to the game. Renderer is the object
-/// the backgrounds are put under; key commands from GameKeyCommandForwarder arrive here.
+/// the backgrounds are put under; key commands from GameKeyCommandForwarder arrive here. The Game
+/// prefab carries one with its forwarder, so the keys reach it whichever loader started the game.
 /// </summary>
 public class GameView : MonoBehaviour
 {

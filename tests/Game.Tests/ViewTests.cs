@@ -74,4 +74,21 @@ public class ViewTests
 		Assert.True(Boot.QuitRequested);
 		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
 	}
+
+	// J3: Escape in a run pauses it under the pause menu, and Escape again resumes it.
+	[Fact]
+	public void EscapeInARunPausesAndEscapeResumes()
+	{
+		Game game = BootToMainMenu();
+		Tap("Play");
+		Player.Run(2f);
+		Tap("Skip");
+		Key("Escape");
+		Assert.True(game.Paused);
+		Assert.True(game.GameMenu.GetView<PauseMenuView>().gameObject.activeInHierarchy);
+
+		Key("Escape");
+		Assert.False(game.Paused);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+	}
 }
