@@ -1,8 +1,9 @@
 // Stand-in for the Unity player's frame loop (no Unity API of its own: used by host/ and the
 // tests). It keeps the scene, sends the engine messages in Unity's order, resumes coroutines,
 // destroys at the end of the frame and loads levels. One frame is 1/30 s scaled by Time.timeScale:
-//   Start (scripts not started yet), Update, coroutines, LateUpdate, WaitForEndOfFrame
-//   coroutines, the destroy queue (OnDisable, OnDestroy), then a level load asked for.
+//   Start (scripts not started yet), the physics step, Update, coroutines, LateUpdate,
+//   WaitForEndOfFrame coroutines, the destroy queue (OnDisable, OnDestroy), then a level load
+//   asked for.
 // A scene's build action is a level being loaded: the objects it makes get Awake and OnEnable
 // when it returns (all Awakes first), as the objects of a loaded scene do.
 using System;

@@ -1,5 +1,5 @@
 // Replacement for the UserVoice plugin's UserVoiceCommon: opens the help portal. There is no
-// portal on this machine, so the portal "opened" is logged with its parameters.
+// portal on this machine, so the portal "opened" is logged with the number of its parameters.
 using System.Collections.Generic;
 using UnityEngine;
 
