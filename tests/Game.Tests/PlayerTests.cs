@@ -195,4 +195,20 @@ public class PlayerTests
 		}
 		Assert.Fail("the parrot collected no missed coin");
 	}
+
+	// J52: the player's skin plays his run; a touch plays the jump, and the run comes back once he
+	// lands.
+	[Fact]
+	public void TheSkinPlaysTheRunTheJumpAndTheLanding()
+	{
+		Game game = StartRun();
+		AnimationPlayer animations = game.Player.GetComponentInChildren<AnimationPlayer>();
+		Assert.Equal("Run", animations.CurrentAnimation.name);
+		Boot.Command("press", new StringWriter());
+		Boot.Command("release", new StringWriter());
+		Assert.Equal("Jump", animations.CurrentAnimation.name);
+		Player.Run(1f);
+		Assert.Equal(GamePlayer.State.Grounded, game.Player.CurrentState);
+		Assert.Equal("Run", animations.CurrentAnimation.name);
+	}
 }
