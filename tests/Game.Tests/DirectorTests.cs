@@ -177,6 +177,7 @@ public class DirectorTests
 		Assert.True(UserSettingsManager.Load().Settings.SoundsEnabled);
 	}
 
+	// J39: a group wants attention until it is marked, and the mark is saved.
 	[Fact]
 	public void AttentionIsWantedUntilMarked()
 	{

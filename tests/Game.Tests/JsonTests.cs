@@ -6,6 +6,7 @@ using Xunit;
 // Saved JSON through the game's JsonSerializable classes.
 public class JsonTests
 {
+	// J53: a token definition and its tiers are written and read back whole.
 	[Fact]
 	public void TokenDefinitionSurvivesARoundTripWithItsContainerOfTiers()
 	{
@@ -31,6 +32,7 @@ public class JsonTests
 		Assert.Equal(0.5f, loaded.GetChanceOfSpawningTokenNextRun(12));
 	}
 
+	// J39, J53: the attention groups are written as a list and read back with their runs.
 	[Fact]
 	public void AttentionGroupsRoundTripAsAListWithTheirRuns()
 	{
@@ -50,6 +52,7 @@ public class JsonTests
 		Assert.Null(loaded.GetFromID("c"));
 	}
 
+	// J43, J53: a Facebook request reads its embedded users, and only marked properties are written.
 	[Fact]
 	public void FacebookRequestReadsEmbeddedUsersAndWritesOnlyMarkedProperties()
 	{

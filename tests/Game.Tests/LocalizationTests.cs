@@ -3,6 +3,7 @@ using Xunit;
 // The English strings behind Language.Get, number formatting and the language switch.
 public class LocalizationTests
 {
+	// J5: a known key gives its English text, a missing one its key in brackets.
 	[Fact]
 	public void GetGivesTheEnglishStringOfAKnownKeyAndTheKeyInBracketsOfAMissingOne()
 	{
@@ -11,6 +12,7 @@ public class LocalizationTests
 		Assert.Equal("[NO_SUCH_KEY]", Language.Get("NO_SUCH_KEY"));
 	}
 
+	// J5: numbers are grouped by thousands, or given in thousands with a K.
 	[Fact]
 	public void FormatNumberGroupsThousandsAndAbbreviatesToKilo()
 	{
@@ -19,6 +21,7 @@ public class LocalizationTests
 		Assert.Equal("12,345,678,901", Language.FormatNumber(12345678901L));
 	}
 
+	// J5: another language formats numbers its own way, and a text it lacks is the English one.
 	[Fact]
 	public void SwitchingLanguageChangesTheNumberFormatAndFallsBackToEnglishStrings()
 	{

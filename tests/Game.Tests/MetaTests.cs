@@ -7,6 +7,7 @@ using static TestSetup;
 // GameDirector keeps and saves them.
 public class MetaTests
 {
+	// J29: coins and bucks earned and spent report each change and are saved.
 	[Fact]
 	public void CoinsAndBucksEarnedAndSpentReportEachChangeAndAreSaved()
 	{

@@ -51,6 +51,8 @@ public class ServicesTests
 		return friendCloudId;
 	}
 
+	// J43: a Facebook login signs in on the game's server with the friends who play, and their
+	// portraits load.
 	[Fact]
 	public void FacebookLoginSignsInWithFriendsAndPortraits()
 	{
@@ -161,7 +163,7 @@ public class ServicesTests
 		}
 	}
 
-	// J30, J48: a character's purchase is given only once the store has been paid, becomes the
+	// J30, J42, J48: a character's purchase is given only once the store has been paid, becomes the
 	// current character, once, and is logged.
 	[Fact]
 	public void PurchaseNeedsPaymentThenGivesCharacterAndLogsIt()
@@ -219,6 +221,7 @@ public class ServicesTests
 		Assert.True(PushService.IsRegistered("local-onesignal-app", game.Director.CloudClient.CachedDevice.DeviceId));
 	}
 
+	// J44: a new high score is tweeted, or posted as a story once logged in with Facebook.
 	[Fact]
 	public void SharingPostsStoryOrTweet()
 	{
