@@ -196,9 +196,9 @@ public class GameStatePlaying : GameState
 
         if (continueRun)
         {
-            // Back from a continue: the player stands up where he last had ground, and runs on. After
-            // a fall or a drowning that ground lies just before the gap or the water, so he stands
-            // up at the start of the next module instead.
+            // Back from a continue: the player stands up where he last had ground, and runs on.
+            // After a fall or a drowning that ground lies just before the gap or the water, so he
+            // stands up at the start of the next module instead.
             continueRun = false;
 
             var ground = player.LastGroundedPosition;

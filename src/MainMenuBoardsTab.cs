@@ -4,8 +4,8 @@ using UnityEngine;
 /// The boards page: a category list, the boards of the selected category, and the info box of the
 /// selected board with its buy, equip, upgrade and spin buttons. A category asked for by
 /// SetFocusCategory is selected the next time the page is shown; else the lists and the info box
-/// are refreshed, as another page may have changed the current board. The first visit shows the boards'
-/// welcome.
+/// are refreshed, as another page may have changed the current board. The first visit shows the
+/// boards' welcome.
 /// </summary>
 public class MainMenuBoardsTab : MainMenuTab
 {

@@ -1,6 +1,6 @@
-// Stand-in for the ad networks' servers (Fyber, Amazon, Cytaren): every request has an ad ready and every
-// ad shown is watched to the end at once. It counts and logs the ads shown per network and type. It
-// also plays Amazon's Android ads plugin, which answers its manager object by message.
+// Stand-in for the ad networks' servers (Fyber, Amazon, Cytaren): every request has an ad ready
+// and every ad shown is watched to the end at once. It counts and logs the ads shown per network
+// and type. It also plays Amazon's Android ads plugin, which answers its manager object by message.
 using System.Collections.Generic;
 using UnityEngine;
 
