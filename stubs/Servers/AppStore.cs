@@ -1,6 +1,7 @@
 // Stand-in for the app store's page of the game, which the game opens for the player to rate it:
-// it keeps the pages opened, in memory for the run.
+// it keeps the pages opened, in memory for the run, and logs each.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Servers
 {
@@ -21,6 +22,7 @@ namespace Servers
 		public static void OpenReviewPage(string appId)
 		{
 			openedPages.Add(appId);
+			Debug.Log("[AppStore] review page: " + appId);
 		}
 	}
 }
