@@ -19,11 +19,16 @@ public class MainMenuBoardsTab : MainMenuTab
 
 	private Game game;
 
+	/// <summary>
+	/// A board equipped (or bought) is shown on the lists and under the menu's characters, and
+	/// saved, as a pet or an outfit chosen is.
+	/// </summary>
 	private void HandleBoardEquipped()
 	{
 		boardsList.UpdateUI();
 		categoryList.UpdateUI();
 		game.GetGameState<GameStateMainMenu>(Game.State.MainMenu).UpdateCharacterBoards();
+		game.SaveUserSettings();
 	}
 
 	private void HandleBoardsWereChanged()

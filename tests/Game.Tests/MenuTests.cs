@@ -364,8 +364,9 @@ public class MenuTests
 	}
 
 	// J18: the Special category lists the Social Blast and UFO boards; the second item is tapped
-	// by its place among the clones, and an owned special board is equipped. A board made current
-	// elsewhere (the login prize's) shows on the page's next visit, with Equip for the one before.
+	// by its place among the clones, and an owned special board is equipped and saved. A board made
+	// current elsewhere (the login prize's) shows on the page's next visit, with Equip for the one
+	// before.
 	[Fact]
 	public void TheSpecialBoardsAreListedAndEquipped()
 	{
@@ -393,6 +394,7 @@ public class MenuTests
 		Tap("EquipButton");
 		Player.Run(0.5f);
 		Assert.Same(social, boards.Current);
+		Assert.Equal(boards.CurrentID, UserSettingsManager.Load().Boards.CurrentID);
 	}
 
 	// J31: a pet is bought on the pets page for its coins (refused with too few), stands beside the
