@@ -55,10 +55,14 @@ public class MainMenuCharactersTab : MainMenuTab
 		focusCharacterOnTabShown = false;
 	}
 
+	/// <summary>
+	/// The carousel moves on; an owned character it stops on becomes current and is saved.
+	/// </summary>
 	private void NextClicked(UIEvent e)
 	{
 		MainMenuState.Move(true);
 		UpdateUI();
+		game.SaveUserSettings();
 	}
 
 	protected override void OnInitialize(Game game)
@@ -83,6 +87,7 @@ public class MainMenuCharactersTab : MainMenuTab
 	{
 		MainMenuState.Move(false);
 		UpdateUI();
+		game.SaveUserSettings();
 	}
 
 	private void TabShown()

@@ -36,7 +36,8 @@ public class MenuTests
 		Assert.Equal("480", game.GameMenu.GetView<MainMenuView>().currencyBar.GetComponent<CurrencyBar>().coinsLabel.text);
 	}
 
-	// J17: the next character in the carousel is bought with coins and becomes the current one.
+	// J17: the next character in the carousel is bought with coins and becomes the current one; the
+	// carousel moved back makes the first one current again.
 	[Fact]
 	public void BuyingTheNextCharacterMakesItCurrent()
 	{
@@ -57,6 +58,12 @@ public class MenuTests
 		Assert.Equal(50000 - price, game.Director.UserSettings.Currency.Coins);
 		// Only the coins spent change; the bucks are not written (no "+0" toast).
 		Assert.Equal(0, bucksWrites);
+
+		// Back on the first character, it is the current one again, and saved.
+		Tap("PreviousCharacter");
+		Player.Run(1f);
+		Assert.NotSame(next, game.Director.UserSettings.Characters.Current.Definition);
+		Assert.Equal(game.Director.UserSettings.Characters.CurrentID, UserSettingsManager.Load().Characters.CurrentID);
 	}
 
 	// J17: without enough coins nothing is bought.
