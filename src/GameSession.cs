@@ -55,7 +55,9 @@ public class GameSession
 
     public GameSession(Game game)
     {
-        ScoreMultiplier = 1f;
+        // The running character's rank gives a score bonus of 10% a rank, as the rank-up view
+        // tells; the score powerups double and halve on top of it.
+        ScoreMultiplier = 1f + game.Director.UserSettings.Characters.Current.GetRank(game.Director.rankDatabase) * 0.1f;
         SuperSkate = new GameSessionSuperSkate();
         DeathType = GameDeathType.None;
         startX = game.Player.transform.position.x;

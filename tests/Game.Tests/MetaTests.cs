@@ -70,6 +70,19 @@ public class MetaTests
 		Assert.Equal(1, maxedOutEvents);
 	}
 
+	// J9, J27: a character's rank raises the score of his runs by 10% a rank.
+	[Fact]
+	public void ARankRaisesTheRunsScoreByTenPercentARank()
+	{
+		Game game = TestSetup.BootToMainMenu();
+		game.Director.UserSettings.Characters.Current.Medals = 2 * game.Director.UserSettings.Travel.RankSteps;
+		TestSetup.Tap("Play");
+		Player.Run(1f);
+		int score = game.Session.ScoreDisplayValue;
+		game.Session.GiveScore(100);
+		Assert.Equal(score + 120, game.Session.ScoreDisplayValue);
+	}
+
 	[Fact]
 	public void OwnedBoardsKeepTheirCurrentBoardAcrossASave()
 	{
