@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 
@@ -9,6 +10,8 @@ public class CloudBridge : GameElementTraits
 
 	private float elapsed;
 	private Game game;
+	// The colliders on the rainbow: a hidden trigger sends them no exit, so the bridge does.
+	private List<Collider> inside = new List<Collider>();
 
 
 	// METHODS
@@ -39,6 +42,14 @@ public class CloudBridge : GameElementTraits
 			blinkableMesh.enabled = enabled;
 		}
 
+		if ( !enabled )
+		{
+			foreach ( Collider collider in inside.ToArray() )
+			{
+				Exit( collider );
+			}
+		}
+
 		pivot.SetActive( enabled );
 
 		// The isPlaying checks keep Play from being called each frame and restarting the
@@ -59,6 +70,7 @@ public class CloudBridge : GameElementTraits
 		if ( game != null && game.Player != null )
 		{
 			// The collider instance ID is passed so ExitRainbow can pair each exit with its enter.
+			inside.Add( collider );
 			game.Player.EnterRainbow( collider.GetInstanceID() );
 		}
 	}
@@ -68,6 +80,7 @@ public class CloudBridge : GameElementTraits
 	{
 		if ( game != null && game.Player != null )
 		{
+			inside.Remove( collider );
 			game.Player.ExitRainbow( collider.GetInstanceID() );
 		}
 	}

@@ -16,19 +16,10 @@ public class RainbowAbility : BoostBehaviour
 		player.PowerupUsed -= HandlePowerupUsed;
 
 		player.RainbowHit -= HandleRainbowHit;
-		EndRainbowGrinds();
-	}
-
-	/// <summary>
-	/// Switches off every grind the rainbow started and forgets them.
-	/// </summary>
-	void EndRainbowGrinds()
-	{
 		foreach (int id in rainbowCollisions)
 		{
 			player.SetGrinding(id, false);
 		}
-		rainbowCollisions.Clear();
 	}
 
 	void HandleEnded(Powerup powerUp)
@@ -36,8 +27,6 @@ public class RainbowAbility : BoostBehaviour
 		powerUp.OnEnded -= HandleEnded;
 
 		game.Player.trailEffect.TurnOff();
-		// The bridge goes with the Cloud, and no exit comes from a hidden trigger: its grinds end here.
-		EndRainbowGrinds();
 		// Halving undoes the doubling applied when this Cloud power-up was used.
 		game.Session.ScoreMultiplier = game.Session.ScoreMultiplier/2;
 	}

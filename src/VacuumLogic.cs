@@ -10,14 +10,24 @@ public class VacuumLogic
 	private Game game;
 	private float rangeSquared;
 
-	private Dictionary<PowerupItem, int> sucked;
+	/// <summary>
+	/// A powerup being sucked in: its spawn, where it was caught and how far along its way it is.
+	/// </summary>
+	private class SuckedItem
+	{
+		public int spawnFrameID;
+		public Vector3 position;
+		public float interpolation;
+	}
+
+	private Dictionary<PowerupItem, SuckedItem> sucked;
 	private List<PowerupItem> done;
 
 	public VacuumLogic(Game game, float range)
 	{
 		this.game = game;
 		this.rangeSquared = range * range;
-		this.sucked = new Dictionary<PowerupItem, int>();
+		this.sucked = new Dictionary<PowerupItem, SuckedItem>();
 		this.done = new List<PowerupItem>();
 	}
 
@@ -40,29 +50,37 @@ public class VacuumLogic
 			diff.z = 0f;
 
 			if (diff.sqrMagnitude < rangeSquared)
-				sucked.Add(item, item.SpawnFrameID);
+			{
+				SuckedItem entry = new SuckedItem();
+				entry.spawnFrameID = item.SpawnFrameID;
+				entry.position = item.transform.position;
+				sucked.Add(item, entry);
+			}
 		}
 	}
 
 	/// <summary>
-	/// Moves each tracked powerup speed units a second towards the point; one within half a unit
-	/// is picked up. Powerups respawned meanwhile are dropped.
+	/// Moves each tracked powerup in a straight line from where it was caught to the moving point,
+	/// as MagnetLogic.InterpolateCoins does: speed 5 arrives in 0.2 s, however fast the player
+	/// goes. One that arrives is picked up; powerups respawned meanwhile are dropped.
 	/// </summary>
 	public void Suck(Vector3 attractPoint, float speed)
 	{
 		foreach (var entry in sucked)
 		{
 			PowerupItem item = entry.Key;
+			SuckedItem suckedItem = entry.Value;
 
-			if (item.SpawnFrameID != entry.Value || item.IsPickedUp)
+			if (item.SpawnFrameID != suckedItem.spawnFrameID || item.IsPickedUp)
 			{
 				done.Add(item);
 				continue;
 			}
 
-			item.transform.position = Vector3.MoveTowards(item.transform.position, attractPoint, speed * Time.deltaTime);
+			suckedItem.interpolation = Mathf.Min(1f, suckedItem.interpolation + Time.deltaTime * speed);
+			item.transform.position = Vector3.Lerp(suckedItem.position, attractPoint, suckedItem.interpolation);
 
-			if ((item.transform.position - attractPoint).sqrMagnitude < 0.25f)
+			if (suckedItem.interpolation >= 1f)
 			{
 				item.PickUp();
 				done.Add(item);

@@ -137,7 +137,8 @@ public class LevelTests
 		return (T)Spawned(game.LevelSpawner).Find(e => e is T);
 	}
 
-	// J12: running into a spy cam kills, a traffic cone trips, falling into water drowns.
+	// J12: running into a spy cam kills, a traffic cone trips (not one a bomb has blown up), falling
+	// into water drowns.
 	[Fact]
 	public void ObstaclesHitTripAndDrownThePlayer()
 	{
@@ -146,6 +147,12 @@ public class LevelTests
 		Game game = RunModule("Cone", 1.5f);
 		Assert.True(game.Player.IsStumbling);
 		Assert.False(game.Player.IsDead);
+
+		// A cone a bomb has blown up trips nobody.
+		game = RunModule("Cone", 0f);
+		new BombLogic(game).BombEnemies(game.Player.transform.position, 20f);
+		Player.Run(1.5f);
+		Assert.False(game.Player.IsStumbling);
 
 		game = RunModule("Water", 2f);
 		Assert.True(game.Player.IsDrowning);
@@ -246,9 +253,9 @@ public class LevelTests
 		Assert.InRange(game.Player.transform.position.y, -0.1f, 0.1f);
 	}
 
-	// J10: the cloud's bridge shows once the cloud is picked up and carries the player over the
-	// gap after it, even after a fast fall onto it (the engine sweeps the move); it blinks in the
-	// cloud's last seconds and goes with it.
+	// J10, J11: the cloud's bridge shows once the cloud is picked up and carries the player over
+	// the gap after it, even after a fast fall onto it (the engine sweeps the move); with Rainbow he
+	// grinds on it. It blinks in the cloud's last seconds and goes with it, and so does the grind.
 	[Fact]
 	public void TheCloudsBridgeCarriesThePlayerWhileTheCloudLasts()
 	{
@@ -262,6 +269,10 @@ public class LevelTests
 		Assert.InRange(game.Player.transform.position.y, -0.01f, 0.01f);
 		Player.Run(1f);
 		Assert.InRange(game.Player.transform.position.y, -0.1f, 0.1f);
+		game.Player.ActivateBoost(game, new RainbowAbility());
+		game.Player.Jump();
+		Player.Run(1f);
+		Assert.True(game.Player.IsGrinding);
 
 		bool blinked = false;
 		for (int i = 0; i < 300 && game.Player.IsPowerUpActive(PowerupType.Cloud); i++)
@@ -272,6 +283,17 @@ public class LevelTests
 		Assert.True(blinked);
 		Player.Frame();
 		Assert.False(bridge.pivot.activeSelf);
+		Assert.False(game.Player.IsGrinding);
+	}
+
+	// J10: the rocket's vacuum takes a powerup it flies over.
+	[Fact]
+	public void TheRocketsVacuumTakesAPowerupItFliesOver()
+	{
+		Game game = RunModule("Coins PowerupShield Coins Coins", 0f);
+		game.UsePowerup("rocket", game.Player);
+		Player.Run(3f);
+		Assert.True(game.Player.IsPowerUpActive(PowerupType.Shield));
 	}
 
 	// J9, J10: a row of coins pays a coin streak; two powerups in a row pay a powerup streak and

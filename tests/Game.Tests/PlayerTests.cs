@@ -124,21 +124,6 @@ public class PlayerTests
 		Assert.False(cancel);
 	}
 
-	// J11: with Rainbow, the Cloud's bridge is ground to grind on; when the Cloud ends, so does the
-	// grind.
-	[Fact]
-	public void RainbowGrindsEndWithTheCloud()
-	{
-		Game game = StartRun();
-		game.Player.ActivateBoost(game, new RainbowAbility());
-		Powerup cloud = game.UsePowerup("cloud", game.Player);
-		game.Player.EnterRainbow(1);
-		Assert.True(game.Player.IsGrinding);
-		game.Player.ClearPowerups();
-		Assert.True(cloud.IsFinished);
-		Assert.False(game.Player.IsGrinding);
-	}
-
 	// J12: when the player dies the helicopter lowers its claw on a rope down to him.
 	[Fact]
 	public void HelicopterClawComesDownOnTheDeadPlayer()
