@@ -125,6 +125,8 @@ public class GameSession
     public void NotifyPowerupPickedUp(PowerupType powerupType, Game game)
     {
         GiveScore(PointsPerPowerup);
+        // The pick-up-all mission ORs in one bit a powerup type.
+        game.Director.GameEventManager.FireEvent(GameEventType.PickupAllPowerups, 1 << (int)powerupType);
 
         // The second power-up in a row and every one after it pays its streak in coins.
         powerupStreak++;

@@ -38,7 +38,7 @@ public class DirectorTests
 		Mission shield = ActiveMission(director.UserSettings.Missions, "PickupShield3");
 		Assert.True(shield.IsComplete);
 		Assert.Same(shield, completed);
-		Assert.Equal(3, director.UserSettings.Achievements.ActiveMissions.Count);
+		Assert.Equal(4, director.UserSettings.Achievements.ActiveMissions.Count);
 		Assert.Equal(3, director.UserSettings.DailyEvent.ActiveMissions.Count);
 	}
 

@@ -286,6 +286,24 @@ public class LevelTests
 		Assert.False(game.Player.IsGrinding);
 	}
 
+	// J26: the pick-up-all achievement needs each of the five powerups (a second of a kind adds
+	// nothing); its progress reads as the count of kinds picked up.
+	[Fact]
+	public void EachOfTheFivePowerupsCountsTowardsPickingUpAll()
+	{
+		Game game = RunModule("Coins", 0f);
+		Mission all = game.Director.UserSettings.Achievements.ActiveMissions.Find(m => m.Definition.Objective == GameEventType.PickupAllPowerups);
+		foreach (string powerup in new[] { "magnet", "shield", "scoredoubler", "rocket" })
+		{
+			game.UsePowerup(powerup, game.Player);
+			game.UsePowerup(powerup, game.Player);
+		}
+		Assert.False(all.IsComplete);
+		Assert.Equal("4/5", all.FormattedProgress(game));
+		game.UsePowerup("cloud", game.Player);
+		Assert.True(all.IsComplete);
+	}
+
 	// J10: the rocket's vacuum takes a powerup it flies over.
 	[Fact]
 	public void TheRocketsVacuumTakesAPowerupItFliesOver()
