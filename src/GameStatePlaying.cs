@@ -196,18 +196,13 @@ public class GameStatePlaying : GameState
 
         if (continueRun)
         {
-            // Back from a continue: the player stands up where he last had ground, and runs on.
-            // After a fall or a drowning that ground lies just before the gap or the water, so he
-            // stands up at the start of the next module instead.
+            // Back from a continue: the player stands up at the start of the module after his last
+            // ground, clear of what killed him (a gap, the water, an obstacle still standing), and
+            // runs on.
             continueRun = false;
 
-            var ground = player.LastGroundedPosition;
-            var deathType = game.Session.DeathType;
-            if (deathType == GameSession.GameDeathType.Falling || deathType == GameSession.GameDeathType.Drowning)
-                ground = game.LevelSpawner.GameElementSpawner.GetModuleStartAfter(ground.x);
-
             game.Session.ClearDeathType();
-            player.SetPosition(ground + Vector3.up);
+            player.SetPosition(game.LevelSpawner.GameElementSpawner.GetModuleStartAfter(player.LastGroundedPosition.x) + Vector3.up);
             player.HitPoints = 1;
             player.ResetStumble();
             game.gameCamera.Reset();
