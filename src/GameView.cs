@@ -30,12 +30,13 @@ public class GameView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Escape during a run opens the pause menu.
+	/// Escape during a run opens the pause menu; not while the run waits on its continue, which has
+	/// no pause button either.
 	/// </summary>
 	public void KeyCommand(KeyCode key)
 	{
 		Game game = GameDirector.Instance.Game;
-		if (key == KeyCode.Escape && game.CurrentState == Game.State.Playing && !game.Paused)
+		if (key == KeyCode.Escape && game.CurrentState == Game.State.Playing && !game.Paused && !game.Player.IsDead)
 		{
 			game.GameMenu.GetView<InGameUI>().PauseButtonClicked();
 		}

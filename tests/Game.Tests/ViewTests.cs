@@ -75,7 +75,8 @@ public class ViewTests
 		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
 	}
 
-	// J3: Escape in a run pauses it under the pause menu, and Escape again resumes it.
+	// J3: Escape in a run pauses it under the pause menu, and Escape again resumes it; on the
+	// continue offer it does nothing.
 	[Fact]
 	public void EscapeInARunPausesAndEscapeResumes()
 	{
@@ -90,5 +91,11 @@ public class ViewTests
 		Key("Escape");
 		Assert.False(game.Paused);
 		Assert.Equal(Game.State.Playing, game.CurrentState);
+
+		// Not while the run waits on its continue.
+		game.Player.Hit(GameSession.GameDeathType.Collision);
+		Player.Run(0.5f);
+		Key("Escape");
+		Assert.False(game.Paused);
 	}
 }
