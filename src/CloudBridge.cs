@@ -44,9 +44,10 @@ public class CloudBridge : GameElementTraits
 
 		if ( !enabled )
 		{
-			foreach ( Collider collider in inside.ToArray() )
+			// Backwards, as each Exit takes its collider off the list; no copy is made each frame.
+			for ( int i = inside.Count - 1; i >= 0; i-- )
 			{
-				Exit( collider );
+				Exit( inside[i] );
 			}
 		}
 
