@@ -206,12 +206,12 @@ public abstract class AdProviderManagerBase
 		}
 		if (reportNotAvailable)
 		{
-			using (IEnumerator<AdProviderVideos> enumerator2 = EnumeratePrioritizedVideoProviders(location).GetEnumerator())
+			using (IEnumerator<AdProviderInterstitials> enumerator2 = EnumeratePrioritizedInterstialProviders(location).GetEnumerator())
 			{
 				while (enumerator2.MoveNext())
 				{
-					AdProviderVideos current2 = enumerator2.Current;
-					ReportRequest("interstitial", location, GetAdProviderEnumFromVideoProvider(current2));
+					AdProviderInterstitials current2 = enumerator2.Current;
+					ReportRequest("interstitial", location, GetAdProviderEnumFromInterstitialProvider(current2));
 				}
 				return false;
 			}
@@ -389,13 +389,13 @@ public abstract class AdProviderManagerBase
 					{
 						AdLocation = location,
 						AdType = "interstitial",
-						IsImpression = false,
+						IsImpression = true,
 						Provider = ((providerEnum == AdProvider.Unknown) ? "tapjoy" : providerEnum.ToString())
 					});
 				}
 				else
 				{
-					yield return FiberCtrl.Pool.Run(CloudClient.AdsMarkReport(location, "interstitial", false, (providerEnum == AdProvider.Unknown) ? "tapjoy" : providerEnum.ToString(), delegate(bool success)
+					yield return FiberCtrl.Pool.Run(CloudClient.AdsMarkReport(location, "interstitial", true, (providerEnum == AdProvider.Unknown) ? "tapjoy" : providerEnum.ToString(), delegate(bool success)
 					{
 						didSucceed = success;
 					}));
@@ -405,7 +405,7 @@ public abstract class AdProviderManagerBase
 						{
 							AdLocation = location,
 							AdType = "interstitial",
-							IsImpression = false,
+							IsImpression = true,
 							Provider = ((providerEnum == AdProvider.Unknown) ? "tapjoy" : providerEnum.ToString())
 						});
 					}
@@ -468,7 +468,7 @@ public abstract class AdProviderManagerBase
 			bool didSucceed = false;
 			if (CloudClient != null)
 			{
-				yield return FiberCtrl.Pool.Run(CloudClient.AdsMarkReport(location, "video", false, (providerEnum == AdProvider.Unknown) ? "tapjoy" : providerEnum.ToString(), delegate(bool success)
+				yield return FiberCtrl.Pool.Run(CloudClient.AdsMarkReport(location, "video", true, (providerEnum == AdProvider.Unknown) ? "tapjoy" : providerEnum.ToString(), delegate(bool success)
 				{
 					didSucceed = success;
 				}));
@@ -479,7 +479,7 @@ public abstract class AdProviderManagerBase
 				{
 					AdLocation = location,
 					AdType = "video",
-					IsImpression = false,
+					IsImpression = true,
 					Provider = ((providerEnum == AdProvider.Unknown) ? "tapjoy" : providerEnum.ToString())
 				});
 			}
