@@ -257,8 +257,8 @@ public class HockeySDKScriptExceptionHandler
 
     public void OnHandleUnresolvedException(object sender, UnhandledExceptionEventArgs args)
     {
-        // Only objects whose type is exactly System.Exception are handled; subclasses return here.
-        if (args == null || args.ExceptionObject == null || args.ExceptionObject.GetType() != typeof(Exception))
+        // Exceptions of every type are handled; anything else thrown returns here.
+        if (args == null || args.ExceptionObject == null || !(args.ExceptionObject is Exception))
         {
             return;
         }
@@ -266,7 +266,7 @@ public class HockeySDKScriptExceptionHandler
         Application.RegisterLogCallback(null);
 
         Exception e = (Exception)args.ExceptionObject;
-        HandleException(e.Source, e.StackTrace);
+        HandleException(e.GetType().Name + ": " + e.Message, e.StackTrace ?? string.Empty);
     }
 
     protected IEnumerator SendLogs(List<string> logs)
@@ -315,6 +315,7 @@ public class HockeySDKScriptExceptionHandler
         }
 
         List<string> headers = GetLogHeaders();
+        Directory.CreateDirectory(Application.persistentDataPath + LOG_FILE_DIR);
         using (StreamWriter writer = new StreamWriter(Application.persistentDataPath + LOG_FILE_DIR + "LogFile_" + date + ".log", true))
         {
             foreach (string header in headers)

@@ -101,6 +101,7 @@ public partial class ThemeAssetDownloader
 		}
 		value.theme = theme;
 		value.isFinished = false;
+		value.error = null;
 		if (value.fiber != null)
 		{
 			value.fiber.Terminate();

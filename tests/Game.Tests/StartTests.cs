@@ -55,7 +55,8 @@ public class StartTests
 		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 	}
 
-	// J32: a theme is downloaded from the theme server into the cache; a missing one fails.
+	// J32: a theme is downloaded from the theme server into the cache; a missing one fails, and
+	// once on the server a second try succeeds without the old error.
 	[Fact]
 	public void ThemeDownloadCachesTheBundleOrReportsTheError()
 	{
@@ -74,6 +75,12 @@ public class StartTests
 		Assert.Null(downloader.StartDownload(ThemeTypes.Rio));
 		Assert.True(sf.isFinished);
 		Assert.Equal("404 Not Found", sf.error);
+
+		Directory.CreateDirectory(TestSetup.ThemeBundleFolder(server, ThemeTypes.SF));
+		Assert.Same(sf, downloader.StartDownload(ThemeTypes.SF));
+		Player.Run(0.2f);
+		Assert.True(downloader.IsThemeDownloaded(ThemeTypes.SF));
+		Assert.Null(sf.error);
 	}
 
 	// J49: the live version on the server becomes the latest version the game knows of.
