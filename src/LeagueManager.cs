@@ -199,8 +199,9 @@ public class LeagueManager {
 
     public CloudScore GetFirstLeagueScoreBetterThan(int score)
     {
-        foreach (CloudScore score2 in this.activeLeague.Scores)
+        for (int i = this.activeLeague.Scores.Count - 1; i >= 0; i--)
         {
+            CloudScore score2 = this.activeLeague.Scores[i];
             if ((score2.Score > score) && !this.IsOwnScore(score2))
             {
                 return score2;
@@ -281,7 +282,7 @@ public class LeagueManager {
     {
         foreach (var localScore in localScores)
         {
-            if (!localScore.Value.SubmittedToCloud)
+            if (!localScore.Value.SubmittedToCloud && localScore.Value.Score > 0)
             {
                 return localScore.Value;
             }
@@ -643,7 +644,7 @@ public class LeagueManager {
                                 persistedLeague.Scores.Sort((x, y) => y.Score.CompareTo(x.Score));
                             }
                         }
-                        else
+                        else if (localScore.Score > 0)
                         {
                             score = new CloudScore();
                             score.Score = localScore.Score;
@@ -669,6 +670,7 @@ public class LeagueManager {
                             if (localScore.Score > score.Score)
                             {
                                 localScore.Score = score.Score;
+                                PersistedLocalScores = localScores;
                             }
                         }
                         else

@@ -122,7 +122,7 @@ public class TokenManager
 
     public bool CheckForPrizes(Game game)
     {
-        // With ||, boards are only checked when no character was unlocked in this call.
+        // With |, boards are checked even when a character was unlocked in this call.
         bool result = CheckEntity(characters, () => {
             game.Director.Analytics.LogCharacterUnlockedUsingTokens(game.Director.UserSettings.Characters.Current.Definition.Name);
             game.Director.GameEventManager.FireEvent(GameEventType.LevelUpCharacter);
@@ -130,7 +130,7 @@ public class TokenManager
             FiberCtrl.Pool.Run(AdProviderKiip.ShowCharacterBoughtView(game, game.Director.UserSettings.Characters.Current), false);
 
             game.GetGameState<GameStateMainMenu>(Game.State.MainMenu).FocusCharacter(game.Director.UserSettings.Characters.Current.Definition);
-        }) || CheckEntity(boards, () => {
+        }) | CheckEntity(boards, () => {
             BoardDefinition bd = game.Director.UserSettings.Boards.Current.Definition;
 
             game.Director.Analytics.LogBoardPurchased(bd.Name, bd.boardType.Name, bd.boardClass.ToString());

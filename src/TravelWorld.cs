@@ -139,9 +139,9 @@ public class TravelWorld : MonoBehaviour {
 			int amountOfUnlockedThemes = character.EndRank - character.StartRank - character.Themes.Count - 1;
 
 			if (character == characterToTest) {
-				// Unlocked once progress reaches StartRank plus the steps of every earlier
-				// character. A character not in the list is never unlocked.
-				int characterRank = character.StartRank + currentProgress;
+				// Unlocked once progress reaches the steps of every earlier character, where
+				// GetMission offers it. A character not in the list is never unlocked.
+				int characterRank = currentProgress;
 
 				return progress >= characterRank;
 			}

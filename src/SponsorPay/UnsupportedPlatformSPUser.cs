@@ -13,7 +13,7 @@ namespace SponsorPay
 		protected override string GetJsonMessage (string key)
 		{
 			SPUtils.printWarningMessage ();
-			return "{\"success\":false,\"error\":\"Unsupported platform\":\"key\":"+key+"}";
+			return "{\"success\":false,\"error\":\"Unsupported platform\",\"key\":\""+key+"\"}";
 		}
 		
 		protected override void NativePut(string json)
