@@ -14,6 +14,7 @@ public class Dog : PetBehaviour {
 
     protected override IEnumerator Logic() {
         currentPosition = transform.position;
+        currentRotation = transform.rotation;
 
         // Holds the player's positions from the last 100 frames.
         Queue<Vector3> positions = new Queue<Vector3>();
@@ -85,8 +86,8 @@ public class Dog : PetBehaviour {
 
     #region POWERUPS
     /// <summary>
-    /// Scans only shields at or beyond the last handled x. It catches each one with a 40% chance
-    /// once the dog gets within 0.7 units of it.
+    /// Scans only shields beyond the last handled x, so each is rolled for once. It catches each
+    /// one with a 40% chance once the dog gets within 0.7 units of it.
     /// </summary>
     private IEnumerator FindPowerUp() {
         float xPos = this.transform.position.x;
@@ -157,7 +158,7 @@ public class Dog : PetBehaviour {
     }
 
     /// <summary>
-    /// Nearest unpicked shield at or beyond the given x, or null if there is none.
+    /// Nearest unpicked shield beyond the given x, or null if there is none.
     /// </summary>
     private PowerupItem GetPowerup(float xpositionLargerThanThis) {
         PowerupItem powerupItem = null;
@@ -166,7 +167,7 @@ public class Dog : PetBehaviour {
             PowerupItem powerup = element as PowerupItem;
             if (powerup == null || powerup.IsPickedUp)
                 continue;
-            if (powerup.transform.position.x < xpositionLargerThanThis)
+            if (powerup.transform.position.x <= xpositionLargerThanThis)
                 continue;
             Powerup item = game.Powerups.GetPowerupFromID(powerup.PowerupGUID);
             if (!(item is Shield))

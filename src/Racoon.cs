@@ -52,9 +52,9 @@ public class Racoon : PetBehaviour
 				PowerupItem powerupItem = current as PowerupItem;
 				if (!(powerupItem == null) && !powerupItem.IsPickedUp)
 				{
-					// Only score doublers at or beyond the threshold qualify. Of these, the
-					// smallest x wins.
-					if (powerupItem.transform.position.x >= xpositionLargerThanThis && base.game.Powerups.GetPowerupFromID(powerupItem.PowerupGUID) is ScoreDoubler)
+					// Only score doublers beyond the threshold qualify, so one already rolled for
+					// is not rolled for again. Of these, the smallest x wins.
+					if (powerupItem.transform.position.x > xpositionLargerThanThis && base.game.Powerups.GetPowerupFromID(powerupItem.PowerupGUID) is ScoreDoubler)
 					{
 						if (powerupItem.transform.position.x < num)
 						{
@@ -70,6 +70,7 @@ public class Racoon : PetBehaviour
 	protected override IEnumerator Logic()
 	{
 		this.currentPosition = base.transform.position;
+		this.currentRotation = base.transform.rotation;
 		Queue<Vector3> points = new Queue<Vector3>();
 		Queue<Vector3> queue = new Queue<Vector3>();
 		// Manual bucket: this fiber advances only through Step below, once per Logic frame.

@@ -193,8 +193,8 @@ public class LevelTests
 		Assert.True(highest > 1f);
 	}
 
-	// J8: the elements of a run: glass breaks, the airplane flies with a named banner, a watcher
-	// turns to the player, an effect plays while spawned.
+	// J8: the elements of a run: glass breaks, the airplane flies with a named banner (and on
+	// after a pause), a watcher turns to the player, an effect plays while spawned.
 	[Fact]
 	public void LevelElementsPlayTheirParts()
 	{
@@ -209,12 +209,47 @@ public class LevelTests
 		Airplane plane = Find<Rail>(game).GetComponent<Airplane>();
 		float start = plane.transform.position.x;
 		Assert.NotEqual("", Find<AirplaneMessage>(game).label.text);
+		Boot.Command("key Escape", new StringWriter());
+		Player.Run(0.5f);
+		Assert.True(game.Paused);
+		Boot.Command("key Escape", new StringWriter());
 		Player.Run(0.5f);
 		Assert.True(plane.transform.position.x > start + 1f);
 
 		game = RunModule("SpyCam", 0.3f);
 		Assert.NotEqual(Quaternion.identity, Find<LookAtPlayer>(game).pivotToRotate.rotation);
 		Assert.True(Find<SpawnedParticleEffect>(game).GetComponent<ParticleSystem>().isPlaying);
+	}
+
+	// J13: the dog jumps for a shield, the racoon for a score doubler, even out of the player's
+	// reach, but catches only some of them: one roll each.
+	[Theory]
+	[InlineData("Dog", "PowerupShield")]
+	[InlineData("Racoon", "PowerupScoreDoubler")]
+	public void APetCatchesSomeOfItsPowerupsAndLetsOthersGo(string pet, string module)
+	{
+		Game game = RunModule(module, 0f);
+		game.Director.UserSettings.Pets.Current = game.Director.UserSettings.Pets.Create(game.Director.petDatabase.Get(pet));
+		Assert.NotNull(game.Director.UserSettings.Pets.CurrentPet);
+		var lifted = new List<PowerupItem>();
+		int caught = 0, letGo = 0;
+		for (int frame = 0; frame < 600; frame++)
+		{
+			foreach (GameElementTraits element in Spawned(game.LevelSpawner))
+			{
+				PowerupItem powerup = element as PowerupItem;
+				if (powerup != null && powerup.transform.position.y < 2f)
+				{
+					powerup.transform.position += Vector3.up * 3f;
+					lifted.Add(powerup);
+				}
+			}
+			Player.Frame();
+			caught += lifted.RemoveAll(powerup => powerup.IsPickedUp);
+			letGo += lifted.RemoveAll(powerup => powerup.transform.position.x < game.Player.transform.position.x - 4f);
+		}
+		Assert.True(caught > 0);
+		Assert.True(letGo > 0);
 	}
 
 	// J10: a powerup lying in the level is picked up by running through it.
