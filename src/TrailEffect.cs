@@ -148,6 +148,7 @@ public class TrailEffect : MonoBehaviour
 		simulation.Clear ();
 		meshFilter.mesh = null;
 		Destroy (mesh);
+		Destroy (instanceMaterial);
 	}
 
 	void OnEnable ()
@@ -174,8 +175,12 @@ public class TrailEffect : MonoBehaviour
 	public void TurnOn ()
 	{
 		activatedCounter++;
-		if (activatedCounter > 0)
+		if (activatedCounter > 0) {
+			// A TurnOn while the trail fades out after a TurnOff starts its flow again.
+			if (shouldTurnOff)
+				OnEnable ();
 			gameObject.SetActive (true);
+		}
 	}
 
 	public void UpdateEffect ()

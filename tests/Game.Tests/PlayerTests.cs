@@ -124,6 +124,24 @@ public class PlayerTests
 		Assert.False(cancel);
 	}
 
+	// J7, J11: with Rainbow a cloud lays the trail; a cloud taken while the last one's trail fades
+	// keeps it on.
+	[Fact]
+	public void RainbowTrailStaysForACloudTakenWhileItFades()
+	{
+		Game game = StartRun();
+		TrailEffect trail = game.Player.trailEffect;
+		game.Player.ActivateBoost(game, new RainbowAbility());
+		game.UsePowerup("cloud", game.Player);
+		Player.Run(0.5f);
+		Assert.True(trail.gameObject.activeSelf);
+		game.Player.ClearPowerups();
+		Player.Frame();
+		game.UsePowerup("cloud", game.Player);
+		Player.Run(1f);
+		Assert.True(trail.gameObject.activeSelf);
+	}
+
 	// J12: when the player dies the helicopter lowers its claw on a rope down to him.
 	[Fact]
 	public void HelicopterClawComesDownOnTheDeadPlayer()
