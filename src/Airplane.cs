@@ -38,9 +38,11 @@ public class Airplane : MonoBehaviour
 	private IEnumerator MoveTransformInGameTime (Transform transform, Vector3 sourcePosition, Vector3 destPosition, AnimationCurve curve, float duration)
 	{
 		float timer = 0f;
-		// Pausing ends the move for good; the flight does not resume after the game is unpaused.
-		while (!game.Paused)
+		while (true)
 		{
+			// A pause holds the plane where it is until the game goes on.
+			while (game.Paused)
+				yield return null;
 			float progress = Mathf.Clamp01 (timer / duration);
 			transform.position = Vector3.Lerp (sourcePosition, destPosition, progress);
 			
