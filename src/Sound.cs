@@ -97,7 +97,7 @@ public class Sound : MonoBehaviour
 
         if (!data.Loop)
         {
-            Destroy(o, data.Clip.length);
+            Destroy(o, data.Clip.length / pitch);
         }
 
         return source;

@@ -250,7 +250,7 @@ public class SoundDefinition
         if(cooldownTime > 0f)
         {
             float nextTime = nextCooldown - Time.timeSinceLevelLoad;
-            if(nextTime > 0f && nextTime < 1f)
+            if(nextTime > 0f)
             {
                 return null;
             }
@@ -285,10 +285,10 @@ public class SoundDefinition
             }
         }
 
-        if(!playSound.Loop && !pooled)
+        if(!audioSource.loop && !pooled)
         {
-            //clean up after sound is done
-            UnityEngine.GameObject.Destroy(audioSource.gameObject, playSound.Clip.length);
+            //clean up after sound is done, which takes longer at a lower pitch
+            UnityEngine.GameObject.Destroy(audioSource.gameObject, playSound.Clip.length / pitch);
         }
 
         return audioSource;

@@ -48,7 +48,8 @@ public class InGameTests
 		Assert.Null(game.Director.Sounds.coin.Play());
 	}
 
-	// J4: a sound with a cooldown is not played again inside its window.
+	// J4: a sound with a cooldown is not played again inside its window, a window of more than a
+	// second too.
 	[Fact]
 	public void CooldownBlocksASecondPlay()
 	{
@@ -59,6 +60,11 @@ public class InGameTests
 		Assert.Null(sound.Play());
 		Player.Run(0.6f);
 		Assert.NotNull(sound.Play());
+
+		Player.Run(0.6f);
+		sound.cooldownTime = 2f;
+		Assert.NotNull(sound.Play());
+		Assert.Null(sound.Play());
 	}
 
 	// J4, J6: the menu music plays through the intro (past the loader's moment of hiding the
