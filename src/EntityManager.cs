@@ -53,6 +53,7 @@ public abstract class EntityManager<D,T> where D : EntityDefinition<D>, new() wh
 
     public void Clear() {
         entities.Clear();
+        Current = null;
     }
 
 

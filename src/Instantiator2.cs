@@ -65,8 +65,9 @@ public class Instantiator2 : MonoBehaviour
                 if (root.ContainsKey(pair.propertyInfo.Name))
                 {
                     // Each value is passed as its ToString() text, so nested values arrive as text
-                    // rather than tables.
-                    JsonSerializer.SetPropertyFromTableEntry(pair.component, pair.propertyInfo, root[pair.propertyInfo.Name].ToString());
+                    // rather than tables; a null stays null.
+                    object value = root[pair.propertyInfo.Name];
+                    JsonSerializer.SetPropertyFromTableEntry(pair.component, pair.propertyInfo, value != null ? value.ToString() : null);
                 }
             }
         }
@@ -173,11 +174,16 @@ public class Instantiator2 : MonoBehaviour
 		}
 
 		// Recurses into nested Instantiator2 instances, so their properties flatten into one list;
-		// a name shared at two levels receives the same JSON value.
+		// a name shared at two levels receives the same JSON value. One not built yet has none.
 		var subInstantiators = obj.GetComponents<Instantiator2>();
 
 		foreach(var subInstantiator in subInstantiators)
 		{
+			if(subInstantiator.GetInstance() == null)
+			{
+				continue;
+			}
+
 			var subPropertyInfos = GetPublishedProperties(subInstantiator.GetInstance());
 
 			foreach(var subPropertyInfo in subPropertyInfos)
@@ -259,7 +265,13 @@ public class Instantiator2 : MonoBehaviour
 				SetHideFlags(obj.transform, HideFlags.DontSave | HideFlags.HideInHierarchy | HideFlags.NotEditable);
 			}
 
-			// Runs after placement and hide flags are set.
+			// The properties are read again, as the instance is new.
+			if(applyParameters)
+			{
+				ApplyParameters(true);
+			}
+
+			// Runs after placement, hide flags and parameters are set.
 			PrefabInstanceCreated(obj);
 		}
 	}

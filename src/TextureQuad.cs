@@ -240,20 +240,18 @@ public class TextureQuad : MonoBehaviour
 
 	private void EnsureRenderObjects()
 	{
-		MeshFilter component = base.GetComponent<MeshFilter>();
-		if (component != null)
+		this.meshFilter = base.GetComponent<MeshFilter>();
+		if (this.meshFilter == null)
 		{
-			return;
+			this.meshFilter = base.gameObject.AddComponent<MeshFilter>();
 		}
-		this.meshFilter = base.gameObject.AddComponent<MeshFilter>();
-		MeshRenderer component2 = base.GetComponent<MeshRenderer>();
-		if (component2 != null)
+		this.meshRender = base.GetComponent<MeshRenderer>();
+		if (this.meshRender == null)
 		{
-			return;
+			this.meshRender = base.gameObject.AddComponent<MeshRenderer>();
+			this.meshRender.castShadows = false;
+			this.meshRender.receiveShadows = false;
 		}
-		this.meshRender = base.gameObject.AddComponent<MeshRenderer>();
-		this.meshRender.castShadows = false;
-		this.meshRender.receiveShadows = false;
 		this.mesh = new Mesh();
 		this.meshFilter.sharedMesh = this.mesh;
 	}
@@ -290,7 +288,7 @@ public class TextureQuad : MonoBehaviour
 		int num = this.sheetRows;
 		int num2 = this.sheetColumns;
 		int numImagesInSheet = this.NumImagesInSheet;
-		int num3 = Mathf.Min(this.mIndexInSheet, numImagesInSheet);
+		int num3 = Mathf.Min(this.mIndexInSheet, numImagesInSheet - 1);
 		int num4 = num3 % num2;
 		int num5 = num - 1 - num3 / num2;
 		Vector2 vector = new Vector2(1f / (float)num2, 1f / (float)num);
@@ -395,7 +393,7 @@ public class TextureQuad : MonoBehaviour
 			int num = this.sheetRows;
 			int num2 = this.sheetColumns;
 			int numImagesInSheet = this.NumImagesInSheet;
-			int num3 = Mathf.Min(this.mIndexInSheet, numImagesInSheet);
+			int num3 = Mathf.Min(this.mIndexInSheet, numImagesInSheet - 1);
 			int num4 = num3 % num2;
 			int num5 = num - 1 - num3 / num2;
 			Vector2 vector = new Vector2(1f / (float)num2, 1f / (float)num);
