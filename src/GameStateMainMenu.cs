@@ -629,11 +629,16 @@ public class GameStateMainMenu : GameState
 
         //Move Visual Characters
         int prev = GetCharacterIndex(index - 1);
+        int next = GetCharacterIndex(index + 1);
+
+        // The new focus and its neighbours show on their spots and the others hide, so the one
+        // coming in is shown; the pair below then moves from where it stood.
+        PositionCharacters(GetCharacterIndex(index + direction));
         
         bool rotate90Deg = false;
 
-        // Both branches animate the same pair, whatever the direction: the old index and the
-        // character before it.
+        // Forward, the old index goes out to the previous spot and the character after it comes
+        // into focus; backward, it goes out to the next spot and the character before it comes in.
         if (direction >= 0)
         {
             if (index == 0)
@@ -641,7 +646,7 @@ public class GameStateMainMenu : GameState
                 var enums = new[] 
                 { 
                     characters[index].Move(game.StartEnvironment.locationFocus.transform.position, game.StartEnvironment.locationPrev.transform.position, duration, false, false, rotate90Deg), 
-                    characters[prev].Move(game.StartEnvironment.locationNext.transform.position, game.StartEnvironment.locationFocus.transform.position, duration, true, false, rotate90Deg)
+                    characters[next].Move(game.StartEnvironment.locationNext.transform.position, game.StartEnvironment.locationFocus.transform.position, duration, true, false, rotate90Deg)
                 };
 
                 yield return FiberHelper.Compound(enums);
@@ -650,8 +655,8 @@ public class GameStateMainMenu : GameState
             {
                 var enums = new[] 
                 { 
-                    characters[index].Move(game.StartEnvironment.locationFocus.transform.position, game.StartEnvironment.locationNext.transform.position, duration, false, false, rotate90Deg), 
-                    characters[prev].Move(game.StartEnvironment.locationPrev.transform.position, game.StartEnvironment.locationFocus.transform.position, duration, true, false, rotate90Deg)
+                    characters[index].Move(game.StartEnvironment.locationFocus.transform.position, game.StartEnvironment.locationPrev.transform.position, duration, false, false, rotate90Deg), 
+                    characters[next].Move(game.StartEnvironment.locationNext.transform.position, game.StartEnvironment.locationFocus.transform.position, duration, true, false, rotate90Deg)
                 };
 
                 yield return FiberHelper.Compound(enums);
@@ -663,8 +668,8 @@ public class GameStateMainMenu : GameState
             {
                 var enums = new[] 
                 { 
-                    characters[index].Move(game.StartEnvironment.locationFocus.transform.position, game.StartEnvironment.locationPrev.transform.position, duration, false, false, rotate90Deg), 
-                    characters[prev].Move(game.StartEnvironment.locationNext.transform.position, game.StartEnvironment.locationFocus.transform.position, duration, true, false, rotate90Deg)
+                    characters[index].Move(game.StartEnvironment.locationFocus.transform.position, game.StartEnvironment.locationNext.transform.position, duration, false, false, rotate90Deg), 
+                    characters[prev].Move(game.StartEnvironment.locationPrev.transform.position, game.StartEnvironment.locationFocus.transform.position, duration, true, false, rotate90Deg)
                 };
 
                 yield return FiberHelper.Compound(enums);

@@ -36,8 +36,8 @@ public class MenuTests
 		Assert.Equal("480", game.GameMenu.GetView<MainMenuView>().currencyBar.GetComponent<CurrencyBar>().coinsLabel.text);
 	}
 
-	// J17: the next character in the carousel is bought with coins and becomes the current one; the
-	// carousel moved back makes the first one current again.
+	// J17: the carousel brings the selected character into its focus; the next one is bought with
+	// coins and becomes the current one; the carousel moved back makes the first one current again.
 	[Fact]
 	public void BuyingTheNextCharacterMakesItCurrent()
 	{
@@ -46,6 +46,8 @@ public class MenuTests
 		game.Director.UserSettings.Currency.Coins = 50000;
 		Tap("NextCharacter");
 		Player.Run(1f);
+		// The selected character is the one in the carousel's focus.
+		Assert.Equal(game.StartEnvironment.locationFocus.transform.position, menu.ActiveCharacter.transform.position);
 		CharacterDefinition next = menu.SelectedCharacter;
 		Assert.Null(game.Director.UserSettings.Characters.GetEntityFromDefinition(next));
 		int price = next.Price.CoinPrice;
@@ -59,11 +61,26 @@ public class MenuTests
 		// Only the coins spent change; the bucks are not written (no "+0" toast).
 		Assert.Equal(0, bucksWrites);
 
+		// The one after it comes into the focus in its turn.
+		Tap("NextCharacter");
+		Player.Run(1f);
+		Assert.True(menu.ActiveCharacter.gameObject.activeSelf);
+		Assert.Equal(game.StartEnvironment.locationFocus.transform.position, menu.ActiveCharacter.transform.position);
+
 		// Back on the first character, it is the current one again, and saved.
+		Tap("PreviousCharacter");
+		Player.Run(1f);
 		Tap("PreviousCharacter");
 		Player.Run(1f);
 		Assert.NotSame(next, game.Director.UserSettings.Characters.Current.Definition);
 		Assert.Equal(game.Director.UserSettings.Characters.CurrentID, UserSettingsManager.Load().Characters.CurrentID);
+
+		// Back from the first character, the last one comes into focus and the first stands after it.
+		MainMenuCharacter first = menu.ActiveCharacter;
+		Tap("PreviousCharacter");
+		Player.Run(1f);
+		Assert.Equal(game.StartEnvironment.locationFocus.transform.position, menu.ActiveCharacter.transform.position);
+		Assert.Equal(game.StartEnvironment.locationNext.transform.position, first.transform.position);
 	}
 
 	// J17: without enough coins nothing is bought.
