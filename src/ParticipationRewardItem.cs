@@ -46,21 +46,20 @@ public class ParticipationRewardItem : MonoBehaviour
 
     private void UpdateUIFromState(ParticipationRewardDefinition reward, ParticipationRewardDefinition.State state, bool claimButtonAllowed)
     {
-        // The pivot is always shown, whatever the state.
+        // The prizes are always shown, whatever the state; the not-reached pivot only until the
+        // reward is reached.
         bool showPivot = true;
-        this.notReachedYetPivot.SetActive(showPivot);
+        this.notReachedYetPivot.SetActive(state == ParticipationRewardDefinition.State.NotReached);
         this.claimPivot.SetActive(state == ParticipationRewardDefinition.State.NeedsClaiming && claimButtonAllowed);
         if (showPivot)
         {
             this.coinPivot.SetActive(reward.CoinPrize > 0);
             this.bucksPivot.SetActive(reward.BucksPrize > 0);
-            // When both prizes are set, only the coin label is filled in, though both pivots are
-            // shown.
             if (reward.CoinPrize > 0)
             {
                 this.coinLabel.text = LanguageExtensions.FormatNumber(reward.CoinPrize, true);
             }
-            else if (reward.BucksPrize > 0)
+            if (reward.BucksPrize > 0)
             {
                 this.bucksLabel.text = Language.FormatNumber(reward.BucksPrize);
             }

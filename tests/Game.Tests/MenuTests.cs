@@ -367,6 +367,24 @@ public class MenuTests
 		Assert.Equal(Language.FormatNumber(prize.Bucks > 0 ? prize.Bucks : prize.Coins), rows[0].prizeLabel.text);
 	}
 
+	// J23: on the tournament tab, a participation reward the runs reached no longer shows as not
+	// reached; the next one still does.
+	[Fact]
+	public void AReachedParticipationRewardShowsAsReached()
+	{
+		Game game = BootToMainMenu();
+		for (int i = 0; i < 3; i++)
+		{
+			DirectorTests.PlayARun(game);
+		}
+		Tap("TournamentTab");
+		Player.Run(2f);
+		ParticipationRewardItem[] items = game.GameMenu.GetView<MainMenuView>().GetComponentsInChildren<ParticipationRewardItem>();
+		Assert.True(items[0].IsClaimable);
+		Assert.False(items[0].notReachedYetPivot.activeSelf);
+		Assert.True(items[1].notReachedYetPivot.activeSelf);
+	}
+
 	// J18: a board is bought for its price and worn; the page then shows it owned, with no
 	// second purchase offered.
 	[Fact]
