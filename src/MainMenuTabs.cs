@@ -132,15 +132,14 @@ public class MainMenuTabs : MonoBehaviour
 				Fade(fadeIn, IViewFadeDirection.In),
 				Fade(fadeOut, IViewFadeDirection.Out)
 			};
-			// When both pages exist, this cross-fade runs, and then the single fades below also
-			// run.
+			// When both pages exist, only this cross-fade runs; a single page fades alone below.
 			yield return FiberHelper.Compound(items);
 		}
-		if ((bool)fadeIn)
+		else if ((bool)fadeIn)
 		{
 			yield return Fade(fadeIn, IViewFadeDirection.In);
 		}
-		if ((bool)fadeOut)
+		else if ((bool)fadeOut)
 		{
 			yield return Fade(fadeOut, IViewFadeDirection.Out);
 		}
