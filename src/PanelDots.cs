@@ -82,6 +82,7 @@ public class PanelDots : MonoBehaviour
         for (int i = 0; i < this.numberOfPages; i++)
         {
             GameObject gameObject = (GameObject)Object.Instantiate(this.dot);
+            gameObject.active = true;
             gameObject.transform.parent = base.transform;
             this.dots.Add(gameObject);
         }
