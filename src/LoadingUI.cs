@@ -158,9 +158,9 @@ public class LoadingUI : View
 
 				gameObject = GameObject.Find ("GameView");
 				if (gameObject != null) {
-					gameObject = GameObject.Find ("GameKeyCommandForwarder");
-					if (gameObject != null) {
-						gameObject.GetComponent<GameKeyCommandForwarder> ().GameView =
+					var forwarder = GameObject.Find ("GameKeyCommandForwarder");
+					if (forwarder != null) {
+						forwarder.GetComponent<GameKeyCommandForwarder> ().GameView =
 								gameObject.GetComponentsInChildren<GameView> ()[0];
 					}
 				}
