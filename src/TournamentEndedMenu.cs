@@ -193,10 +193,9 @@ public class TournamentEndedMenu : MonoBehaviour
 			if (b.Place == 0 && a.Place > 0) {
 				return 1;
 			}
-			// Two unranked rows compare as 1 either way, so this comparer is not consistent and
-			// the order among unranked rows is not fixed.
+			// Two unranked rows compare as equal.
 			if (b.Place == 0 && a.Place == 0) {
-				return 1;
+				return 0;
 			}
 			return b.Place.CompareTo (a.Place);
 		});
