@@ -80,7 +80,11 @@ public class MainMenuBoardsInfoBox : MonoBehaviour
 
 	private void SetOwned(bool isOwned)
 	{
-		// A fresh Material is made on every call and the previous one is not destroyed.
+		// A fresh Material is made on every call; the previous one is destroyed first.
+		if (this.material != null)
+		{
+			UnityEngine.Object.Destroy(this.material);
+		}
 		this.material = new Material((!isOwned) ? this.notOwnedShader : this.originalShader);
 		NGUITools.SetLayer(this.boardObject, base.gameObject.layer);
 		MeshRenderer[] componentsInChildren = this.boardObject.GetComponentsInChildren<MeshRenderer>(true);
