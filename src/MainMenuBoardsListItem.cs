@@ -103,8 +103,9 @@ public class MainMenuBoardsListItem : MonoBehaviour
 			if (component != null)
 			{
 				// Reading mesh gives this object its own mesh copy, so the shared asset is not
-				// changed.
+				// changed; the copy is destroyed with the item.
 				Mesh mesh = component.mesh;
+				this.steerMesh = mesh;
 				Vector3[] vertices = mesh.vertices;
 				float num = 0.170457f;
 				float num2 = 0.02112871f;
@@ -127,6 +128,12 @@ public class MainMenuBoardsListItem : MonoBehaviour
 				component.mesh = mesh;
 			}
 		}
+	}
+
+	private void OnDestroy()
+	{
+		UnityEngine.Object.Destroy(this.material);
+		UnityEngine.Object.Destroy(this.steerMesh);
 	}
 
 	public void OnClicked()
@@ -197,6 +204,8 @@ public class MainMenuBoardsListItem : MonoBehaviour
 	private BoardDefinition boardDefinition;
 
 	private Material material;
+
+	private Mesh steerMesh;
 
 	public Action<MainMenuBoardsListItem> Clicked;
 }
