@@ -151,8 +151,8 @@ public class MissionItem : MonoBehaviour
 
     public void LevelUpClicked()
     {
-        // Guards against repeated clicks; the flag is cleared only on paths that navigate, so a
-        // click during play leaves it set.
+        // Guards against repeated clicks; each handled objective clears the flag again, also when
+        // a click during play leads nowhere.
         if (!isLevelingUp)
         {
             isLevelingUp = true;
@@ -187,8 +187,8 @@ public class MissionItem : MonoBehaviour
                         mainMenuView.TabToFocus = "Shop";
                         game.GameMenu.GetView<GameOverView>().NextClicked(new UIEvent());
                     }
-                    isLevelingUp = false;
                 }
+                isLevelingUp = false;
             }
             else if (currentMission.Definition.Objective == GameEventType.BuyTheme)
             {
@@ -248,11 +248,11 @@ public class MissionItem : MonoBehaviour
 
     public IEnumerator MoveIn()
     {
-        // Uses the moveOut curve and shifts by +4 on x over 0.4 seconds.
+        // Uses the moveIn curve and shifts by +4 on x over 0.4 seconds.
         yield return FiberAnimations.MoveLocalTransform(
             transform,
             transform.localPosition, transform.localPosition + new Vector3(4,0,0),
-            moveOut, 0.4f);
+            moveIn, 0.4f);
     }
     
     public IEnumerator MoveMedal(Transform destTransform)
