@@ -48,8 +48,7 @@ public class ScrollGroup : ButtonGroup
     {
         const float totalTime = 0.3f;
         float currentTime = 0;
-        // Lerps over 0.3 seconds. The loop stops before t reaches 1, so the final frame can fall
-        // just short of destHeight.
+        // Lerps over 0.3 seconds, then sets destHeight itself, which the loop stops short of.
         while(currentTime < totalTime)
         {
             var currentScroll = Mathf.Lerp(sourceHeight, destHeight, currentTime/totalTime);
@@ -57,5 +56,6 @@ public class ScrollGroup : ButtonGroup
             currentTime += Time.deltaTime;
             yield return null;
         }
+        scrollPanel.SetScroll(new Vector2(0, destHeight));
     }
 }
