@@ -37,6 +37,8 @@ public static class ThemeLocalizations
 			return "Berlin";
 		case ThemeTypes.HAUNTED:
 			return "Halloween";
+		case ThemeTypes.CHRISTMAS:
+			return "Christmas";
 		case ThemeTypes.ROME:
 			return "Rome";
 			default:
