@@ -2,9 +2,9 @@
 // box: Move sweeps the motion in steps no longer than half its height, and after each step it is
 // pushed out of each solid collider it overlaps, along the axis that needs the smallest push (or
 // up onto a ledge no higher than stepOffset), so a fast move does not pass through a thin box;
-// hits are sent to its
-// object in OnControllerColliderHit, and the triggers it enters, stays in and leaves get
-// OnTriggerEnter/Stay/Exit on both sides. Colliders of its own hierarchy are passed through.
+// hits are sent to its object in OnControllerColliderHit, and the triggers it enters, stays in
+// and leaves get OnTriggerEnter/Stay/Exit on both sides. Colliders of its own hierarchy are
+// passed through.
 using System.Collections.Generic;
 
 namespace UnityEngine
