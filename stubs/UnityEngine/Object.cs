@@ -286,14 +286,14 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component cc = (Component)CreateInstance(c.GetType());
-				cc.hideFlags = c.hideFlags;
+				Component componentCopy = (Component)CreateInstance(c.GetType());
+				componentCopy.hideFlags = c.hideFlags;
 				if (c is Behaviour)
 				{
-					((Behaviour)cc).m_Enabled = ((Behaviour)c).m_Enabled;
+					((Behaviour)componentCopy).m_Enabled = ((Behaviour)c).m_Enabled;
 				}
-				copy.Attach(cc);
-				map[c] = cc;
+				copy.Attach(componentCopy);
+				map[c] = componentCopy;
 			}
 			foreach (Transform child in source.transform.m_Children)
 			{
