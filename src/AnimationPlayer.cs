@@ -296,10 +296,10 @@ public class AnimationPlayer : MonoBehaviour
 			// With no matching state, a 0.1 second fade is used.
 			return 0.1f;
 		}
-		float a = ((!active) ? state.Anim.blendDuration : state.BlendDuration);
+		float duration = ((!active) ? state.Anim.blendDuration : state.BlendDuration);
 		// Non-looping clips cannot blend for longer than their length, e.g. blend 0.5 on a 0.3 s
 		// clip gives 0.3.
-		return (state.State.wrapMode != WrapMode.Loop) ? Mathf.Min(a, state.Anim.clip.length) : a;
+		return (state.State.wrapMode != WrapMode.Loop) ? Mathf.Min(duration, state.Anim.clip.length) : duration;
 	}
 
 	/// <summary>
@@ -417,92 +417,91 @@ public class AnimationPlayer : MonoBehaviour
 	private void UpdateAnimation()
 	{
 		// The step is capped at 0.1 s so a frame hitch does not jump blends or times.
-		float num = Mathf.Min(0.1f, Time.deltaTime);
-		AnimationDatabase.AnimationEntry animationEntry = ((activeAnimations.Count != 0) ? activeAnimations[0] : null);
-		float num2 = 0f;
-		AnimState animState = null;
-		for (int num3 = 0; num3 < states.Count; num3++)
+		float deltaTime = Mathf.Min(0.1f, Time.deltaTime);
+		AnimationDatabase.AnimationEntry head = ((activeAnimations.Count != 0) ? activeAnimations[0] : null);
+		float totalBlend = 0f;
+		AnimState headState = null;
+		for (int i = 0; i < states.Count; i++)
 		{
-			if (states[num3].Anim == animationEntry)
+			if (states[i].Anim == head)
 			{
-				animState = states[num3];
+				headState = states[i];
 				break;
 			}
 		}
-		float blendDuration = GetBlendDuration(animState, true);
+		float blendDuration = GetBlendDuration(headState, true);
 		// Fade-out rate comes from the incoming clip's blend time; e.g. 0.25 s gives 4 per second,
 		// so 0.05 s removes 0.2.
-		float num4 = ((!(blendDuration > 0.001f)) ? 0f : (1f / blendDuration));
+		float fadeOutRate = ((!(blendDuration > 0.001f)) ? 0f : (1f / blendDuration));
 		for (int i = 0; i < states.Count; i++)
 		{
-			AnimState animState3 = states[i];
-			if (animationEntry == animState3.Anim)
+			AnimState state = states[i];
+			if (head == state.Anim)
 			{
-				animState = animState3;
+				headState = state;
 				// A state coming in from fully off restarts the Unity state at the tracked time
 				// before it is enabled.
-				if (animState3.Blend <= 0.001f)
+				if (state.Blend <= 0.001f)
 				{
-					animState3.State.time = animState3.Time;
-					animState3.State.enabled = true;
-					animState3.Time = animState3.State.time;
+					state.State.time = state.Time;
+					state.State.enabled = true;
+					state.Time = state.State.time;
 				}
-				float blendDuration2 = GetBlendDuration(animState3, true);
+				float fadeInDuration = GetBlendDuration(state, true);
 				// Zero blend duration snaps straight to full weight.
-				animState3.Blend += ((!(blendDuration2 > 0.001f)) ? 1f : (num / blendDuration2));
+				state.Blend += ((!(fadeInDuration > 0.001f)) ? 1f : (deltaTime / fadeInDuration));
 			}
 			else
 			{
-				animState3.Blend -= ((!(num4 > 0.001f)) ? 1f : (num * num4));
+				state.Blend -= ((!(fadeOutRate > 0.001f)) ? 1f : (deltaTime * fadeOutRate));
 			}
-			animState3.Blend = Mathf.Clamp01(animState3.Blend);
-			num2 += animState3.Blend;
-			if (animState3.Blend > 0f)
+			state.Blend = Mathf.Clamp01(state.Blend);
+			totalBlend += state.Blend;
+			if (state.Blend > 0f)
 			{
-				animState3.Time += num * TimeScale;
-				if (animState3.Time > animState3.Length)
+				state.Time += deltaTime * TimeScale;
+				if (state.Time > state.Length)
 				{
-					if (animState3.Loop)
+					if (state.Loop)
 					{
 						// Looping time wraps, e.g. 2.3 on a 2.0 s clip becomes 0.3; non-looping
 						// clips hold at their length.
-						animState3.Time %= animState3.Length;
+						state.Time %= state.Length;
 					}
 					else
 					{
-						animState3.Time = animState3.Length;
+						state.Time = state.Length;
 					}
 				}
 			}
 		}
-		if (num2 > 0f)
+		if (totalBlend > 0f)
 		{
 			for (int j = 0; j < states.Count; j++)
 			{
-				AnimState animState4 = states[j];
-				animState4.Enabled = animState4.Blend > 0f;
-				if (animState4.Enabled && animState4.State != null && animState4.State.enabled != animState4.Enabled)
+				AnimState state = states[j];
+				state.Enabled = state.Blend > 0f;
+				if (state.Enabled && state.State != null && state.State.enabled != state.Enabled)
 				{
-					animState4.State.enabled = animState4.Enabled;
+					state.State.enabled = state.Enabled;
 				}
-				if (animState4.Enabled)
+				if (state.Enabled)
 				{
 					// Weights are normalised to sum to 1, e.g. blends 1 and 0.5 give 0.67 and
 					// 0.33.
-					animState4.State.weight = animState4.Blend / num2;
-					animState4.State.time = animState4.Time;
+					state.State.weight = state.Blend / totalBlend;
+					state.State.time = state.Time;
 				}
 			}
 		}
-		if (animState != null)
+		if (headState != null)
 		{
-			bool flag = false;
 			// The head is done once within the next clip's blend time of its end (or its own with
 			// nothing queued), so the crossfade ends as the clip does.
-			flag = ((activeAnimations.Count <= 1) ? (animState.Time >= animationEntry.clip.length - animationEntry.blendDuration) : (animState.Time >= animationEntry.clip.length - activeAnimations[1].blendDuration));
+			bool isHeadDone = ((activeAnimations.Count <= 1) ? (headState.Time >= head.clip.length - head.blendDuration) : (headState.Time >= head.clip.length - activeAnimations[1].blendDuration));
 			// Looping heads are never removed; ClampForever heads go only when something is queued
 			// behind them.
-			if (flag && ((animState.State.wrapMode == WrapMode.ClampForever && activeAnimations.Count > 1) || (animState.State.wrapMode != WrapMode.Loop && animState.State.wrapMode != WrapMode.ClampForever)))
+			if (isHeadDone && ((headState.State.wrapMode == WrapMode.ClampForever && activeAnimations.Count > 1) || (headState.State.wrapMode != WrapMode.Loop && headState.State.wrapMode != WrapMode.ClampForever)))
 			{
 				activeAnimations.RemoveAt(0);
 			}
