@@ -542,17 +542,17 @@ public class AnimationPlayer : MonoBehaviour
 			return;
 		}
 		// Morph frames are at 25 fps, e.g. frames 50 to 100 map to 2 s to 4 s of the morph file.
-		float num = (float)anim.morphStartFrame / MorphFPS;
-		float num2 = (float)anim.morphEndFrame / MorphFPS;
-		float num3 = num + time;
+		float startTime = anim.morphStartFrame / MorphFPS;
+		float endTime = anim.morphEndFrame / MorphFPS;
+		float morphTime = startTime + time;
 		float t;
 		if (!wrap)
 		{
-			t = Mathf.Clamp(num3, num, num2);
+			t = Mathf.Clamp(morphTime, startTime, endTime);
 		}
 		else
 		{
-			t = Wrap(num3, num, num2);
+			t = Wrap(morphTime, startTime, endTime);
 		}
 		ModifyMorphAnimator(anim.morphFile, morphAnimator, t, weight);
 		if (additionalMorphAnimator != null && anim.additionalMorphFiles != null && additionalMorphAnimator.Length > 0 && anim.additionalMorphFiles.Length > 0)
