@@ -55,20 +55,20 @@ public class AirplaneMessage : GameElementTraits
 		var me = game.Director.FacebookClient.CachedMe;
 		if (me != null && game.Director.FacebookClient.CachedFriends != null && game.Director.FacebookClient.CachedFriends.Count > 0) {
 			var friends = game.Director.FacebookClient.CachedFriends;
-			var friendsOfSameGender = new List<FacebookUser> ();
+			var candidates = new List<FacebookUser> ();
 			// Collects friends whose gender differs from the player's, and skips the player's own
 			// object by reference.
 			for (int i = 0; i < friends.Count; i++)
 				if ((object)friends[i] != (object)me && friends[i].Gender != me.Gender)
-					friendsOfSameGender.Add (friends [i]);
+					candidates.Add (friends [i]);
 			// Falls back to any friend except the player when none has a differing gender.
-			if (friendsOfSameGender.Count == 0) {
+			if (candidates.Count == 0) {
 				for (int i = 0; i < friends.Count; i++)
 					if ((object)friends[i] != (object)me)
-						friendsOfSameGender.Add (friends [i]);
+						candidates.Add (friends [i]);
 			}
-			if (friendsOfSameGender.Count > 0) {
-				return friendsOfSameGender [Random.Range (0, friendsOfSameGender.Count)].FirstName;
+			if (candidates.Count > 0) {
+				return candidates [Random.Range (0, candidates.Count)].FirstName;
 			}
 		}
 		// Reached without a cached user, or when the player is the only cached friend.
