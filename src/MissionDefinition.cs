@@ -28,11 +28,11 @@ public class MissionDefinition
     {
         if (Objective == GameEventType.SpinTheWheel)
         {
-            ThemeTypes thisIsNotTheme;
+            ThemeTypes themeType;
             
-            if (ThemeLocalizations.TryGetThemeFromID(Data, out thisIsNotTheme))
+            if (ThemeLocalizations.TryGetThemeFromID(Data, out themeType))
             {
-                return string.Format(Language.Get("SPIN_THE_WHEEL_MISSION"), ThemeLocalizations.GetName(thisIsNotTheme));
+                return string.Format(Language.Get("SPIN_THE_WHEEL_MISSION"), ThemeLocalizations.GetName(themeType));
             }
             else
             {
@@ -88,10 +88,10 @@ public class MissionDefinition
         {
             case GameEventType.BuyTheme:
             {
-                ThemeTypes thisIsNotTheme;
+                ThemeTypes themeType;
                 
-                if (ThemeLocalizations.TryGetThemeFromID(Data, out thisIsNotTheme))
-                    return ThemeLocalizations.GetName(thisIsNotTheme);
+                if (ThemeLocalizations.TryGetThemeFromID(Data, out themeType))
+                    return ThemeLocalizations.GetName(themeType);
                 break;
             }
                 
