@@ -165,8 +165,7 @@ public class Mission
                     // Goal is forced to all five low bits set (31), so IsComplete needs every bit
                     // OR-ed in.
                     Definition.Goal = 31;
-                    int thisNeedsToBeHere = Progress | amount;
-                    Progress = thisNeedsToBeHere;
+                    Progress = Progress | amount;
                 }
                 else if (Definition.Objective == GameEventType.DieAt)
                 {
