@@ -53,29 +53,29 @@ public class RankDatabase : MonoBehaviour
 	/// </summary>
 	public Result GetRank(int medals, int maxRank)
     {
-    	int precededingMendalsCounter = 0;
+    	int precedingMedalsCounter = 0;
     	Result result = new Result();
     	
     	for (int i = 0; i < ranks.Count; ++i)
     	{
 	        Rank rank = ranks[i];
 	        result.medalsInRank = rank.medals;
-	        if (precededingMendalsCounter + rank.medals > medals)
+	        if (precedingMedalsCounter + rank.medals > medals)
 	        {
-	            result.medalsAcross = medals - precededingMendalsCounter;
+	            result.medalsAcross = medals - precedingMedalsCounter;
 	            break;
 	        }
 			
-	        precededingMendalsCounter += rank.medals;
+	        precedingMedalsCounter += rank.medals;
 	        ++result.rank;
     	}
 
     	if (result.rank == ranks.Count)
     	{
 	        result.medalsInRank = undefinedRankMedalsCount;
-	        int additionalRanks = (medals - precededingMendalsCounter) / result.medalsInRank;
+	        int additionalRanks = (medals - precedingMedalsCounter) / result.medalsInRank;
 	        result.rank += additionalRanks;
-	        result.medalsAcross = medals - (precededingMendalsCounter + additionalRanks * result.medalsInRank);
+	        result.medalsAcross = medals - (precedingMedalsCounter + additionalRanks * result.medalsInRank);
     	}
 		
     	// Rank is clamped to maxRank, but medalsAcross still reflects the unclamped count.
