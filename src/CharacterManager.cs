@@ -114,8 +114,7 @@ public class CharacterManager : EntityManager<CharacterDefinition, Character>
 		{
 			if ( entities[i].Definition.SkinModel.characterType == characterType )
 			{
-				int thisRank = entities[i].GetRank( rankDatabase );
-				rank = thisRank;
+				rank = entities[i].GetRank( rankDatabase );
 				return true;
 			}
 		}
