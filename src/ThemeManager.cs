@@ -43,8 +43,8 @@ public class ThemeManager : MonoBehaviour
 	{
 		get
 		{
-			GameObject gameObject = Resources.Load(ThemeManagerLocation, typeof(GameObject)) as GameObject;
-			return gameObject.GetComponent<ThemeManager>().CurrentTheme;
+			GameObject prefab = Resources.Load(ThemeManagerLocation, typeof(GameObject)) as GameObject;
+			return prefab.GetComponent<ThemeManager>().CurrentTheme;
 		}
 	}
 
@@ -54,14 +54,14 @@ public class ThemeManager : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				GameObject gameObject = Resources.Load(ThemeManagerLocation, typeof(GameObject)) as GameObject;
+				GameObject prefab = Resources.Load(ThemeManagerLocation, typeof(GameObject)) as GameObject;
 				if (Application.isPlaying)
 				{
-					instance = ((GameObject)UnityEngine.Object.Instantiate(gameObject)).GetComponent<ThemeManager>();
+					instance = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<ThemeManager>();
 				}
 				else
 				{
-					instance = gameObject.GetComponent<ThemeManager>();
+					instance = prefab.GetComponent<ThemeManager>();
 				}
 				instance.themeDownloader = new ThemeAssetDownloader();
 			}
@@ -89,10 +89,10 @@ public class ThemeManager : MonoBehaviour
 			Debug.Log("LoadAsset name is==="+path);
 			return Resources.Load(path, type);
 		}
-		int num = path.LastIndexOf('/');
-		if (num != -1)
+		int lastSlash = path.LastIndexOf('/');
+		if (lastSlash != -1)
 		{
-			path = path.Substring(num + 1);
+			path = path.Substring(lastSlash + 1);
 		}
 		return themeBundle.Load(path, type);
 	}
@@ -127,11 +127,11 @@ public class ThemeManager : MonoBehaviour
 		return themeBundle.Load("ForceCrash");
 	}
 	
-	public void UnloadAsset(UnityEngine.Object o)
+	public void UnloadAsset(UnityEngine.Object asset)
 	{
 		if (themeBundle == null)
 		{
-			Resources.UnloadAsset(o);
+			Resources.UnloadAsset(asset);
 		}
 	}
 }
