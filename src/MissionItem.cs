@@ -107,12 +107,12 @@ public class MissionItem : MonoBehaviour
         return string.Empty;
     }
 
-    private void HandleProgressChanged(Mission obj)
+    private void HandleProgressChanged(Mission mission)
     {
         // Inactive rows skip the refresh; only reaching completion updates the UI here.
         if (gameObject.activeSelf)
         {
-            if (obj.IsComplete)
+            if (mission.IsComplete)
             {
                 // Passes an empty price, replacing the stored one.
                 UpdateUI(currentMission, string.Empty);

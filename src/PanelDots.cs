@@ -53,16 +53,16 @@ public class PanelDots : MonoBehaviour
             // needed.
             if (Application.isPlaying)
             {
-                foreach (GameObject obj2 in this.dots)
+                foreach (GameObject dotCopy in this.dots)
                 {
-                    Object.Destroy(obj2);
+                    Object.Destroy(dotCopy);
                 }
             }
             else
             {
-                foreach (GameObject obj2 in this.dots)
+                foreach (GameObject dotCopy in this.dots)
                 {
-                    Object.DestroyImmediate(obj2);
+                    Object.DestroyImmediate(dotCopy);
                 }
             }
             this.dots.Clear();
@@ -81,10 +81,10 @@ public class PanelDots : MonoBehaviour
         this.ClearDots();
         for (int i = 0; i < this.numberOfPages; i++)
         {
-            GameObject gameObject = (GameObject)Object.Instantiate(this.dot);
-            gameObject.active = true;
-            gameObject.transform.parent = base.transform;
-            this.dots.Add(gameObject);
+            GameObject dotCopy = (GameObject)Object.Instantiate(this.dot);
+            dotCopy.active = true;
+            dotCopy.transform.parent = base.transform;
+            this.dots.Add(dotCopy);
         }
         this.AlignDots();
         this.ActivePage = 0;

@@ -12,7 +12,7 @@ public class ThemeSwitch : MonoBehaviour
 
 	public void Switch(ThemeTypes currentTheme)
 	{
-		int num = (int)currentTheme;
+		int themeIndex = (int)currentTheme;
 		if (pivots == null)
 		{
 			return;
@@ -21,7 +21,7 @@ public class ThemeSwitch : MonoBehaviour
 		{
 			if (pivots[i] != null)
 			{
-				pivots[i].SetActive(i == num);
+				pivots[i].SetActive(i == themeIndex);
 			}
 		}
 	}

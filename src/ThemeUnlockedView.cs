@@ -58,10 +58,10 @@ public class ThemeUnlockedView : View, IGameView
 		}
 		else
 		{
-			bool flag = price.CoinPrice > 0;
-			int num = ((!flag) ? price.BucksPrice : price.CoinPrice);
-			num = Mathf.RoundToInt((float)num * 0.1f);
-			shareButton.GetInstanceAs<ShareButton>().Refresh(num, flag, (SocialSharingHelper.ServiceType service, Action<bool> didShareCallback) => SocialSharingHelper.PostUnlockedThemeStory(game, theme, service, didShareCallback), true);
+			bool priceIsCoin = price.CoinPrice > 0;
+			int basePrice = ((!priceIsCoin) ? price.BucksPrice : price.CoinPrice);
+			basePrice = Mathf.RoundToInt(basePrice * 0.1f);
+			shareButton.GetInstanceAs<ShareButton>().Refresh(basePrice, priceIsCoin, (SocialSharingHelper.ServiceType service, Action<bool> didShareCallback) => SocialSharingHelper.PostUnlockedThemeStory(game, theme, service, didShareCallback), true);
 			ControllerInputManager.Instance.RefreshGroups();
 		}
 		background.GetInstanceAs<CelebrationBackground>().UpdateUI(CelebrationBackground.TabToContinueState.Left);

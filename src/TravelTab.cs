@@ -197,11 +197,11 @@ public class TravelTab : MainMenuTab {
 
 
 
-	private void HandleTravelOnProgress(TravelManager obj) {
+	private void HandleTravelOnProgress(TravelManager travel) {
 		// Reacts only to a real change, so calling it again with the same progress raises no
 		// badge.
-		if (obj.Progress != previousProgress) {
-			previousProgress = obj.Progress;
+		if (travel.Progress != previousProgress) {
+			previousProgress = travel.Progress;
 			MarkChanged(null);
 
 			showBadge = true;

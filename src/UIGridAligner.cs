@@ -18,20 +18,20 @@ public class UIGridAligner : UIContainer
 				lastSize = size;
 
 			// First, find out how many container things we have
-			int num = 0;
+			int containerCount = 0;
 			foreach(Transform child in transform)
 			{
 				UIContainer cont = child.GetComponent<UIContainer>();
 				if(cont != null)
-					++num;
+					++containerCount;
 			}
 			
 			// With no container children, nothing is moved or resized.
-			if(num > 0)
+			if(containerCount > 0)
 			{
 				// For example, width 300 with 3 children gives cells 100 wide, centred at -100, 0
 				// and 100.
-				Vector2 cellSize = new Vector2(size.x / num, size.y);				
+				Vector2 cellSize = new Vector2(size.x / containerCount, size.y);				
 				
 				int i = 0;
 				foreach(Transform child in transform)

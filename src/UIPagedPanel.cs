@@ -38,10 +38,10 @@ public class UIPagedPanel : UIContainer
 		}
 	}
 
-    public void AddChild(GameObject obj)
+    public void AddChild(GameObject child)
     {
         // Content must go under innerPanel, which exists only after Awake in play mode.
-        obj.transform.parent = innerPanel.transform;
+        child.transform.parent = innerPanel.transform;
     }
 	
 	protected override void Awake ()

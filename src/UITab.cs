@@ -19,10 +19,10 @@ public class UITab : MonoBehaviour {
 	public System.Action<int> TabIndexChanged;
 
 
-	public void TabClicked(GameObject obj) {
+	public void TabClicked(GameObject tabButton) {
 		// Object names must be "Tab" followed by a 1-based number, so Tab2 selects index 1. Other
 		// names make int.Parse throw.
-		int indx = int.Parse (obj.name.Replace ("Tab", string.Empty));
+		int indx = int.Parse (tabButton.name.Replace ("Tab", string.Empty));
 		SetTabIndex (indx - 1, true);
 	}
 	
