@@ -79,20 +79,20 @@ public class TournamentEndedMenu : MonoBehaviour
 	/// </summary>
 	private int GetBestPlacement (out int score)
 	{
-		int max = int.MaxValue;
+		int bestPlace = int.MaxValue;
 		bool found = false;
 		score = 0;
 		for (int i = 0; i < items.Count; i++) {
 			int place = items [i].Place;
 			// Place 0 means unranked, including the blank header row and themes with no result, so
 			// it must not count as best.
-			if (place != 0 && place < max) {
-				max = place;
+			if (place != 0 && place < bestPlace) {
+				bestPlace = place;
 				score = items [i].Score;
 				found = true;
 			}
 		}
-		return found ? max : 0;
+		return found ? bestPlace : 0;
 	}
 	/// <summary>
 	/// Place is 1-based while the prize table is 0-based, so place 3 reads placement prize index 2.
@@ -142,17 +142,17 @@ public class TournamentEndedMenu : MonoBehaviour
 		this.virtualScrollList.ElementCreated = new VirtualScrollList.ElementInvokeHandler (ItemCreated);
 		this.virtualScrollList.ElementDeleted = new VirtualScrollList.ElementInvokeHandler (ItemDeleted);
 	}
-	private void ItemCreated (GameObject gameObject, int index)
+	private void ItemCreated (GameObject element, int index)
 	{
 		if (index >= 0 && index < this.items.Count) {
-			CloudLeagueResult cloudLeagueResult = this.items [index];
-			TournamentEndedItem component = gameObject.GetComponent<TournamentEndedItem> ();
+			CloudLeagueResult result = this.items [index];
+			TournamentEndedItem item = element.GetComponent<TournamentEndedItem> ();
 			// Recycled views may keep a changed scale, so it is reset before filling.
-			component.transform.localScale = Vector3.one;
-			component.UpdateUI (GetPrizeFromResult (cloudLeagueResult), cloudLeagueResult, index);
+			item.transform.localScale = Vector3.one;
+			item.UpdateUI (GetPrizeFromResult (result), result, index);
 		}
 	}
-	private void ItemDeleted (GameObject gameObject, int index)
+	private void ItemDeleted (GameObject element, int index)
 	{
 	}
 	private void UpdateTotalPrize ()
@@ -179,9 +179,9 @@ public class TournamentEndedMenu : MonoBehaviour
 		this.items.Add (GetResultFromTheme (ThemeManager.DefaultTheme, results));
 		List<string> themesOwned = game.Director.UserSettings.Travel.ThemesOwned;
 		for (int i = 0; i < themesOwned.Count; i++) {
-			ThemeTypes e;
-			if (ThemeLocalizations.TryGetThemeFromID (themesOwned [i], out e) && e != ThemeManager.DefaultTheme) {
-				this.items.Add (GetResultFromTheme (e, results));
+			ThemeTypes theme;
+			if (ThemeLocalizations.TryGetThemeFromID (themesOwned [i], out theme) && theme != ThemeManager.DefaultTheme) {
+				this.items.Add (GetResultFromTheme (theme, results));
 			}
 		}
 		// Unranked rows sort ahead of ranked ones, and ranked rows sort by descending place, so

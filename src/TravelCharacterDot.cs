@@ -44,12 +44,12 @@ public class TravelCharacterDot : MonoBehaviour
 
     private void ApplyOutfit()
     {
-        var defaultOutfit =
+        var character =
             game.Director.UserSettings.Characters.GetEntityFromDefinition(characterDefinition);
         CharacterDefinition.Outfit outfit = null;
-        if (defaultOutfit != null)
+        if (character != null)
         {
-            outfit = defaultOutfit.CurrentOutfit;
+            outfit = character.CurrentOutfit;
         }
         else {
             outfit = characterDefinition.FindDefaultOutfit(game.Director.ConfigurationManager.Config);
