@@ -175,9 +175,9 @@ public class TravelTab : MainMenuTab {
 		Vector3 worldB = mapPivot.InverseTransformPoint(travelWorld.bounds.transform.TransformPoint(new Vector3(worldSizeHalf.x, worldSizeHalf.y, 0)));
 
 		worldA.z = 0; worldB.z = 0;
-		Vector3 sizePlus = (worldB - worldA);
+		Vector3 contentSize = (worldB - worldA);
 		travelWorldGo.transform.localPosition = -worldA;
-		scrollPanel.SetTotalContentSize(sizePlus.x, sizePlus.y);
+		scrollPanel.SetTotalContentSize(contentSize.x, contentSize.y);
 	}
 
 	private TravelNodeDot GetLastNode() {
@@ -291,12 +291,12 @@ public class TravelTab : MainMenuTab {
 	private Vector3 UpdateDotsAndGetPosition(int progress, out TravelNodeDot node) {
 		node = null;
 
-		// currentYear is threaded through all characters in order, so each one continues from
+		// dotIndex is threaded through all characters in order, so each one continues from
 		// where the previous one stopped.
-		int currentYear = 0;
+		int dotIndex = 0;
 		for (int i = 0; i < characters.Count; i++) {
 			TravelNodeDot currentNodeDot;
-			characters[i].UpdateDotUI(travelWorld, ref currentYear, progress, out currentNodeDot);
+			characters[i].UpdateDotUI(travelWorld, ref dotIndex, progress, out currentNodeDot);
 			// The last character that reports a node wins. When progress is past every node, the
 			// last node is used.
 			if (currentNodeDot != null) {

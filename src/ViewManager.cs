@@ -391,9 +391,9 @@ public class ViewManager : MonoBehaviour
 	{
 		// Only the part after the last '/' is matched, and the match ignores case. "Menus/Shop"
 		// and "shop" both find a prefab named "Shop". The first match in the list wins.
-		int lastBSlashPos = name.LastIndexOf('/');
-		if (lastBSlashPos != -1)
-			name = name.Substring(lastBSlashPos + 1);
+		int lastSlashPos = name.LastIndexOf('/');
+		if (lastSlashPos != -1)
+			name = name.Substring(lastSlashPos + 1);
 		
 		foreach(View v in views)
 		{

@@ -144,11 +144,11 @@ public class VirtualScrollList
 			Vector3 bottomLeft = scrollPanel.ScrollRoot.transform.InverseTransformPoint( scrollPanel.transform.TransformPoint( new Vector3( -scrollPanel.size.x * 0.5f, -scrollPanel.size.y * 0.5f - elementSize.y, 0 ) ) );
 
 			// Two spare rows on each side, so items exist before they scroll into view.
-			int xrows = Mathf.FloorToInt( bottomLeft.y / elementSize.y ) - 2;
-			int yrows = Mathf.FloorToInt( ( bottomLeft.y + scrollPanel.size.y + elementSize.y * 2 ) / elementSize.y ) + 2;
+			int firstRow = Mathf.FloorToInt( bottomLeft.y / elementSize.y ) - 2;
+			int lastRow = Mathf.FloorToInt( ( bottomLeft.y + scrollPanel.size.y + elementSize.y * 2 ) / elementSize.y ) + 2;
 
-			int minIndex = xrows * Columns;
-			int maxIndex = ( yrows * Columns + Columns - 1 );
+			int minIndex = firstRow * Columns;
+			int maxIndex = ( lastRow * Columns + Columns - 1 );
 
 			// The guard above ensures itemsCount > 0, so the upper bound is never negative.
 			minIndex = Mathf.Clamp( minIndex, 0, itemsCount - 1 );
