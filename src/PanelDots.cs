@@ -17,7 +17,7 @@ public class PanelDots : MonoBehaviour
     {
         // Total row width: each dot spans twice dotSize.x, plus the gaps; 3 dots of 0.1 with 0.01
         // gaps give 0.62.
-        float lengthOnDots = (float)(this.dots.Count * this.dotSize.x * 2f + (this.dots.Count - 1) * this.spaceBetweenDots);
+        float lengthOnDots = this.dots.Count * this.dotSize.x * 2f + (this.dots.Count - 1) * this.spaceBetweenDots;
         float stepByLength = this.spaceBetweenDots + this.dotSize.x * 2f;
         // The first dot's centre sits half a dot in from the left edge, so the row is centred on
         // zero; with the values above it starts at -0.21.

@@ -38,10 +38,10 @@ public class TravelLine : MonoBehaviour
 
         // t runs in FullLength units, not 0 to 1. The strip has segments + 1 vertex pairs: 4
         // segments give 10 vertices and 24 triangle indices.
-        float segmentSize = spline.FullLength / (float) segments;
+        float segmentSize = spline.FullLength / segments;
         for (int i = 0; i <= segments; ++i)
         {
-            float t = (float)i * segmentSize;
+            float t = i * segmentSize;
 
             Vector2 pos = GetPosition(t);
             Vector2 dir = GetPosition(t + 0.01f) - pos;

@@ -39,7 +39,7 @@ public class UIContainer : MonoBehaviour
 			
 			// Only the change since the last layout is applied, so every child adjustment is
 			// relative. For example, width 200 to 260 gives sizeDiff.x 60.
-			Vector3 sizeDiff = (Vector3)(size - lastSize);
+			Vector3 sizeDiff = size - lastSize;
 			lastSize = size;
 			
 			foreach(Transform child in transform)
@@ -190,8 +190,8 @@ public class UIContainer : MonoBehaviour
 	
 	public Vector2 ScreenToContainerCoords(Vector2 screenPos)
 	{
-		return (Vector2)( UICamera.FindCameraForLayer(this.gameObject.layer).camera.ScreenToWorldPoint(screenPos)
-			- transform.position );
+		return UICamera.FindCameraForLayer(this.gameObject.layer).camera.ScreenToWorldPoint(screenPos)
+			- transform.position;
 	}
 
     /// <summary>

@@ -164,7 +164,7 @@ public class UIPagedPanel : UIContainer
 		Vector3 o = cam.ScreenToWorldPoint(Vector2.zero);
 		// Difference of two world points, so the result includes camera scale but not this
 		// transform's scale.
-		return (Vector2) (cam.ScreenToWorldPoint(screenDelta) - o);
+		return cam.ScreenToWorldPoint(screenDelta) - o;
 	}
 
 	float Snap(float x)

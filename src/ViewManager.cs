@@ -474,7 +474,7 @@ public class ViewManager : MonoBehaviour
 			// The reference aspect is 3.2 / 4.8 ≈ 0.667. A 1080x1920 portrait screen (0.5625) is
 			// narrower, so it takes the height branch. A 4:3 landscape screen is wider and takes
 			// the width branch.
-			float aspect = (float) Screen.width / (float) Screen.height;
+			float aspect = (float) Screen.width / Screen.height;
 			float refAspect = REFERENCE_VIEW_SIZE.x / REFERENCE_VIEW_SIZE.y;
 
 			if (aspect > refAspect)
@@ -815,7 +815,7 @@ public class ViewManager : MonoBehaviour
 		float time = Time.realtimeSinceStartup;
 		// A stall counts as at most 0.1 seconds. A 2-second hitch advances the fades by only 0.1
 		// seconds, so they do not skip to the end.
-		cachedDeltaRealTime = Mathf.Min((float) (time - lastRealTimePassed), 0.1f);
+		cachedDeltaRealTime = Mathf.Min(time - lastRealTimePassed, 0.1f);
 		lastRealTimePassed = time;
 	}
 	#endregion

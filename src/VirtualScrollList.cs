@@ -215,7 +215,7 @@ public class VirtualScrollList
 	{
 		this.itemsCount = itemsCount;
 
-		rows = Mathf.CeilToInt( (float) this.itemsCount / (float) Columns );
+		rows = Mathf.CeilToInt( (float) this.itemsCount / Columns );
 
 		fullSize = new Vector2( scrollPanel.size.x, rows * elementSize.y );
 		scrollPanel.SetTotalContentSize( fullSize.x, fullSize.y );
