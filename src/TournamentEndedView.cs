@@ -43,12 +43,8 @@ public class TournamentEndedView : View, IGameView
 		// Notifications are off while both currencies change and are turned back on before the
 		// save.
 		game.DisableCurrecyNotification = true;
-		CurrencyManager currency;
-		
-		currency = game.Director.UserSettings.Currency;
+		CurrencyManager currency = game.Director.UserSettings.Currency;
 		currency.Coins += totalCoins;
-		
-		currency = game.Director.UserSettings.Currency;
 		currency.Diamonds += totalBucks;
 
 		game.DisableCurrecyNotification = false;

@@ -106,9 +106,7 @@ public class UIContainer : MonoBehaviour
 					Transform xform = ctr.transform;
 					// Sprite containers are resized through localScale, not through a size field.
 					xform.localScale += new Vector3(sizeChange.x, sizeChange.y);
-					
-					Transform xform2 = ctr.transform;
-					xform2.localPosition += posChange;
+					xform.localPosition += posChange;
 					
 					
 					// This runs after the resize, so both axes end up at the smaller of the two.
