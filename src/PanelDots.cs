@@ -17,7 +17,7 @@ public class PanelDots : MonoBehaviour
     {
         // Total row width: each dot spans twice dotSize.x, plus the gaps; 3 dots of 0.1 with 0.01
         // gaps give 0.62.
-        float lengthOnDots = (float)(this.dots.Count * this.dotSize.x * 2f + (this.dots.Count - 1) * this.spaceBetweenDots);
+        float lengthOnDots = this.dots.Count * this.dotSize.x * 2f + (this.dots.Count - 1) * this.spaceBetweenDots;
         float stepByLength = this.spaceBetweenDots + this.dotSize.x * 2f;
         // The first dot's centre sits half a dot in from the left edge, so the row is centred on
         // zero; with the values above it starts at -0.21.
@@ -53,16 +53,16 @@ public class PanelDots : MonoBehaviour
             // needed.
             if (Application.isPlaying)
             {
-                foreach (GameObject obj2 in this.dots)
+                foreach (GameObject dotCopy in this.dots)
                 {
-                    Object.Destroy(obj2);
+                    Object.Destroy(dotCopy);
                 }
             }
             else
             {
-                foreach (GameObject obj2 in this.dots)
+                foreach (GameObject dotCopy in this.dots)
                 {
-                    Object.DestroyImmediate(obj2);
+                    Object.DestroyImmediate(dotCopy);
                 }
             }
             this.dots.Clear();
@@ -81,10 +81,10 @@ public class PanelDots : MonoBehaviour
         this.ClearDots();
         for (int i = 0; i < this.numberOfPages; i++)
         {
-            GameObject gameObject = (GameObject)Object.Instantiate(this.dot);
-            gameObject.active = true;
-            gameObject.transform.parent = base.transform;
-            this.dots.Add(gameObject);
+            GameObject dotCopy = (GameObject)Object.Instantiate(this.dot);
+            dotCopy.active = true;
+            dotCopy.transform.parent = base.transform;
+            this.dots.Add(dotCopy);
         }
         this.AlignDots();
         this.ActivePage = 0;

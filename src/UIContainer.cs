@@ -39,7 +39,7 @@ public class UIContainer : MonoBehaviour
 			
 			// Only the change since the last layout is applied, so every child adjustment is
 			// relative. For example, width 200 to 260 gives sizeDiff.x 60.
-			Vector3 sizeDiff = (Vector3)(size - lastSize);
+			Vector3 sizeDiff = size - lastSize;
 			lastSize = size;
 			
 			foreach(Transform child in transform)
@@ -106,9 +106,7 @@ public class UIContainer : MonoBehaviour
 					Transform xform = ctr.transform;
 					// Sprite containers are resized through localScale, not through a size field.
 					xform.localScale += new Vector3(sizeChange.x, sizeChange.y);
-					
-					Transform xform2 = ctr.transform;
-					xform2.localPosition += posChange;
+					xform.localPosition += posChange;
 					
 					
 					// This runs after the resize, so both axes end up at the smaller of the two.
@@ -190,8 +188,8 @@ public class UIContainer : MonoBehaviour
 	
 	public Vector2 ScreenToContainerCoords(Vector2 screenPos)
 	{
-		return (Vector2)( UICamera.FindCameraForLayer(this.gameObject.layer).camera.ScreenToWorldPoint(screenPos)
-			- transform.position );
+		return UICamera.FindCameraForLayer(this.gameObject.layer).camera.ScreenToWorldPoint(screenPos)
+			- transform.position;
 	}
 
     /// <summary>

@@ -38,10 +38,10 @@ public class UIPagedPanel : UIContainer
 		}
 	}
 
-    public void AddChild(GameObject obj)
+    public void AddChild(GameObject child)
     {
         // Content must go under innerPanel, which exists only after Awake in play mode.
-        obj.transform.parent = innerPanel.transform;
+        child.transform.parent = innerPanel.transform;
     }
 	
 	protected override void Awake ()
@@ -164,7 +164,7 @@ public class UIPagedPanel : UIContainer
 		Vector3 o = cam.ScreenToWorldPoint(Vector2.zero);
 		// Difference of two world points, so the result includes camera scale but not this
 		// transform's scale.
-		return (Vector2) (cam.ScreenToWorldPoint(screenDelta) - o);
+		return cam.ScreenToWorldPoint(screenDelta) - o;
 	}
 
 	float Snap(float x)
