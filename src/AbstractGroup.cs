@@ -36,18 +36,18 @@ public abstract class AbstractGroup : MonoBehaviour
 	{
 		get
 		{
-			Vector3 vector = Vector3.zero;
+			Vector3 sum = Vector3.zero;
 			using (List<Transform>.Enumerator enumerator = this.activeSelectables.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					Transform current = enumerator.Current;
-					vector += current.position;
+					sum += current.position;
 				}
 			}
 			// An empty list divides zero by zero and gives NaN coordinates, so check
 			// HasActiveSelectables first.
-			return vector / (float)this.activeSelectables.Count;
+			return sum / this.activeSelectables.Count;
 		}
 	}
 
@@ -109,8 +109,8 @@ public abstract class AbstractGroup : MonoBehaviour
 			{
 				return Vector2.zero;
 			}
-			Vector3 vector = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
-			return new Vector2(vector.x, vector.y);
+			Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
+			return new Vector2(screenPoint.x, screenPoint.y);
 		}
 	}
 
@@ -140,8 +140,8 @@ public abstract class AbstractGroup : MonoBehaviour
 		this.buttonIndex = this.activeSelectables.IndexOf(this.LastSelected);
 		if (this.LastSelected != null)
 		{
-			Vector3 vector = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
-			return new Vector2(vector.x, vector.y);
+			Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
+			return new Vector2(screenPoint.x, screenPoint.y);
 		}
 		return Vector2.zero;
 	}
@@ -149,22 +149,22 @@ public abstract class AbstractGroup : MonoBehaviour
 	protected void GoToClosest()
 	{
 		Transform closestTransform = null;
-		float num = float.MaxValue;
+		float closestSqrDistance = float.MaxValue;
 		using (List<Transform>.Enumerator enumerator = this.activeSelectables.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				Transform current = enumerator.Current;
-				Vector3 vector = this.CurrentCamera.WorldToScreenPoint(current.position);
-				Vector2 vector2 = new Vector2(vector.x, vector.y);
-				Vector2 vector3 = this.entryPoint - vector2;
+				Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(current.position);
+				Vector2 screenPosition = new Vector2(screenPoint.x, screenPoint.y);
+				Vector2 offset = this.entryPoint - screenPosition;
 				// Squared distance gives the same order without a square root. On a tie, the
 				// earlier item wins.
-				float sqrMagnitude = vector3.sqrMagnitude;
-				if (sqrMagnitude < num)
+				float sqrMagnitude = offset.sqrMagnitude;
+				if (sqrMagnitude < closestSqrDistance)
 				{
 					closestTransform = current;
-					num = sqrMagnitude;
+					closestSqrDistance = sqrMagnitude;
 				}
 			}
 		}
@@ -201,8 +201,8 @@ public abstract class AbstractGroup : MonoBehaviour
 		{
 			return false;
 		}
-		Vector3 vector = this.CurrentCamera.WorldToScreenPoint(transform.position);
-		return vector.x >= 0f && vector.y >= 0f && vector.x < (float)Screen.width && vector.y < (float)Screen.height;
+		Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(transform.position);
+		return screenPoint.x >= 0f && screenPoint.y >= 0f && screenPoint.x < Screen.width && screenPoint.y < Screen.height;
 	}
 
 	public abstract Vector2 MoveSelected(ControllerInputManager.Direction direction);
