@@ -14,9 +14,9 @@ public class MainMenuBoardsCategoryList : MonoBehaviour
 		category.Clicked += this.CategoryClicked;
 	}
 
-	private void CategoryClicked(MainMenuBoardsCategory obj)
+	private void CategoryClicked(MainMenuBoardsCategory category)
 	{
-		this.SelectedCategory = obj;
+		this.SelectedCategory = category;
 	}
 
 	/// <summary>
@@ -25,31 +25,31 @@ public class MainMenuBoardsCategoryList : MonoBehaviour
 	/// </summary>
 	private MainMenuBoardsCategory CreateItem(GameObject prefab, Transform parent, bool instantiate, ThemeTypes? theme)
 	{
-		GameObject gameObject = (!instantiate) ? prefab : UnityEngine.Object.Instantiate<GameObject>(prefab);
-		Collider[] componentsInChildren = gameObject.GetComponentsInChildren<Collider>(true);
-		foreach (Collider collider in componentsInChildren)
+		GameObject itemObject = (!instantiate) ? prefab : UnityEngine.Object.Instantiate<GameObject>(prefab);
+		Collider[] colliders = itemObject.GetComponentsInChildren<Collider>(true);
+		foreach (Collider collider in colliders)
 		{
 			collider.enabled = true;
 		}
-		gameObject.transform.parent = parent;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		MainMenuBoardsCategory component = gameObject.GetComponent<MainMenuBoardsCategory>();
+		itemObject.transform.parent = parent;
+		itemObject.transform.localPosition = Vector3.zero;
+		itemObject.transform.localScale = Vector3.one;
+		MainMenuBoardsCategory category = itemObject.GetComponent<MainMenuBoardsCategory>();
 		if (theme != null)
 		{
-			component.boardCategory = theme.ToString();
-			component.SetTheme(theme.Value);
+			category.boardCategory = theme.ToString();
+			category.SetTheme(theme.Value);
 		}
-		this.AddItemAndBind(component);
-		return component;
+		this.AddItemAndBind(category);
+		return category;
 	}
 
 	private void CreateItems()
 	{
 		for (int i = 0; i < this.nonThemeCategories.Length; i++)
 		{
-			MainMenuBoardsCategory component = this.nonThemeCategories[i].GetComponent<MainMenuBoardsCategory>();
-			this.AddItemAndBind(component);
+			MainMenuBoardsCategory category = this.nonThemeCategories[i].GetComponent<MainMenuBoardsCategory>();
+			this.AddItemAndBind(category);
 		}
 		// Throws if nonThemeCategories is empty, since categories[0] is read without a count
 		// check.

@@ -114,28 +114,28 @@ public class MainMenuBoardsInfoBox : MonoBehaviour
 		Board entityFromDefinition = this.game.Director.UserSettings.Boards.GetEntityFromDefinition(boardDefinition);
 		// For an unowned board the level 0 value is added on top, so the label shows what owning
 		// it would give.
-		float num = this.game.Director.UserSettings.Boards.GetModifierValueOfType(this.game, boardDefinition);
+		float bonus = this.game.Director.UserSettings.Boards.GetModifierValueOfType(this.game, boardDefinition);
 		float modifierTotalOfType = this.game.Director.boardDatabase.GetModifierTotalOfType(this.game, boardDefinition, ModifierPackage.ModifierType.MultMoney);
 		if (entityFromDefinition == null)
 		{
-			num += boardDefinition.GetModifierValue(this.game, 0);
+			bonus += boardDefinition.GetModifierValue(this.game, 0);
 		}
-		bool flag = entityFromDefinition == this.game.Director.UserSettings.Boards.Current;
-		this.selectedIcon.SetActive(flag);
+		bool isCurrent = entityFromDefinition == this.game.Director.UserSettings.Boards.Current;
+		this.selectedIcon.SetActive(isCurrent);
 		this.nameLabel.text = boardDefinition.Name;
 		// Rounded up, so 12.1 shows as "13%".
-		this.bonusLabel.text = string.Format("{0}% {1}", Mathf.CeilToInt(num), Language.Get(boardDefinition.boardType.ModifierType.ToString().ToUpper()).ToUpper());
-		string text;
-		ThemeTypes themeTypes;
-		if (ThemeLocalizations.TryGetThemeFromID(categoryID, out themeTypes))
+		this.bonusLabel.text = string.Format("{0}% {1}", Mathf.CeilToInt(bonus), Language.Get(boardDefinition.boardType.ModifierType.ToString().ToUpper()).ToUpper());
+		string categoryName;
+		ThemeTypes theme;
+		if (ThemeLocalizations.TryGetThemeFromID(categoryID, out theme))
 		{
-			text = ThemeLocalizations.GetName(themeTypes);
+			categoryName = ThemeLocalizations.GetName(theme);
 		}
 		else
 		{
-			text = categoryID;
+			categoryName = categoryID;
 		}
-		this.bonusTextLabel.text = string.Format("{0} {1}", text, "Boards Bonus");
+		this.bonusTextLabel.text = string.Format("{0} {1}", categoryName, "Boards Bonus");
 		this.UpdateVisualBoard(boardDefinition);
 		this.levelPivot.SetActive(entityFromDefinition != null);
 		if (entityFromDefinition != null)
@@ -156,9 +156,9 @@ public class MainMenuBoardsInfoBox : MonoBehaviour
 		{
 			// The shown gain is the step to the next level, truncated: 15.0 at the next level and
 			// 12.5 now gives "+2%".
-			float modifierValue = this.boardDefinition.GetModifierValue(this.game, entityFromDefinition.Level + 1);
-			float modifierValue2 = this.boardDefinition.GetModifierValue(this.game, entityFromDefinition.Level);
-			this.bonusToGetLabel.text = string.Format("+{0}%", Language.FormatNumber((int)(modifierValue - modifierValue2)));
+			float nextLevelValue = this.boardDefinition.GetModifierValue(this.game, entityFromDefinition.Level + 1);
+			float levelValue = this.boardDefinition.GetModifierValue(this.game, entityFromDefinition.Level);
+			this.bonusToGetLabel.text = string.Format("+{0}%", Language.FormatNumber((int)(nextLevelValue - levelValue)));
 			int upgradePrice = this.database.GetUpgradePrice(boardDefinition.rarity, entityFromDefinition.Level);
 			// A price of zero or less hides the upgrade button and bonus box, so the price label
 			// is left unchanged.
@@ -173,13 +173,13 @@ public class MainMenuBoardsInfoBox : MonoBehaviour
 			this.bonusBoxNotOwned.SetActive(false);
 		}
 		bool isThemeUnlocked;
-		bool flag2 = this.spinButton.UpdateUI(categoryID, out isThemeUnlocked);
+		bool hasSpinWheel = this.spinButton.UpdateUI(categoryID, out isThemeUnlocked);
 		// Buying is offered only for unowned boards whose theme is unlocked; the spin button
 		// reports unlocked as true when the category has no wheel or no theme.
-		bool flag3 = entityFromDefinition == null && isThemeUnlocked;
-		this.buyButtonPivot.SetActive(flag3);
+		bool canBuy = entityFromDefinition == null && isThemeUnlocked;
+		this.buyButtonPivot.SetActive(canBuy);
 		this.loginButtonPivot.SetActive(false);
-		if (flag3)
+		if (canBuy)
 		{
 			// Definitions without an IAP id get PartialIAPIdentifier written into the shared
 			// definition, so later reads see the changed value.
@@ -189,9 +189,9 @@ public class MainMenuBoardsInfoBox : MonoBehaviour
 			}
 			this.buyButton.UpdateUI(this.game, boardDefinition.Price);
 		}
-		bool flag4 = boardDefinition.ability != SpecialAbility.None;
-		this.abilityPivot.SetActive(flag4);
-		if (flag4)
+		bool hasAbility = boardDefinition.ability != SpecialAbility.None;
+		this.abilityPivot.SetActive(hasAbility);
+		if (hasAbility)
 		{
 			this.abilityDescription.text = Language.Get(boardDefinition.ability.ToString().ToUpper());
 		}
