@@ -42,32 +42,32 @@ public class MainMenuBoardsList : MonoBehaviour
 	/// </summary>
 	public static List<Rect> ArrangeRects(Rect original, int numWindows)
 	{
-		int num = (int)Mathf.Ceil(Mathf.Sqrt((float)numWindows));
-		// numWindows of 0 makes num 0, so this divides by zero.
-		int num2 = numWindows / num;
-		int num3 = numWindows % num;
-		float num4 = original.width / (float)num;
+		int columns = (int)Mathf.Ceil(Mathf.Sqrt(numWindows));
+		// numWindows of 0 makes columns 0, so this divides by zero.
+		int fullRows = numWindows / columns;
+		int leftover = numWindows % columns;
+		float cellWidth = original.width / columns;
 		// With a leftover row the height is shared by one more row, for example 7 windows use
 		// height / 3.
-		float num5 = original.height / ((num3 != 0) ? ((float)(num2 + 1)) : ((float)num2));
-		List<Rect> list = new List<Rect>();
+		float cellHeight = original.height / ((leftover != 0) ? (fullRows + 1) : fullRows);
+		List<Rect> rects = new List<Rect>();
 		int i;
-		for (i = 0; i < num2; i++)
+		for (i = 0; i < fullRows; i++)
 		{
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < columns; j++)
 			{
-				list.Add(new Rect(original.x + (float)j * num4, original.y + (float)i * num5, num4, num5));
+				rects.Add(new Rect(original.x + j * cellWidth, original.y + i * cellHeight, cellWidth, cellHeight));
 			}
 		}
-		if (num3 > 0)
+		if (leftover > 0)
 		{
-			float width = original.width / (float)num3;
-			for (int k = 0; k < num3; k++)
+			float width = original.width / leftover;
+			for (int k = 0; k < leftover; k++)
 			{
-				list.Add(new Rect(original.x + (float)k * width, original.y + (float)i * num5, width, num5));
+				rects.Add(new Rect(original.x + k * width, original.y + i * cellHeight, width, cellHeight));
 			}
 		}
-		return list;
+		return rects;
 	}
 
 	private void ClearItems()
@@ -83,20 +83,20 @@ public class MainMenuBoardsList : MonoBehaviour
 
 	private void CreateItem(BoardDefinition boardDefinition, Transform parent)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
-		Collider[] componentsInChildren = gameObject.GetComponentsInChildren<Collider>(true);
-		foreach (Collider collider in componentsInChildren)
+		GameObject itemObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
+		Collider[] colliders = itemObject.GetComponentsInChildren<Collider>(true);
+		foreach (Collider collider in colliders)
 		{
 			collider.enabled = true;
 		}
-		gameObject.transform.parent = parent;
-		gameObject.transform.localPosition = Vector3.zero;
+		itemObject.transform.parent = parent;
+		itemObject.transform.localPosition = Vector3.zero;
 		// Tablets show items at 80% scale.
-		gameObject.transform.localScale = ((!(SystemInfoHelper.IsTablet() == true)) ? Vector3.one : (Vector3.one * 0.8f));
-		MainMenuBoardsListItem component = gameObject.GetComponent<MainMenuBoardsListItem>();
-		component.Clicked = new Action<MainMenuBoardsListItem>(this.ItemClicked);
-		component.Initialize(this.game, boardDefinition);
-		this.items.Add(component);
+		itemObject.transform.localScale = ((!(SystemInfoHelper.IsTablet() == true)) ? Vector3.one : (Vector3.one * 0.8f));
+		MainMenuBoardsListItem item = itemObject.GetComponent<MainMenuBoardsListItem>();
+		item.Clicked = new Action<MainMenuBoardsListItem>(this.ItemClicked);
+		item.Initialize(this.game, boardDefinition);
+		this.items.Add(item);
 	}
 
 	private void CreateItems(string categoryID)
@@ -155,18 +155,18 @@ public class MainMenuBoardsList : MonoBehaviour
 			{
 				if (this.items.Count > 0)
 				{
-					bool flag = false;
+					bool currentFound = false;
 					for (int i = 0; i < this.items.Count; i++)
 					{
 						// Assumes a current board exists; a null Current would throw here.
 						if (this.items[i].BoardDefinition == this.game.Director.UserSettings.Boards.Current.Definition)
 						{
 							this.categoryToSelectedBoardIndex.Add(categoryID, this.items[i].BoardDefinition);
-							flag = true;
+							currentFound = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!currentFound)
 					{
 						this.categoryToSelectedBoardIndex.Add(categoryID, this.items[0].BoardDefinition);
 					}
@@ -188,29 +188,29 @@ public class MainMenuBoardsList : MonoBehaviour
 
 	private void UpdateTitle(string categoryID)
 	{
-		string arg;
-		ThemeTypes themeTypes;
-		if (ThemeLocalizations.TryGetThemeFromID(categoryID, out themeTypes))
+		string categoryName;
+		ThemeTypes theme;
+		if (ThemeLocalizations.TryGetThemeFromID(categoryID, out theme))
 		{
-			arg = ThemeLocalizations.GetName(themeTypes);
+			categoryName = ThemeLocalizations.GetName(theme);
 		}
 		else
 		{
-			arg = categoryID;
+			categoryName = categoryID;
 		}
-		int num = 0;
+		int ownedCount = 0;
 		for (int i = 0; i < this.items.Count; i++)
 		{
 			if (this.items[i].IsOwned)
 			{
-				num++;
+				ownedCount++;
 			}
 		}
 		this.title.text = string.Format("{0} {1} {2}/{3}", new object[]
 		{
-			arg,
+			categoryName,
 			"Boards",
-			num,
+			ownedCount,
 			this.items.Count
 		});
 	}

@@ -67,17 +67,17 @@ public class MainMenuBoardsListItem : MonoBehaviour
 	{
 		// Depth-first search of all children, returning the first match by name; the root itself
 		// is not checked.
-		foreach (object obj in t)
+		foreach (object childObject in t)
 		{
-			Transform transform = (Transform)obj;
-			if (transform.name == name)
+			Transform child = (Transform)childObject;
+			if (child.name == name)
 			{
-				return transform;
+				return child;
 			}
-			Transform transform2 = this.FindTransform(transform, name);
-			if (transform2 != null)
+			Transform found = this.FindTransform(child, name);
+			if (found != null)
 			{
-				return transform2;
+				return found;
 			}
 		}
 		return null;
@@ -96,36 +96,36 @@ public class MainMenuBoardsListItem : MonoBehaviour
 	/// </summary>
 	private void ModifyScooterObject(GameObject scooter)
 	{
-		Transform transform = this.FindTransform(scooter.transform, "Steer");
-		if (transform != null)
+		Transform steer = this.FindTransform(scooter.transform, "Steer");
+		if (steer != null)
 		{
-			MeshFilter component = transform.gameObject.GetComponent<MeshFilter>();
-			if (component != null)
+			MeshFilter meshFilter = steer.gameObject.GetComponent<MeshFilter>();
+			if (meshFilter != null)
 			{
 				// Reading mesh gives this object its own mesh copy, so the shared asset is not
 				// changed; the copy is destroyed with the item.
-				Mesh mesh = component.mesh;
+				Mesh mesh = meshFilter.mesh;
 				this.steerMesh = mesh;
 				Vector3[] vertices = mesh.vertices;
-				float num = 0.170457f;
-				float num2 = 0.02112871f;
+				float zLimit = 0.170457f;
+				float radius = 0.02112871f;
 				for (int i = 0; i < vertices.Length; i++)
 				{
-					Vector3 vector = vertices[i];
-					if (vector.z >= num)
+					Vector3 vertex = vertices[i];
+					if (vertex.z >= zLimit)
 					{
-						vector.z = num;
-						Vector2 vector2 = new Vector2(vector.x, vector.y);
+						vertex.z = zLimit;
+						Vector2 radial = new Vector2(vertex.x, vertex.y);
 						// A vertex at x = y = 0 normalizes to zero and stays on the axis.
-						vector2.Normalize();
-						vector2 *= num2;
-						vector.x = vector2.x;
-						vector.y = vector2.y;
-						vertices[i] = vector;
+						radial.Normalize();
+						radial *= radius;
+						vertex.x = radial.x;
+						vertex.y = radial.y;
+						vertices[i] = vertex;
 					}
 				}
 				mesh.vertices = vertices;
-				component.mesh = mesh;
+				meshFilter.mesh = mesh;
 			}
 		}
 	}

@@ -80,8 +80,8 @@ public class MainMenuBoardsSpinButton : MonoBehaviour
 		this.buyButton.UpdateUI(this.game, wheelFromCategory.Price);
 		// When every board in the category is owned the label changes from winning a board to
 		// trying one's luck.
-		bool flag = this.game.Director.UserSettings.Boards.BoardsOwnedInCategory(boardCategory) == this.game.Director.boardDatabase.BoardsInCategory(boardCategory);
-		this.winABoardLabel.text = ((!flag) ? Language.Get("WIN_A_BOARD") : Language.Get("TRY_YOUR_LUCK"));
+		bool allBoardsOwned = this.game.Director.UserSettings.Boards.BoardsOwnedInCategory(boardCategory) == this.game.Director.boardDatabase.BoardsInCategory(boardCategory);
+		this.winABoardLabel.text = ((!allBoardsOwned) ? Language.Get("WIN_A_BOARD") : Language.Get("TRY_YOUR_LUCK"));
 		if (this.TryGetThemeFromCategory(boardCategory, out theme))
 		{
 			isThemeUnlocked = this.game.Director.UserSettings.Travel.IsThemeOwned(theme);
