@@ -42,7 +42,7 @@ public abstract class MainMenuTab : MonoBehaviour
 
 	protected void UpdateBadge()
 	{
-		if ((bool)button)
+		if (button)
 		{
 			button.BadgeVisible = BadgeShouldBeShown();
 		}

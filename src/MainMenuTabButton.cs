@@ -59,7 +59,7 @@ public class MainMenuTabButton : MonoBehaviour
 	{
 		CheckVisuals();
 		BadgeVisible = false;
-		if ((bool)visual.badge)
+		if (visual.badge)
 		{
 			visual.badge.SetActive(false);
 		}

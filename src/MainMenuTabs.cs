@@ -21,7 +21,7 @@ public class MainMenuTabs : MonoBehaviour
 
 		public void SetActive(bool active)
 		{
-			if ((bool)button)
+			if (button)
 			{
 				button.IsActive = active;
 			}
@@ -101,31 +101,31 @@ public class MainMenuTabs : MonoBehaviour
 		// ends up inactive.
 		yield return new Fiber.OnExit(delegate
 		{
-			if ((bool)fadeOut)
+			if (fadeOut)
 			{
 				fadeOut.SetActive(false);
 			}
 		});
-		if ((bool)fadeIn)
+		if (fadeIn)
 		{
 			fadeIn.SetActive(true);
 			// The page's first child receives TabShown and TabHidden. GetChild throws if the tab
 			// has no children.
-			GameObject gameObject = fadeIn.transform.GetChild(0).gameObject;
-			if ((bool)gameObject)
+			GameObject incomingPage = fadeIn.transform.GetChild(0).gameObject;
+			if (incomingPage)
 			{
-				gameObject.SendMessage("TabShown", SendMessageOptions.DontRequireReceiver);
+				incomingPage.SendMessage("TabShown", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		if ((bool)fadeOut)
+		if (fadeOut)
 		{
-			GameObject gameObject2 = fadeOut.transform.GetChild(0).gameObject;
-			if ((bool)gameObject2)
+			GameObject outgoingPage = fadeOut.transform.GetChild(0).gameObject;
+			if (outgoingPage)
 			{
-				gameObject2.SendMessage("TabHidden", SendMessageOptions.DontRequireReceiver);
+				outgoingPage.SendMessage("TabHidden", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		if ((bool)fadeIn && (bool)fadeOut)
+		if (fadeIn && fadeOut)
 		{
 			IEnumerator[] items = new IEnumerator[2]
 			{
@@ -135,11 +135,11 @@ public class MainMenuTabs : MonoBehaviour
 			// When both pages exist, only this cross-fade runs; a single page fades alone below.
 			yield return FiberHelper.Compound(items);
 		}
-		else if ((bool)fadeIn)
+		else if (fadeIn)
 		{
 			yield return Fade(fadeIn, IViewFadeDirection.In);
 		}
-		else if ((bool)fadeOut)
+		else if (fadeOut)
 		{
 			yield return Fade(fadeOut, IViewFadeDirection.Out);
 		}
@@ -154,7 +154,7 @@ public class MainMenuTabs : MonoBehaviour
 	{
 		for (int i = 0; i < tabs.Length; i++)
 		{
-			if ((bool)tabs[i].mainMenuTab)
+			if (tabs[i].mainMenuTab)
 			{
 				tabs[i].mainMenuTab.InvokeMainMenuEnter();
 			}
@@ -165,7 +165,7 @@ public class MainMenuTabs : MonoBehaviour
 	{
 		for (int i = 0; i < tabs.Length; i++)
 		{
-			if ((bool)tabs[i].mainMenuTab)
+			if (tabs[i].mainMenuTab)
 			{
 				tabs[i].mainMenuTab.InvokeMainMenuExit();
 			}
@@ -182,12 +182,11 @@ public class MainMenuTabs : MonoBehaviour
 		ButtonAnimationHandler[] buttonScales = base.gameObject.GetComponentsInChildren<ButtonAnimationHandler>();
 		if (faders.Length != 0)
 		{
-			ButtonAnimationHandler[] array = buttonScales;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < buttonScales.Length; j++)
 			{
 				// Button animations stay off during the fade. They are turned back on only after a
 				// fade in, so after a fade out they remain off.
-				array[j].enabled = false;
+				buttonScales[j].enabled = false;
 			}
 			for (int i = 0; i < faders.Length; i++)
 			{
@@ -213,10 +212,9 @@ public class MainMenuTabs : MonoBehaviour
 			}
 			if (direction == IViewFadeDirection.In)
 			{
-				array = buttonScales;
-				for (int j = 0; j < array.Length; j++)
+				for (int j = 0; j < buttonScales.Length; j++)
 				{
-					array[j].enabled = true;
+					buttonScales[j].enabled = true;
 				}
 			}
 		}
@@ -229,7 +227,7 @@ public class MainMenuTabs : MonoBehaviour
 			T componentInChildren = tabs[i].tab.GetComponentInChildren<T>();
 			// Falls back to the registered MainMenuTab when no child of the tab has type T. The
 			// first matching tab wins.
-			if ((UnityEngine.Object)componentInChildren == null && (bool)tabs[i].mainMenuTab)
+			if ((UnityEngine.Object)componentInChildren == null && tabs[i].mainMenuTab)
 			{
 				componentInChildren = (tabs[i].mainMenuTab as T);
 			}
@@ -266,12 +264,12 @@ public class MainMenuTabs : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject gameObject = tabs[i].tab.transform.GetChild(0).gameObject;
-			MainMenuTab component = gameObject.GetComponent<MainMenuTab>();
-			if (!(component == null))
+			GameObject page = tabs[i].tab.transform.GetChild(0).gameObject;
+			MainMenuTab mainMenuTab = page.GetComponent<MainMenuTab>();
+			if (!(mainMenuTab == null))
 			{
-				component.Initialize(game, tabs[i].button);
-				tabs[i].mainMenuTab = component;
+				mainMenuTab.Initialize(game, tabs[i].button);
+				tabs[i].mainMenuTab = mainMenuTab;
 			}
 		}
 		for (int j = 0; j < tabs.Length; j++)
@@ -297,7 +295,7 @@ public class MainMenuTabs : MonoBehaviour
 	public void SetTabButtonEnableDisable(string tabName, System.Action onEnable, System.Action onDisable)
 	{
 		MainMenuTabButton tabButton = GetTabButton(tabName);
-		if ((bool)tabButton)
+		if (tabButton)
 		{
 			tabButton.OnEnableHandler = onEnable;
 			tabButton.OnDisableHandler = onDisable;
@@ -321,8 +319,7 @@ public class MainMenuTabs : MonoBehaviour
 	private void TabButtonClicked(UIEvent e)
 	{
 		// The event payload must be a boxed int tab index.
-		int num = (int)e.payload;
-		SelectedTab = num;
+		SelectedTab = (int)e.payload;
 	}
 
 	public void CharactersTabButtonClicked()
