@@ -29,15 +29,15 @@ public class MainMenuTournament : MonoBehaviour
 	{
 		if (game.Director.CloudClient.HasValidUser)
 		{
-			List<CloudUser> list = new List<CloudUser>();
+			List<CloudUser> users = new List<CloudUser>();
 			if (game.Director.CloudClient.CachedFriends != null)
 			{
 				// Friends are optional, but the local user is always added so the list is never
 				// empty.
-				list.AddRange(game.Director.CloudClient.CachedFriends);
+				users.AddRange(game.Director.CloudClient.CachedFriends);
 			}
-			list.Add(game.Director.CloudClient.CachedMe);
-			scoreBoard.UpdateList(list);
+			users.Add(game.Director.CloudClient.CachedMe);
+			scoreBoard.UpdateList(users);
 			// The "awesome" marker shows only when the local user is ranked first (placement 0).
 			youAreAwesomePivot.SetActive(scoreBoard.LocalUserPlacement == 0);
 		}
@@ -105,7 +105,7 @@ public class MainMenuTournament : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)game)
+		if (game)
 		{
 			game.Director.TournamentManager.ActiveTournamentChanged -= ActiveTournamentChanged;
 		}
@@ -113,7 +113,7 @@ public class MainMenuTournament : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)game)
+		if (game)
 		{
 			// Removed before it is added, so that repeated enables never register the handler
 			// twice.
@@ -124,7 +124,7 @@ public class MainMenuTournament : MonoBehaviour
 
 	public void UpdateUI()
 	{
-		if ((bool)game)
+		if (game)
 		{
 			currentTheme.SetTheme(ThemeManager.Instance.CurrentTheme);
 			LoggedIntoFacebook();

@@ -44,13 +44,13 @@ public class MainMenuTournamentTab : MainMenuTab
 		return participationNeedsAttention || leagueWantsAttention || tournamentWantsAttention || tournamentEndedNeedsAttention;
 	}
 
-	private void HandleClaimClicked(TournamentEndedMenu obj)
+	private void HandleClaimClicked(TournamentEndedMenu menu)
 	{
 		UpdateUI();
 		UpdateBadge();
 	}
 
-	private void HandleClaimingChanged(ParticipationRewardManager obj)
+	private void HandleClaimingChanged(ParticipationRewardManager rewards)
 	{
 		UpdateBadge();
 	}
@@ -65,7 +65,7 @@ public class MainMenuTournamentTab : MainMenuTab
 		UpdateBadge();
 	}
 
-	private void HandleTabIndexChanged(int obj)
+	private void HandleTabIndexChanged(int tabIndex)
 	{
 		UpdateTabs();
 	}
@@ -112,7 +112,7 @@ public class MainMenuTournamentTab : MainMenuTab
 	{
 		// Captured before the flags are cleared, so the badge is refreshed only when something was
 		// pending.
-		bool num = leagueWantsAttention || tournamentWantsAttention || participationNeedsAttention || tournamentEndedNeedsAttention;
+		bool anythingNeededAttention = leagueWantsAttention || tournamentWantsAttention || participationNeedsAttention || tournamentEndedNeedsAttention;
 		if (leagueWantsAttention)
 		{
 			leagueWantsAttention = false;
@@ -134,7 +134,7 @@ public class MainMenuTournamentTab : MainMenuTab
 			tab.TabIndex = 1;
 			game.GameMenu.OverlayViews.PushView<MessageBoxView>().ShowMessage(Language.Get("MESSAGE_BOX_FRIENDS_TOURNAMENT"), Language.Get("OK_BTN"), null);
 		}
-		if (num)
+		if (anythingNeededAttention)
 		{
 			UpdateBadge();
 		}
@@ -164,10 +164,10 @@ public class MainMenuTournamentTab : MainMenuTab
 	/// </summary>
 	private void UpdateUI()
 	{
-		bool flag = game.Director.LeagueManager.PendingResults.IsValid;
-		tournamentEnded.gameObject.SetActive(flag);
-		panel.SetActive(!flag);
-		if (flag)
+		bool hasPendingResults = game.Director.LeagueManager.PendingResults.IsValid;
+		tournamentEnded.gameObject.SetActive(hasPendingResults);
+		panel.SetActive(!hasPendingResults);
+		if (hasPendingResults)
 		{
 			tournamentEnded.UpdateUI(game.Director.LeagueManager.PendingResults.Results);
 			return;
