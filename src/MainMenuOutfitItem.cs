@@ -117,7 +117,7 @@ public class MainMenuOutfitItem : MonoBehaviour
         }
     }
 
-    private void SetCharacter(CharacterDefinition character, int _idx)
+    private void SetCharacter(CharacterDefinition character, int index)
     {
         // The skin is rebuilt only when the definition changes, so repeated UpdateUI calls for the
         // same character keep the running animation.
@@ -143,10 +143,10 @@ public class MainMenuOutfitItem : MonoBehaviour
 
             // Each card renders into its own layer, e.g. index 2 uses "MenuChar2". This card's
             // camera then sees only its own skin and shadow.
-            string ltt = "MenuChar" + _idx;
-            playercamera3d.cullingMask = 1 << LayerMask.NameToLayer(ltt);
-            NGUITools.SetLayer(characterSkin, LayerMask.NameToLayer(ltt));
-            NGUITools.SetLayer(playershadow, LayerMask.NameToLayer(ltt));
+            string layerName = "MenuChar" + index;
+            playercamera3d.cullingMask = 1 << LayerMask.NameToLayer(layerName);
+            NGUITools.SetLayer(characterSkin, LayerMask.NameToLayer(layerName));
+            NGUITools.SetLayer(playershadow, LayerMask.NameToLayer(layerName));
             // SetOutfit attaches props below this root, so SetCharacter has to run first.
             rootTransform = characterSkin.GetComponent<AnimationAligner>().rootPivot;
         }
@@ -197,7 +197,7 @@ public class MainMenuOutfitItem : MonoBehaviour
             }
         }
     }
-    public void UpdateUI(Game game, Character character, CharacterDefinition characterDefinition, CharacterDefinition.Outfit outfit, bool isNextOutfit, bool showBackground, int _idx)
+    public void UpdateUI(Game game, Character character, CharacterDefinition characterDefinition, CharacterDefinition.Outfit outfit, bool isNextOutfit, bool showBackground, int index)
     {
         // Each call registers OnPurchase again on the same instance.
         BuyButton.DisableAutomaticInstanceCreation = true;
@@ -206,7 +206,7 @@ public class MainMenuOutfitItem : MonoBehaviour
 
         this.game = game;
         currentCharacter = character;
-        SetCharacter(characterDefinition, _idx);
+        SetCharacter(characterDefinition, index);
         SetOutfit(outfit);
         currentCharacterDefinition = characterDefinition;
         currentOutfit = outfit;

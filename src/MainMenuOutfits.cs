@@ -45,20 +45,20 @@ public class MainMenuOutfits : MonoBehaviour
     }
     
 
-    private void HandleClaimed(MainMenuOutfitItem obj)
+    private void HandleClaimed(MainMenuOutfitItem outfitItem)
     {
         outfitsButton.UpdateUI(game, currentCharacter, currentCharacterDefinition);
     }
 
-    public void HandleEquipClicked(MainMenuOutfitItem obj)
+    public void HandleEquipClicked(MainMenuOutfitItem outfitItem)
     {
-        obj.CurrentCharacter.CurrentOutfitID = obj.CurrentOutfit.ID;
+        outfitItem.CurrentCharacter.CurrentOutfitID = outfitItem.CurrentOutfit.ID;
 
         // The refresh happens only when something listens to OutfitChanged. EquipClicked then
         // makes UpdateUI rebind the existing rows instead of instantiating new ones.
         if (OutfitChanged != null)
         {
-            OutfitChanged(obj.CurrentCharacter, obj.CurrentOutfit);
+            OutfitChanged(outfitItem.CurrentCharacter, outfitItem.CurrentOutfit);
 
             EquipClicked = true;
             UpdateUI(currentCharacter, currentCharacterDefinition);
@@ -153,11 +153,11 @@ public class MainMenuOutfits : MonoBehaviour
 
     public void DeleteItem()
     {
-        MainMenuOutfitItem[] array = uigrid.GetComponentsInChildren<MainMenuOutfitItem>();
-        for (var i = 0; i < array.Length; i++)
+        MainMenuOutfitItem[] items = uigrid.GetComponentsInChildren<MainMenuOutfitItem>();
+        for (var i = 0; i < items.Length; i++)
         {
-            ItemDeleted(array[i].gameObject, i);
-            GameObject.Destroy(array[i].gameObject);
+            ItemDeleted(items[i].gameObject, i);
+            GameObject.Destroy(items[i].gameObject);
         }
     }
 

@@ -50,10 +50,10 @@ public class MainMenuPetsUpgradeButton : MonoBehaviour
 
     /// <summary>
     /// An owned pet shows Select or Deselect, depending on whether it is the current pet. An
-    /// unowned one shows Buy with the definition's coin price. boardDefinition is read only when
+    /// unowned one shows Buy with the definition's coin price. petDefinition is read only when
     /// pet is null.
     /// </summary>
-    public void UpdatePet(Pet pet, PetDefinition boardDefinition)
+    public void UpdatePet(Pet pet, PetDefinition petDefinition)
     {
         if (pet != null)
         {
@@ -70,7 +70,7 @@ public class MainMenuPetsUpgradeButton : MonoBehaviour
             DeselectPivot.SetActive(false);
 
             BuyPivot.SetActive(pet == null);
-            buyPriceLabel.text = boardDefinition.CoinPrice.ToString();
+            buyPriceLabel.text = petDefinition.CoinPrice.ToString();
         }
     }
 }
