@@ -113,7 +113,7 @@ public class DeveloperMenuView : View, IGameView {
 
     private void Slider(string text, ref float variable, float min, float max) {
         GUILayout.BeginHorizontal();
-        GUILayout.Label(string.Format("{0} {1}", text, ((float)variable).ToString("0.0")));
+        GUILayout.Label(string.Format("{0} {1}", text, variable.ToString("0.0")));
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         variable = GUILayout.HorizontalSlider(variable, min, max);

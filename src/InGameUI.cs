@@ -69,7 +69,7 @@ public class InGameUI : View, IGameView
 		lastScore = -1;
 	}
 
-	void HandleGameInBoostSelectionModeChanged (Game obj)
+	void HandleGameInBoostSelectionModeChanged (Game game)
 	{
 		if (game.InBoostSelectionMode) {
 			gameMenu.MainViews.PushView<BoostView> ();
@@ -93,7 +93,7 @@ public class InGameUI : View, IGameView
 	{
 		streakStringBuilder.Length = 0;
 		streakStringBuilder.Append ("+");
-		streakStringBuilder.AppendNoAlloc (Mathf.CeilToInt ((float)grindScore));
+		streakStringBuilder.AppendNoAlloc (Mathf.CeilToInt (grindScore));
 		grindBonus.SetTextFromStringBuilder (streakStringBuilder);
 		grindBonus.Wobble = true;
 		grindBonus.Hide (0.0f);
@@ -247,7 +247,7 @@ public class InGameUI : View, IGameView
 
 				while (true)
 				{
-					float score = Mathf.Lerp((float)source, (float)dest, Mathf.Clamp01(timer / duration));
+					float score = Mathf.Lerp(source, dest, Mathf.Clamp01(timer / duration));
 					scoreLabel.text = Mathf.CeilToInt(score).ToString();
 
 					// The label is written once more after the timer passes duration, with

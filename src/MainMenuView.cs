@@ -67,7 +67,7 @@ public class MainMenuView : View, IGameView
 		}
 	}
 
-	void HandleConfigurationUpdated( Configuration obj )
+	void HandleConfigurationUpdated( Configuration config )
 	{
 	}
 
@@ -82,7 +82,7 @@ public class MainMenuView : View, IGameView
 	void HandleTabsTabChanged(MainMenuTabs tabs)
 	{
 		var isBoardTab = (tabs.SelectedTabName == "Boards");
-		var isCharTab = (tabs.SelectedTabName != "Characters");
+		var isNotCharTab = (tabs.SelectedTabName != "Characters");
 		
 		// Boards uses the board camera. Characters uses the idle camera. Every other tab uses the
 		// event camera.
@@ -90,7 +90,7 @@ public class MainMenuView : View, IGameView
 		{
 			game.StartEnvironment.FadeToCamera(game.StartEnvironment.BoardCamera);
 		}
-		else if(isCharTab) 
+		else if(isNotCharTab) 
 		{
 			game.StartEnvironment.FadeToCamera(game.StartEnvironment.EventCamera);
 		}	
