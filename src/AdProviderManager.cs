@@ -45,7 +45,7 @@ public class AdProviderManager : AdProviderManagerBase
 			// time. For example, with 600 seconds and an install at 10:00:00, ads are off at 10:05
 			// and on from 10:10:01. They are also allowed when the clock reads earlier than the
 			// install time.
-			return (utcNow - this.PersistedFirstInstallTime).TotalSeconds > (double)this.Config.MinSecondsBeforeFirstAd || utcNow < this.PersistedFirstInstallTime;
+			return (utcNow - this.PersistedFirstInstallTime).TotalSeconds > this.Config.MinSecondsBeforeFirstAd || utcNow < this.PersistedFirstInstallTime;
 		}
 	}
 
@@ -317,21 +317,21 @@ public class AdProviderManager : AdProviderManagerBase
 				}
 			}
 		}
-		using (IEnumerator<AdProvider> enumerator2 = this.EnumerateEnabledVideoProviders.GetEnumerator())
+		using (IEnumerator<AdProvider> enumerator = this.EnumerateEnabledVideoProviders.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				AdProvider current2 = enumerator2.Current;
-				if (!this.videoProviders.ContainsKey(current2) && this.videoCreators.ContainsKey(current2))
+				AdProvider current = enumerator.Current;
+				if (!this.videoProviders.ContainsKey(current) && this.videoCreators.ContainsKey(current))
 				{
-					AdProviderVideos adProviderVideos = this.videoCreators[current2]();
+					AdProviderVideos adProviderVideos = this.videoCreators[current]();
 					// Fyber videos are not pre-cached here. Their IsAvailable starts caching on
 					// demand.
-					if (current2 != AdProvider.Fyber)
+					if (current != AdProvider.Fyber)
 					{
 						adProviderVideos.StartCaching();
 					}
-					this.videoProviders.Add(current2, adProviderVideos);
+					this.videoProviders.Add(current, adProviderVideos);
 				}
 			}
 		}
@@ -343,7 +343,7 @@ public class AdProviderManager : AdProviderManagerBase
 		// to a provider.
 		foreach (object p in Enum.GetValues(typeof(AdProvider)))
 		{
-			yield return (AdProvider)((int)p);
+			yield return (AdProvider)p;
 		}
 	}
 
@@ -352,7 +352,7 @@ public class AdProviderManager : AdProviderManagerBase
 	/// </summary>
 	protected override int GetRewardAmountForLocation(string location)
 	{
-		int num = 0;
+		int rewardAmount = 0;
 		if (location == AdProviderManager.FREE_COINS_LOCATION)
 		{
 			return 1;
@@ -363,9 +363,9 @@ public class AdProviderManager : AdProviderManagerBase
 		}
 		if (location == AdProviderManager.FREE_CONTINUE_LOCATION)
 		{
-			num = 1;
+			rewardAmount = 1;
 		}
-		return num;
+		return rewardAmount;
 	}
 
 	private void InitAdProviderCreators()

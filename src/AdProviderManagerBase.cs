@@ -206,12 +206,12 @@ public abstract class AdProviderManagerBase
 		}
 		if (reportNotAvailable)
 		{
-			using (IEnumerator<AdProviderInterstitials> enumerator2 = EnumeratePrioritizedInterstialProviders(location).GetEnumerator())
+			using (IEnumerator<AdProviderInterstitials> enumerator = EnumeratePrioritizedInterstialProviders(location).GetEnumerator())
 			{
-				while (enumerator2.MoveNext())
+				while (enumerator.MoveNext())
 				{
-					AdProviderInterstitials current2 = enumerator2.Current;
-					ReportRequest("interstitial", location, GetAdProviderEnumFromInterstitialProvider(current2));
+					AdProviderInterstitials current = enumerator.Current;
+					ReportRequest("interstitial", location, GetAdProviderEnumFromInterstitialProvider(current));
 				}
 				return false;
 			}
@@ -234,12 +234,12 @@ public abstract class AdProviderManagerBase
 		}
 		if (reportNotAvailable)
 		{
-			using (IEnumerator<AdProviderVideos> enumerator2 = EnumeratePrioritizedVideoProviders(location).GetEnumerator())
+			using (IEnumerator<AdProviderVideos> enumerator = EnumeratePrioritizedVideoProviders(location).GetEnumerator())
 			{
-				while (enumerator2.MoveNext())
+				while (enumerator.MoveNext())
 				{
-					AdProviderVideos current2 = enumerator2.Current;
-					ReportRequest("video", location, GetAdProviderEnumFromVideoProvider(current2));
+					AdProviderVideos current = enumerator.Current;
+					ReportRequest("video", location, GetAdProviderEnumFromVideoProvider(current));
 				}
 				return false;
 			}
@@ -586,14 +586,14 @@ public abstract class AdProviderManagerBase
 				return DefaultInterstitialLocationsPriority;
 			}
 			Dictionary<string, List<AdProvider>> dictionary = new Dictionary<string, List<AdProvider>>();
-			foreach (DictionaryEntry item in securedString.hashtableFromJson())
+			foreach (DictionaryEntry entry in securedString.hashtableFromJson())
 			{
-				dictionary.Add((string)item.Key, new List<AdProvider>());
-				foreach (string item2 in (ArrayList)item.Value)
+				dictionary.Add((string)entry.Key, new List<AdProvider>());
+				foreach (string providerName in (ArrayList)entry.Value)
 				{
-					if (Enum.IsDefined(typeof(AdProvider), item2))
+					if (Enum.IsDefined(typeof(AdProvider), providerName))
 					{
-						dictionary[(string)item.Key].Add((AdProvider)Enum.Parse(typeof(AdProvider), item2));
+						dictionary[(string)entry.Key].Add((AdProvider)Enum.Parse(typeof(AdProvider), providerName));
 					}
 				}
 			}
@@ -608,12 +608,12 @@ public abstract class AdProviderManagerBase
 				foreach (KeyValuePair<string, List<AdProvider>> kvp in value)
 				{
 					ArrayList arrayList = new ArrayList();
-					using (List<AdProvider>.Enumerator enumerator2 = kvp.Value.GetEnumerator())
+					using (List<AdProvider>.Enumerator enumerator = kvp.Value.GetEnumerator())
 					{
-						while (enumerator2.MoveNext())
+						while (enumerator.MoveNext())
 						{
-							string value2 = enumerator2.Current.ToString();
-							arrayList.Add(value2);
+							string providerName = enumerator.Current.ToString();
+							arrayList.Add(providerName);
 						}
 					}
 					hashtable.Add(kvp.Key, arrayList);
@@ -668,14 +668,14 @@ public abstract class AdProviderManagerBase
 				return DefaultVideoLocationsPriority;
 			}
 			Dictionary<string, List<AdProvider>> dictionary = new Dictionary<string, List<AdProvider>>();
-			foreach (DictionaryEntry item in securedString.hashtableFromJson())
+			foreach (DictionaryEntry entry in securedString.hashtableFromJson())
 			{
-				dictionary.Add((string)item.Key, new List<AdProvider>());
-				foreach (string item2 in (ArrayList)item.Value)
+				dictionary.Add((string)entry.Key, new List<AdProvider>());
+				foreach (string providerName in (ArrayList)entry.Value)
 				{
-					if (Enum.IsDefined(typeof(AdProvider), item2))
+					if (Enum.IsDefined(typeof(AdProvider), providerName))
 					{
-						dictionary[(string)item.Key].Add((AdProvider)Enum.Parse(typeof(AdProvider), item2));
+						dictionary[(string)entry.Key].Add((AdProvider)Enum.Parse(typeof(AdProvider), providerName));
 					}
 				}
 			}
@@ -689,12 +689,12 @@ public abstract class AdProviderManagerBase
 				foreach (KeyValuePair<string, List<AdProvider>> kvp in value)
 				{
 					ArrayList arrayList = new ArrayList();
-					using (List<AdProvider>.Enumerator enumerator2 = kvp.Value.GetEnumerator())
+					using (List<AdProvider>.Enumerator enumerator = kvp.Value.GetEnumerator())
 					{
-						while (enumerator2.MoveNext())
+						while (enumerator.MoveNext())
 						{
-							string value2 = enumerator2.Current.ToString();
-							arrayList.Add(value2);
+							string providerName = enumerator.Current.ToString();
+							arrayList.Add(providerName);
 						}
 					}
 					hashtable.Add(kvp.Key, arrayList);
