@@ -177,7 +177,7 @@ public class LeagueManager {
     /// </summary>
     private void DeletePersistedLeagues()
     {
-        for (int i = 0; i < 0x64; i++)
+        for (int i = 0; i < 100; i++)
         {
             SynetroPlayerPrefs.DeleteKey(PREFS_ACTIVE_LEAGUE + i.ToString());
         }
@@ -201,10 +201,10 @@ public class LeagueManager {
     {
         for (int i = this.activeLeague.Scores.Count - 1; i >= 0; i--)
         {
-            CloudScore score2 = this.activeLeague.Scores[i];
-            if ((score2.Score > score) && !this.IsOwnScore(score2))
+            CloudScore cloudScore = this.activeLeague.Scores[i];
+            if ((cloudScore.Score > score) && !this.IsOwnScore(cloudScore))
             {
-                return score2;
+                return cloudScore;
             }
         }
         return null;
@@ -213,7 +213,7 @@ public class LeagueManager {
     private List<CloudLeagueResult> GetLeagueResultsFromLocalLeagues(int periodID)
     {
         var results = new List<CloudLeagueResult>();
-        for (int i = 0; i < 0x64; i++)
+        for (int i = 0; i < 100; i++)
         {
             if (SynetroPlayerPrefs.HasKey(PREFS_ACTIVE_LEAGUE + i.ToString()))
             {
@@ -253,19 +253,19 @@ public class LeagueManager {
 
     private int GetMaxPeriodIdForValidAndEndedLeague()
     {
-        int a = -1;
-        for (int i = 0; i < 0x64; i++)
+        int maxPeriodId = -1;
+        for (int i = 0; i < 100; i++)
         {
             if (SynetroPlayerPrefs.HasKey(PREFS_ACTIVE_LEAGUE + i.ToString()))
             {
                 LeagueState persistedLeague = this.GetPersistedLeague(i);
                 if (persistedLeague.IsValid && (persistedLeague.UtcEndTime <= DateTime.UtcNow))
                 {
-                    a = Mathf.Max(a, persistedLeague.PeriodId);
+                    maxPeriodId = Mathf.Max(maxPeriodId, persistedLeague.PeriodId);
                 }
             }
         }
-        return a;
+        return maxPeriodId;
     }
 
     private LeagueState GetPersistedLeague(int leaderboard)
@@ -563,18 +563,18 @@ public class LeagueManager {
                 {
                     if (err == null)
                     {
-                        int num = this.GetMaxPeriodIdForValidAndEndedLeague();
+                        int endedPeriodId = this.GetMaxPeriodIdForValidAndEndedLeague();
 
                         // Results are built only once per ended period: -1 means no stored league
                         // has both a valid id and a passed end time, and a match with the last
                         // handled period means they were already gathered.
-                        if ((num != -1) && (num != this.PersistedLastPendingResultPeriodId))
+                        if ((endedPeriodId != -1) && (endedPeriodId != this.PersistedLastPendingResultPeriodId))
                         {
                             this.pendingResults = new LeagueResultState();
-                            this.pendingResults.PeriodId = num;
-                            this.pendingResults.Results = GetLeagueResultsFromLocalLeagues(num);
+                            this.pendingResults.PeriodId = endedPeriodId;
+                            this.pendingResults.Results = GetLeagueResultsFromLocalLeagues(endedPeriodId);
                             this.PersistedPendingResults = this.pendingResults;
-                            this.PersistedLastPendingResultPeriodId = num;
+                            this.PersistedLastPendingResultPeriodId = endedPeriodId;
 							this.OnPendingLeagueResultsAvailable();
 
                             // Local scores and every stored league are wiped only after the
