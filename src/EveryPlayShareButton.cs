@@ -57,8 +57,8 @@ public class EveryPlayShareButton : MonoBehaviour
             if (didShare)
             {
                 CurrencyManager currency = this.game.Director.UserSettings.Currency;
-                // 0x7d0 is 2000 coins, saved immediately after crediting.
-                currency.Coins += 0x7d0;
+                // The coins are saved immediately after crediting.
+                currency.Coins += 2000;
                 this.game.Director.UserSettings.Save();
                 this.gameObject.SetActive(false);
             }
