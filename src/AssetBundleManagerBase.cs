@@ -53,7 +53,7 @@ public abstract class AssetBundleManagerBase
 	{
 		get
 		{
-			string securedString = SynetroPlayerPrefs.GetSecuredString("AssetBundleConfigurationManagerAvailableAssetBundles", string.Empty);
+			string securedString = SynetroPlayerPrefs.GetSecuredString(PREFS_AVAILABLE_ASSET_BUNDLES, string.Empty);
 			Dictionary<string, AssetBundleInfo> dictionary = new Dictionary<string, AssetBundleInfo>();
 			if (securedString.Length > 0)
 			{
@@ -74,11 +74,11 @@ public abstract class AssetBundleManagerBase
 				{
 					hashtable.Add(item.Key, JsonSerializer.ObjectToHashtable(item.Value));
 				}
-				SynetroPlayerPrefs.SetSecuredString("AssetBundleConfigurationManagerAvailableAssetBundles", MyMiniJsonExtensions.toJson(hashtable));
+				SynetroPlayerPrefs.SetSecuredString(PREFS_AVAILABLE_ASSET_BUNDLES, MyMiniJsonExtensions.toJson(hashtable));
 			}
 			else
 			{
-				SynetroPlayerPrefs.DeleteKey("AssetBundleConfigurationManagerAvailableAssetBundles");
+				SynetroPlayerPrefs.DeleteKey(PREFS_AVAILABLE_ASSET_BUNDLES);
 			}
 		}
 	}
@@ -87,11 +87,11 @@ public abstract class AssetBundleManagerBase
 	{
 		get
 		{
-			return SynetroPlayerPrefs.GetInt("AssetBundleConfigurationManagerAvailableAssetBundlesVersion", 0);
+			return SynetroPlayerPrefs.GetInt(PREFS_AVAILABLE_ASSET_BUNDLES_VERSION, 0);
 		}
 		set
 		{
-			SynetroPlayerPrefs.SetInt("AssetBundleConfigurationManagerAvailableAssetBundlesVersion", value);
+			SynetroPlayerPrefs.SetInt(PREFS_AVAILABLE_ASSET_BUNDLES_VERSION, value);
 		}
 	}
 
@@ -99,11 +99,11 @@ public abstract class AssetBundleManagerBase
 	{
 		get
 		{
-			return SynetroPlayerPrefs.GetInt("AssetBundleConfigurationManagerLastSeenBundleVersion", 0);
+			return SynetroPlayerPrefs.GetInt(PREFS_LAST_SEEN_BUNDLE_VERSION, 0);
 		}
 		set
 		{
-			SynetroPlayerPrefs.SetInt("AssetBundleConfigurationManagerLastSeenBundleVersion", value);
+			SynetroPlayerPrefs.SetInt(PREFS_LAST_SEEN_BUNDLE_VERSION, value);
 		}
 	}
 
