@@ -184,7 +184,7 @@ public abstract class AssetBundleManagerBase
 
 	public IEnumerator LoadManagedAssetBundles()
 	{
-		List<string> list = new List<string>();
+		List<string> cachedAssetBundles = new List<string>();
 		List<string> assetBundlesToLoad = new List<string>();
 		foreach (string managedAssetBundle in managedAssetBundles)
 		{
@@ -193,7 +193,7 @@ public abstract class AssetBundleManagerBase
 			{
 				if (Caching.IsVersionCached(availableAssetBundles[managedAssetBundle].URL, 0))
 				{
-					list.Add(managedAssetBundle);
+					cachedAssetBundles.Add(managedAssetBundle);
 				}
 				else
 				{
@@ -202,7 +202,7 @@ public abstract class AssetBundleManagerBase
 			}
 		}
 		// Bundles already in the cache load first so they are ready before any downloads.
-		yield return LoadAssetBundles(list);
+		yield return LoadAssetBundles(cachedAssetBundles);
 		yield return LoadAssetBundles(assetBundlesToLoad);
 	}
 
