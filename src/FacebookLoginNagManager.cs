@@ -23,11 +23,9 @@ public class FacebookLoginNagManager
 	{
 		get
 		{
-			string prefsKey = PREFS_LAST_ASK_TIME;
-			DateTime dateTime = new DateTime();
 			// With nothing saved this yields DateTime's default, so the interval check passes on
 			// first use.
-			return DateTime.FromBinary(Convert.ToInt64(SynetroPlayerPrefs.GetString(prefsKey, dateTime.ToBinary().ToString())));
+			return DateTime.FromBinary(Convert.ToInt64(SynetroPlayerPrefs.GetString(PREFS_LAST_ASK_TIME, new DateTime().ToBinary().ToString())));
 		}
 		set
 		{

@@ -70,7 +70,7 @@ public class TournamentManager {
 			string s = SynetroPlayerPrefs.GetSecuredString (PREFS_LOCAL_SCORES, string.Empty);
 			Dictionary<int, LocalScore> dict = new Dictionary<int, LocalScore> (CollectionUtils.IntComparer.Instance);
 			if (s.Length > 0) {
-				foreach (DictionaryEntry entry in (Hashtable)MyMiniJsonExtensions.hashtableFromJson (s)) {
+				foreach (DictionaryEntry entry in MyMiniJsonExtensions.hashtableFromJson (s)) {
 					// JSON object keys come back as strings, so leaderboard ids are parsed back to
 					// int.
 					dict.Add (int.Parse ((string)entry.Key), JsonSerializer.HashtableToObject<LocalScore> ((Hashtable)entry.Value));
