@@ -43,7 +43,7 @@ public class Racoon : PetBehaviour
 	{
 		PowerupItem result = null;
 		// float.MaxValue, so the first qualifying power-up always becomes the nearest.
-		float num = 3.40282347E+38f;
+		float nearestX = float.MaxValue;
 		using (IEnumerator<GameElementTraits> enumerator = base.game.LevelSpawner.GameElementSpawner.SpawnedElements.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -56,10 +56,10 @@ public class Racoon : PetBehaviour
 					// is not rolled for again. Of these, the smallest x wins.
 					if (powerupItem.transform.position.x > xpositionLargerThanThis && base.game.Powerups.GetPowerupFromID(powerupItem.PowerupGUID) is ScoreDoubler)
 					{
-						if (powerupItem.transform.position.x < num)
+						if (powerupItem.transform.position.x < nearestX)
 						{
 							result = powerupItem;
-							num = powerupItem.transform.position.x;
+							nearestX = powerupItem.transform.position.x;
 						}
 					}
 				}
@@ -72,7 +72,7 @@ public class Racoon : PetBehaviour
 		this.currentPosition = base.transform.position;
 		this.currentRotation = base.transform.rotation;
 		Queue<Vector3> points = new Queue<Vector3>();
-		Queue<Vector3> queue = new Queue<Vector3>();
+		Queue<Vector3> recentTargets = new Queue<Vector3>();
 		// Manual bucket: this fiber advances only through Step below, once per Logic frame.
 		Fiber powerupFiber = new Fiber(this.FindPowerUp(), FiberBucket.Manual);
 		while (true)
@@ -83,48 +83,48 @@ public class Racoon : PetBehaviour
 			{
 				points.Dequeue();
 			}
-			float num = 3.40282347E+38f;
+			float closestDistance = float.MaxValue;
 			this.targetPosition = points.Peek();
 			// The aim is 0.5 units behind the player. The trail point whose x is closest to that
 			// supplies y and z.
-			float num2 = this.gamePlayer.transform.position.x - 0.5f;
+			float targetX = this.gamePlayer.transform.position.x - 0.5f;
 			using (Queue<Vector3>.Enumerator enumerator = points.GetEnumerator())
 			{
 				Vector3 current;
 				while (enumerator.MoveNext())
 				{
 					current = enumerator.Current;
-					float num3 = Mathf.Abs(current.x - num2);
-					if (num3 < num)
+					float distance = Mathf.Abs(current.x - targetX);
+					if (distance < closestDistance)
 					{
-						num = num3;
+						closestDistance = distance;
 						this.targetPosition = current;
 					}
 				}
 			}
-			this.targetPosition.x = num2;
+			this.targetPosition.x = targetX;
 			this.targetPosition.z -= 0.2f;
 			this.targetPosition.y -= 0.08f;
-			queue.Enqueue(this.targetPosition);
+			recentTargets.Enqueue(this.targetPosition);
 			// Averaging the last 5 targets smooths frame-to-frame jitter.
-			while ((float)queue.Count > 5f)
+			while (recentTargets.Count > 5)
 			{
-				queue.Dequeue();
+				recentTargets.Dequeue();
 			}
-			Vector3 vector = Vector3.zero;
-			using (Queue<Vector3>.Enumerator enumerator2 = queue.GetEnumerator())
+			Vector3 averageTarget = Vector3.zero;
+			using (Queue<Vector3>.Enumerator targetEnumerator = recentTargets.GetEnumerator())
 			{
-				Vector3 current2;
-				while (enumerator2.MoveNext())
+				Vector3 target;
+				while (targetEnumerator.MoveNext())
 				{
-					current2 = enumerator2.Current;
-					vector += current2;
+					target = targetEnumerator.Current;
+					averageTarget += target;
 				}
 			}
-			vector *= 1f / (float)queue.Count;
+			averageTarget *= 1f / recentTargets.Count;
 			// Lerp clamps t to 1. At 60 fps, t = 0.0167 * 50 ≈ 0.83, so the pet nearly snaps. At
 			// 50 fps or lower it snaps fully.
-			this.currentPosition = Vector3.Lerp(this.currentPosition, vector, Time.deltaTime * 50f);
+			this.currentPosition = Vector3.Lerp(this.currentPosition, averageTarget, Time.deltaTime * 50f);
 			// Stepped after the follow lerp so a grab's y change is the value written to the
 			// transform.
 			powerupFiber.Step();
