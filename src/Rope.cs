@@ -38,40 +38,40 @@ public class Rope : MonoBehaviour
     {
         // One ring of vertices per point, so points = springs + 1; with 10 springs and 3 segments
         // that is 33 vertices.
-        int num = this.numberOfSprings + 1;
-        this.meshVertices = new Vector3[num*this.radialSegments];
+        int ringCount = this.numberOfSprings + 1;
+        this.meshVertices = new Vector3[ringCount*this.radialSegments];
         this.meshUVs = new Vector2[this.meshVertices.Length];
         this.meshColors = new Color[this.meshVertices.Length];
-        // Each of the num-1 gaps between rings gets one quad (two triangles, six indices) per
+        // Each of the ringCount-1 gaps between rings gets one quad (two triangles, six indices) per
         // radial segment: 10*6*3 = 180 indices.
-        this.meshTriangles = new int[(num - 1)*6*this.radialSegments];
+        this.meshTriangles = new int[(ringCount - 1)*6*this.radialSegments];
         for (int i = 0; i < this.meshColors.Length; i++)
         {
             this.meshColors[i] = Color.white;
         }
-        int num2 = 0;
-        for (int j = 0; j < num - 1; j++)
+        int triangleIndex = 0;
+        for (int j = 0; j < ringCount - 1; j++)
         {
-            int num3 = j*this.radialSegments;
+            int ringStart = j*this.radialSegments;
             for (int k = 0; k < this.radialSegments - 1; k++)
             {
-                int num4 = num3 + k;
-                this.meshTriangles[num2++] = num4;
-                this.meshTriangles[num2++] = num4 + 1 + this.radialSegments;
-                this.meshTriangles[num2++] = num4 + 1;
-                this.meshTriangles[num2++] = num4;
-                this.meshTriangles[num2++] = num4 + this.radialSegments;
-                this.meshTriangles[num2++] = num4 + 1 + this.radialSegments;
+                int vertex = ringStart + k;
+                this.meshTriangles[triangleIndex++] = vertex;
+                this.meshTriangles[triangleIndex++] = vertex + 1 + this.radialSegments;
+                this.meshTriangles[triangleIndex++] = vertex + 1;
+                this.meshTriangles[triangleIndex++] = vertex;
+                this.meshTriangles[triangleIndex++] = vertex + this.radialSegments;
+                this.meshTriangles[triangleIndex++] = vertex + 1 + this.radialSegments;
             }
             // The last segment of a ring wraps back to the ring's first vertex, so it is written
             // apart from the loop above.
-            int num5 = num3 + this.radialSegments - 1;
-            this.meshTriangles[num2++] = num5;
-            this.meshTriangles[num2++] = num3 + this.radialSegments;
-            this.meshTriangles[num2++] = num3;
-            this.meshTriangles[num2++] = num5;
-            this.meshTriangles[num2++] = num5 + this.radialSegments;
-            this.meshTriangles[num2++] = num3 + this.radialSegments;
+            int lastVertex = ringStart + this.radialSegments - 1;
+            this.meshTriangles[triangleIndex++] = lastVertex;
+            this.meshTriangles[triangleIndex++] = ringStart + this.radialSegments;
+            this.meshTriangles[triangleIndex++] = ringStart;
+            this.meshTriangles[triangleIndex++] = lastVertex;
+            this.meshTriangles[triangleIndex++] = lastVertex + this.radialSegments;
+            this.meshTriangles[triangleIndex++] = ringStart + this.radialSegments;
         }
         this.meshRope = new Mesh();
         // Vertices are rewritten every frame from UpdateMesh, so the mesh is flagged dynamic.
@@ -96,24 +96,24 @@ public class Rope : MonoBehaviour
         for (int i = 0; i <= this.numberOfSprings; i++)
         {
             float interpolation = i/(float) this.numberOfSprings;
-            VerletPhysics.Point item = new VerletPhysics.Point();
-            item.Move(Vector3.Lerp(startPosition, endPosition, interpolation));
+            VerletPhysics.Point point = new VerletPhysics.Point();
+            point.Move(Vector3.Lerp(startPosition, endPosition, interpolation));
             // Both end points are disabled so the simulation leaves them where they are put; only
             // the inner points move.
-            item.Enabled = i > 0 && i < this.numberOfSprings;
-            this.points.Add(item);
-            this.simulation.AddPoint(item);
+            point.Enabled = i > 0 && i < this.numberOfSprings;
+            this.points.Add(point);
+            this.simulation.AddPoint(point);
         }
         for (int j = 0; j < this.points.size - 1; j++)
         {
-            VerletPhysics.Spring item2 = new VerletPhysics.Spring();
-            item2.SetPoints(this.points[j], this.points[j + 1]);
-            item2.Elasticity = 1.5f;
-            this.simulation.AddSpring(item2);
+            VerletPhysics.Spring spring = new VerletPhysics.Spring();
+            spring.SetPoints(this.points[j], this.points[j + 1]);
+            spring.Elasticity = 1.5f;
+            this.simulation.AddSpring(spring);
             // Shortening the rest length after AddSpring keeps the rope slightly taut rather than
             // slack.
-            item2.RestLength *= 0.95f;
-            this.springs.Add(item2);
+            spring.RestLength *= 0.95f;
+            this.springs.Add(spring);
         }
         float timeStep = 0.01666667f;
         float gravity = 6f;
@@ -131,24 +131,24 @@ public class Rope : MonoBehaviour
     private void GetPoints(float position, out int sourcePoint, out int destPoint, out float amount)
     {
         position = Mathf.Clamp01(position);
-        float num = (float) (this.points.size - 1);
-        float num2 = 1f/(this.points.size - 1);
-        sourcePoint = Mathf.FloorToInt(num*position);
+        float segmentCount = this.points.size - 1;
+        float segmentLength = 1f/(this.points.size - 1);
+        sourcePoint = Mathf.FloorToInt(segmentCount*position);
         destPoint = sourcePoint + 1;
         // At position 1 destPoint would be one past the end; the clamp keeps both indices in
         // range, and amount comes out as 0 there.
         sourcePoint = Mathf.Clamp(sourcePoint, 0, this.points.size - 1);
         destPoint = Mathf.Clamp(destPoint, 0, this.points.size - 1);
-        amount = (position - num2*sourcePoint)/num2;
+        amount = (position - segmentLength*sourcePoint)/segmentLength;
     }
 
     private Vector3 GetPositionOnRope(float position)
     {
-        int num;
-        int num2;
+        int sourcePoint;
+        int destPoint;
         float t;
-        this.GetPoints(position, out num, out num2, out t);
-        return Vector3.Lerp(this.points[num].Position, this.points[num2].Position, t);
+        this.GetPoints(position, out sourcePoint, out destPoint, out t);
+        return Vector3.Lerp(this.points[sourcePoint].Position, this.points[destPoint].Position, t);
     }
 
     public void Initialize(Vector3 start, Vector3 end)
@@ -179,8 +179,8 @@ public class Rope : MonoBehaviour
         for (int j = 0; j < this.points.size - 1; j++)
         {
             VerletPhysics.Spring spring = this.springs[j];
-            Vector3 vector = this.points[j].Position - this.points[j + 1].Position;
-            spring.RestLength = vector.magnitude;
+            Vector3 offset = this.points[j].Position - this.points[j + 1].Position;
+            spring.RestLength = offset.magnitude;
         }
     }
 
@@ -194,54 +194,54 @@ public class Rope : MonoBehaviour
 
     private void UpdateMesh()
     {
-        int num = 0;
-        float num2 = 0f;
-        float num3 = 6.283185f/this.radialSegments;
-        float num4 = 0.025f;
+        int vertexIndex = 0;
+        float textureV = 0f;
+        float angleStep = 6.283185f/this.radialSegments;
+        float radius = 0.025f;
         for (int i = 0; i < this.points.size; i++)
         {
             Vector3 position = this.points[i].Position;
-            Vector3 lhs;
-            Vector3 vector3;
+            Vector3 direction;
+            Vector3 next;
             // The end points have only one neighbour, so their direction comes from that one
             // segment; inner points add both segments.
             if (i == 0)
             {
-                lhs = this.points[i + 1].Position - position;
+                direction = this.points[i + 1].Position - position;
             }
             else if (i == this.points.size - 1)
             {
-                Vector3 vector2 = this.points[i - 1].Position;
-                lhs = position - vector2;
+                Vector3 previous = this.points[i - 1].Position;
+                direction = position - previous;
             }
             else
             {
-                vector3 = this.points[i + 1].Position;
-                Vector3 vector4 = this.points[i - 1].Position;
-                lhs = Vector3.zero + (vector3 - position);
-                lhs += position - vector4;
+                next = this.points[i + 1].Position;
+                Vector3 previous = this.points[i - 1].Position;
+                direction = Vector3.zero + (next - position);
+                direction += position - previous;
             }
-            lhs.Normalize();
+            direction.Normalize();
             // The ring is built in the plane facing along the rope, so the tube follows the curve.
-            Matrix4x4 matrixx = Matrix4x4.TRS(position, Quaternion.LookRotation(lhs), Vector3.one);
+            Matrix4x4 ringMatrix = Matrix4x4.TRS(position, Quaternion.LookRotation(direction), Vector3.one);
             for (int j = 0; j < this.radialSegments; j++)
             {
-                float num6 = num3*j;
+                float angle = angleStep*j;
                 // 0.025 is the tube radius in world units; each vertex sits at angle 2π/segments
                 // times j around the point.
-                Vector3 vector5 = matrixx.MultiplyPoint3x4(new Vector3(Mathf.Sin(num6)*num4, Mathf.Cos(num6)*num4, 0f));
+                Vector3 vertex = ringMatrix.MultiplyPoint3x4(new Vector3(Mathf.Sin(angle)*radius, Mathf.Cos(angle)*radius, 0f));
                 // The simulation works in world space, while the mesh needs local coordinates.
-                this.meshVertices[num + j] = base.transform.InverseTransformPoint(vector5);
-                this.meshUVs[num + j] = new Vector2(num6, num2);
+                this.meshVertices[vertexIndex + j] = base.transform.InverseTransformPoint(vertex);
+                this.meshUVs[vertexIndex + j] = new Vector2(angle, textureV);
             }
-            num += this.radialSegments;
+            vertexIndex += this.radialSegments;
             if (i < this.points.size - 1)
             {
                 Debug.DrawLine(this.points[i].Position, this.points[i + 1].Position);
-                Vector3 vector6 = this.points[i].Position - this.points[i + 1].Position;
+                Vector3 segment = this.points[i].Position - this.points[i + 1].Position;
                 // V grows with the world length of the rope, 8 units per world unit, so the
                 // texture keeps its size when the rope stretches.
-                num2 += vector6.magnitude*8f;
+                textureV += segment.magnitude*8f;
             }
         }
         this.meshRope.vertices = this.meshVertices;
