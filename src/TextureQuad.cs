@@ -216,7 +216,7 @@ public class TextureQuad : MonoBehaviour
 			Vector3 localScale = base.transform.localScale;
 			if (mainTexture != null)
 			{
-				localScale.y = localScale.x * ((float)mainTexture.height / (float)mainTexture.width);
+				localScale.y = localScale.x * ((float)mainTexture.height / mainTexture.width);
 				localScale.z = 1f;
 				base.transform.localScale = localScale;
 			}
@@ -231,7 +231,7 @@ public class TextureQuad : MonoBehaviour
 			Vector3 localScale = base.transform.localScale;
 			if (mainTexture != null)
 			{
-				localScale.x = localScale.y * ((float)mainTexture.width / (float)mainTexture.height);
+				localScale.x = localScale.y * ((float)mainTexture.width / mainTexture.height);
 				localScale.z = 1f;
 				base.transform.localScale = localScale;
 			}
@@ -285,24 +285,24 @@ public class TextureQuad : MonoBehaviour
 
 	protected virtual void RebuildGeometry(Mesh mesh)
 	{
-		int num = this.sheetRows;
-		int num2 = this.sheetColumns;
+		int rows = this.sheetRows;
+		int columns = this.sheetColumns;
 		int numImagesInSheet = this.NumImagesInSheet;
-		int num3 = Mathf.Min(this.mIndexInSheet, numImagesInSheet - 1);
-		int num4 = num3 % num2;
-		int num5 = num - 1 - num3 / num2;
-		Vector2 vector = new Vector2(1f / (float)num2, 1f / (float)num);
-		vector.Scale(this.mUvScale);
+		int index = Mathf.Min(this.mIndexInSheet, numImagesInSheet - 1);
+		int column = index % columns;
+		int row = rows - 1 - index / columns;
+		Vector2 cellSize = new Vector2(1f / columns, 1f / rows);
+		cellSize.Scale(this.mUvScale);
 		this.geom.Clear();
-		this.geom.uvs.Add(Vector2.Scale(new Vector2((float)num4, (float)num5), vector));
-		this.geom.uvs.Add(Vector2.Scale(new Vector2((float)(num4 + 1), (float)num5), vector));
-		this.geom.uvs.Add(Vector2.Scale(new Vector2((float)num4, (float)(num5 + 1)), vector));
-		this.geom.uvs.Add(Vector2.Scale(new Vector2((float)(num4 + 1), (float)(num5 + 1)), vector));
-		Vector2 vector2 = this.meshScale * 0.5f;
-		this.geom.verts.Add(new Vector3(-vector2.x, -vector2.y, 0f));
-		this.geom.verts.Add(new Vector3(vector2.x, -vector2.y, 0f));
-		this.geom.verts.Add(new Vector3(-vector2.x, vector2.y, 0f));
-		this.geom.verts.Add(new Vector3(vector2.x, vector2.y, 0f));
+		this.geom.uvs.Add(Vector2.Scale(new Vector2(column, row), cellSize));
+		this.geom.uvs.Add(Vector2.Scale(new Vector2(column + 1, row), cellSize));
+		this.geom.uvs.Add(Vector2.Scale(new Vector2(column, row + 1), cellSize));
+		this.geom.uvs.Add(Vector2.Scale(new Vector2(column + 1, row + 1), cellSize));
+		Vector2 halfSize = this.meshScale * 0.5f;
+		this.geom.verts.Add(new Vector3(-halfSize.x, -halfSize.y, 0f));
+		this.geom.verts.Add(new Vector3(halfSize.x, -halfSize.y, 0f));
+		this.geom.verts.Add(new Vector3(-halfSize.x, halfSize.y, 0f));
+		this.geom.verts.Add(new Vector3(halfSize.x, halfSize.y, 0f));
 		this.geom.indices.Add(0);
 		this.geom.indices.Add(2);
 		this.geom.indices.Add(1);
@@ -334,15 +334,15 @@ public class TextureQuad : MonoBehaviour
 		base.transform.localScale = localScale;
 	}
 
-	private Color[] GetMcolor(Color32[] _color)
+	private Color[] GetMcolor(Color32[] colors)
 	{
-		int num = _color.Length;
-		Color[] array = new Color[num];
-		for (int i = 0; i < num; i++)
+		int count = colors.Length;
+		Color[] result = new Color[count];
+		for (int i = 0; i < count; i++)
 		{
-			array[i] = _color[i];
+			result[i] = colors[i];
 		}
-		return array;
+		return result;
 	}
 
 	public void SetMaterial(Material mat)
@@ -390,19 +390,19 @@ public class TextureQuad : MonoBehaviour
 	{
 		if (this.mesh != null && this.mesh.uv != null)
 		{
-			int num = this.sheetRows;
-			int num2 = this.sheetColumns;
+			int rows = this.sheetRows;
+			int columns = this.sheetColumns;
 			int numImagesInSheet = this.NumImagesInSheet;
-			int num3 = Mathf.Min(this.mIndexInSheet, numImagesInSheet - 1);
-			int num4 = num3 % num2;
-			int num5 = num - 1 - num3 / num2;
-			Vector2 vector = new Vector2(1f / (float)num2, 1f / (float)num);
-			vector.Scale(this.mUvScale);
+			int index = Mathf.Min(this.mIndexInSheet, numImagesInSheet - 1);
+			int column = index % columns;
+			int row = rows - 1 - index / columns;
+			Vector2 cellSize = new Vector2(1f / columns, 1f / rows);
+			cellSize.Scale(this.mUvScale);
 			Vector2[] uv = this.mesh.uv;
-			uv[0] = Vector2.Scale(new Vector2((float)num4, (float)num5), vector);
-			uv[1] = Vector2.Scale(new Vector2((float)(num4 + 1), (float)num5), vector);
-			uv[2] = Vector2.Scale(new Vector2((float)num4, (float)(num5 + 1)), vector);
-			uv[3] = Vector2.Scale(new Vector2((float)(num4 + 1), (float)(num5 + 1)), vector);
+			uv[0] = Vector2.Scale(new Vector2(column, row), cellSize);
+			uv[1] = Vector2.Scale(new Vector2(column + 1, row), cellSize);
+			uv[2] = Vector2.Scale(new Vector2(column, row + 1), cellSize);
+			uv[3] = Vector2.Scale(new Vector2(column + 1, row + 1), cellSize);
 			this.mesh.uv = uv;
 		}
 	}
