@@ -22,7 +22,7 @@ public class Instantiator2 : MonoBehaviour
 	string jsonString;
 
 	public static bool DisableInstantiation = false;
-	GameObject obj;
+	GameObject instance;
 	Hashtable paramTable = new Hashtable();
 
 	protected string JsonString
@@ -32,7 +32,7 @@ public class Instantiator2 : MonoBehaviour
 
 	/// <summary>
 	/// Cached reflection results; rebuilt only when asked or still null, so it goes stale if
-	/// components on obj change.
+	/// components on instance change.
 	/// </summary>
 	List<ComponentPropertyInfo> storedComponentProperties;
 
@@ -49,10 +49,10 @@ public class Instantiator2 : MonoBehaviour
     /// </summary>
     public void ApplyParameters(bool readPropertyInfos)
     {
-        // Throws if obj is null, because GetPublishedProperties reads its components.
+        // Throws if instance is null, because GetPublishedProperties reads its components.
         if (readPropertyInfos || storedComponentProperties == null)
         {
-            storedComponentProperties = new List<ComponentPropertyInfo>(GetPublishedProperties(obj));
+            storedComponentProperties = new List<ComponentPropertyInfo>(GetPublishedProperties(instance));
         }
 
         // Only top-level keys matching a published property name are applied; a non-table or
@@ -88,18 +88,18 @@ public class Instantiator2 : MonoBehaviour
 	/// </summary>
 	void DestroyPrefabInstance()
 	{
-		if(obj != null)
+		if(instance != null)
 		{
 			// Destroy is deferred and unavailable in edit mode, hence DestroyImmediate there.
 			if(!Application.isPlaying)
 			{
-				DestroyImmediate(obj.gameObject);
+				DestroyImmediate(instance.gameObject);
 			}
 			else
 			{
-				Destroy(obj.gameObject);
+				Destroy(instance.gameObject);
 			}
-			obj = null;
+			instance = null;
 		}
 	}
 
@@ -111,7 +111,7 @@ public class Instantiator2 : MonoBehaviour
 	/// </returns>
 	public GameObject GetInstance()
 	{
-		return obj;
+		return instance;
 	}
 
 	/// <summary>
@@ -119,12 +119,12 @@ public class Instantiator2 : MonoBehaviour
 	/// </summary>
 	public T GetInstanceAs<T>() where T : Component
 	{
-		if(obj == null)
+		if(instance == null)
 		{
 			RebuildPrefabInstance(ApplyParametersAsDefault);
 		}
 
-		return obj != null ? obj.GetComponent<T>() : null;
+		return instance != null ? instance.GetComponent<T>() : null;
 	}
 
 	/// <summary>
@@ -148,10 +148,10 @@ public class Instantiator2 : MonoBehaviour
 		return prefab;
 	}
 
-	public static IEnumerable<ComponentPropertyInfo> GetPublishedProperties(GameObject obj)
+	public static IEnumerable<ComponentPropertyInfo> GetPublishedProperties(GameObject instance)
 	{
 		// Only MonoBehaviour properties marked ShowInPrefab are published.
-		foreach(MonoBehaviour comp in obj.GetComponents<MonoBehaviour>())
+		foreach(MonoBehaviour comp in instance.GetComponents<MonoBehaviour>())
 		{
 			Type t = comp.GetType();
 
@@ -175,7 +175,7 @@ public class Instantiator2 : MonoBehaviour
 
 		// Recurses into nested Instantiator2 instances, so their properties flatten into one list;
 		// a name shared at two levels receives the same JSON value. One not built yet has none.
-		var subInstantiators = obj.GetComponents<Instantiator2>();
+		var subInstantiators = instance.GetComponents<Instantiator2>();
 
 		foreach(var subInstantiator in subInstantiators)
 		{
@@ -209,7 +209,7 @@ public class Instantiator2 : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		if(!DisableAutomaticInstanceCreation && !DisableInstantiation && obj == null)
+		if(!DisableAutomaticInstanceCreation && !DisableInstantiation && instance == null)
 		{
 			RebuildPrefabInstance(ApplyParametersAsDefault);
 		}
@@ -237,32 +237,32 @@ public class Instantiator2 : MonoBehaviour
 
 		if(p != null)
 		{
-			obj = (GameObject)GameObject.Instantiate(p);
+			instance = (GameObject)GameObject.Instantiate(p);
 			// The unsigned cast makes negative instance ids print as large positive numbers.
-			obj.name = "_temp_" + (uint)obj.GetInstanceID();
+			instance.name = "_temp_" + (uint)instance.GetInstanceID();
 
-            NGUITools.SetLayer(obj, this.gameObject.layer);
+            NGUITools.SetLayer(instance, this.gameObject.layer);
 
 			if(Application.isPlaying)
 			{
-                obj.transform.parent = this.transform;
+                instance.transform.parent = this.transform;
 
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localRotation = Quaternion.identity;
+				instance.transform.localScale = Vector3.one;
+				instance.transform.localPosition = Vector3.zero;
+				instance.transform.localRotation = Quaternion.identity;
 
 				// DontSave keeps the generated instance out of saved scenes and prefabs.
-				SetHideFlags(obj.transform, HideFlags.DontSave);
+				SetHideFlags(instance.transform, HideFlags.DontSave);
 			}
 			else
 			{
                 // In edit mode the instance is not parented, so world transforms are copied
                 // instead.
-                obj.transform.localScale = this.transform.lossyScale;
-		        obj.transform.position = this.transform.position;
-		        obj.transform.rotation = this.transform.rotation;
+                instance.transform.localScale = this.transform.lossyScale;
+		        instance.transform.position = this.transform.position;
+		        instance.transform.rotation = this.transform.rotation;
 
-				SetHideFlags(obj.transform, HideFlags.DontSave | HideFlags.HideInHierarchy | HideFlags.NotEditable);
+				SetHideFlags(instance.transform, HideFlags.DontSave | HideFlags.HideInHierarchy | HideFlags.NotEditable);
 			}
 
 			// The properties are read again, as the instance is new.
@@ -272,7 +272,7 @@ public class Instantiator2 : MonoBehaviour
 			}
 
 			// Runs after placement, hide flags and parameters are set.
-			PrefabInstanceCreated(obj);
+			PrefabInstanceCreated(instance);
 		}
 	}
 
@@ -294,11 +294,11 @@ public class Instantiator2 : MonoBehaviour
 	{
 
 		// With no live instance, the old jsonString stays as it is.
-		if(obj != null)
+		if(instance != null)
 		{
 			var objParams = new Hashtable();
 
-			foreach(var propertyInfo in GetPublishedProperties(obj))
+			foreach(var propertyInfo in GetPublishedProperties(instance))
 			{
 				object value;
 				if(JsonSerializer.GetPropertyToTableEntry(propertyInfo.component, propertyInfo.propertyInfo, out value))
