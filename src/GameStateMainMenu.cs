@@ -404,9 +404,9 @@ public class GameStateMainMenu : GameState
         game.Director.GameEventManager.OnEvent -= HandleOnEvent;
     }
 
-    void HandleShopItemShopItemTypePurchased (ShopItemType obj)
+    void HandleShopItemShopItemTypePurchased (ShopItemType itemType)
     {
-        if (obj == ShopItemType.Skateboard)
+        if (itemType == ShopItemType.Skateboard)
         {
             UpdateCharacterBoards();
         }

@@ -419,10 +419,10 @@ public class Helicopter : MonoBehaviour
          * in.
          */
 
-        var player2 = game.gameCamera.camera.WorldToViewportPoint(game.Player.transform.position);
+        var playerInViewport = game.gameCamera.camera.WorldToViewportPoint(game.Player.transform.position);
         // Uses the player's viewport z, so the helicopter lands in the camera-facing plane that
         // contains the player.
-        var target = game.gameCamera.camera.ViewportToWorldPoint(new Vector3(viewportPosition.x, viewportPosition.y, player2.z));
+        var target = game.gameCamera.camera.ViewportToWorldPoint(new Vector3(viewportPosition.x, viewportPosition.y, playerInViewport.z));
         transform.position = target + new Vector3(0, Mathf.Sin(Time.time * 2.5f) * 0.25f, zOffset);
 
         Vector3 targetAngle, targetAngleFocus;

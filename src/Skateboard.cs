@@ -65,10 +65,9 @@ public class Skateboard : MonoBehaviour
                     // 60 fps is about 60 degrees per frame.
                     wheelRotation += Time.deltaTime * 720 * game.Player.Velocity.x * 50;
                 }
-                Quaternion q = Quaternion.AngleAxis(wheelRotation, axis);
-                Quaternion q2 = q;
-                backWheels.localRotation = q2;
-                frontWheels.localRotation = q2;
+                Quaternion rotation = Quaternion.AngleAxis(wheelRotation, axis);
+                backWheels.localRotation = rotation;
+                frontWheels.localRotation = rotation;
             }
         }
     }

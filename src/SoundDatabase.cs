@@ -122,7 +122,7 @@ public class SoundDatabase : MonoBehaviour
         loopingSounds.Add(audioSource);
     }
 
-    private void HandlePausedChanged(Game obj)
+    private void HandlePausedChanged(Game game)
     {
         for(int i = 0; i < loopingSounds.Count; i++)
         {
@@ -134,7 +134,7 @@ public class SoundDatabase : MonoBehaviour
                 continue;
             }
 
-            if(obj.Paused)
+            if(game.Paused)
             {
                 loopingSounds[i].Pause();
             }

@@ -85,7 +85,7 @@ public class TrailEffect : MonoBehaviour
 		for (int i = 0; i < colors.Length; i += 2) {
 			// Alpha and u run from 0 at the head to 1 at the tail; with 5 points, point 2 gets
 			// progress 0.5.
-			float progress = (float)(i / 2) / (float)(pointCount - 1);
+			float progress = (float)(i / 2) / (pointCount - 1);
 			colors [i] = new Color (1f, 1f, 1f, alphaCurve.Evaluate (progress));
 			colors [i + 1] = colors [i];
 			
@@ -191,11 +191,11 @@ public class TrailEffect : MonoBehaviour
 		
 		//update first point of the array
 		Vector3 pos = transform.position;
-		Vector3 var = pos - points [0].Position;
+		Vector3 offset = pos - points [0].Position;
 		points [0].Position = pos;
 		// A jump of more than 1 unit, such as a teleport, lays the chain straight again instead of
 		// stretching it.
-		if (var.sqrMagnitude > 1) {
+		if (offset.sqrMagnitude > 1) {
 			for (int i = 0; i < pointCount; ++i) {
 				points [i].Move (pos);
 				pos += new Vector3 (-distanceBetweenPoints, 0, 0);
