@@ -124,8 +124,8 @@ public class Rail: GameElementTraits
 
 			// Legs scale with half the bounds height. For example, extents.y 0.5 gives a leg
 			// y-scale of 2.
-			float t = bounds.extents.y / 0.25f;
-			Vector3 legs = new Vector3(1, t, 1);
+			float legScale = bounds.extents.y / 0.25f;
+			Vector3 legs = new Vector3(1, legScale, 1);
 			leftLeg.localScale = legs;
 			rightLeg.localScale = legs;
 		}

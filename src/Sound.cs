@@ -82,8 +82,8 @@ public class Sound : MonoBehaviour
 
         // Each call makes a new GameObject; looping sounds are never destroyed here, so the caller
         // owns the returned source.
-        GameObject o = new GameObject();
-        AudioSource source = o.AddComponent<AudioSource>();
+        GameObject soundObject = new GameObject();
+        AudioSource source = soundObject.AddComponent<AudioSource>();
         source.clip = data.Clip;
         source.volume = data.Volume;
         source.pitch = pitch;
@@ -97,7 +97,7 @@ public class Sound : MonoBehaviour
 
         if (!data.Loop)
         {
-            Destroy(o, data.Clip.length / pitch);
+            Destroy(soundObject, data.Clip.length / pitch);
         }
 
         return source;

@@ -11,8 +11,8 @@ public class TestLoadTimes : MonoBehaviour
         GameElementDatabase loadedElementDatabase;
         using ( BasicProfilerTimer profilerTimer = new BasicProfilerTimer( "GameElementDatabase" ) )
         {
-            GameObject instGede = Resources.Load( "Game/GameElementDatabase", typeof( GameObject ) ) as GameObject;
-            loadedElementDatabase = instGede.GetComponent<GameElementDatabase>();
+            GameObject databaseObject = Resources.Load( "Game/GameElementDatabase", typeof( GameObject ) ) as GameObject;
+            loadedElementDatabase = databaseObject.GetComponent<GameElementDatabase>();
             loadedElementDatabase.CreateObjects( transform, 0 );
         }
 
